@@ -1,0 +1,136 @@
+using Solmedex.Helpers;
+using Solmedex.Model.Views;
+using Solmedex.Services;
+using Solmedex.Views;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Solmedex.Admin
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SelectCustomerPage : ContentPage
+    {
+        #region Properties
+
+        public bool FooterIsVisible { get; private set; }
+
+        private TaskCompletionSource<BranchCustomer> _tcs;
+        private INavigation navi;
+
+        private long Branch_ID { get; set; }
+
+        private BranchCustomer Customer { get; set; }
+
+        #endregion
+
+        #region Constructors
+
+        public SelectCustomerPage(long branchId, INavigation navpage, BranchCustomer customer)
+        {
+            InitializeComponent();
+            navi = navpage;
+            Branch_ID = branchId;
+            Customer = customer;
+        }
+
+        #endregion Constructors
+
+        #region Behaviours
+
+        private bool _firstAppearance = true;
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            if (_firstAppearance)
+            {
+                _firstAppearance = false;
+
+                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                {
+                    await GetPersonel("");
+                }
+                else
+                {
+                    var msg = "اینترنت شما قطع است";
+                    DependencyService.Get<IMessage>().ShortTime(msg);
+                }
+            }
+        }
+
+        private async void ListView_Tapped(object sender, ItemTappedEventArgs e)
+        {
+            await navi.PopModalAsync();
+            var item = e.Item as BranchCustomer;
+            _tcs?.SetResult(item);
+        }
+
+        #endregion Benhaviours
+
+        #region Methods
+
+        private async Task GetPersonel(string keyword)
+        {
+            try
+            {
+                FooterIsVisible = false;
+                DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
+                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+
+                ApiAdmin Client = new ApiAdmin();
+                List<BranchCustomer> customer = await Client.SelectAllBranchCustomerAsync(Settings.Company_ID,
+                                                                                          Branch_ID.ToString(),
+                                                                                          keyword,
+                                                                                          Settings.AccessToken);
+
+                FooterIsVisible = customer.Count == 0;
+                PersonelListView.ItemsSource = customer;
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                if (ex.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
+            }
+        }
+
+        private async void BtnCancel_Clicked(object sender, EventArgs e)
+        {
+            await navi.PopModalAsync();
+            _tcs?.SetResult(Customer);
+        }
+
+        public async Task<BranchCustomer> Show()
+        {
+            _tcs = new TaskCompletionSource<BranchCustomer>();
+            await navi.PushModalAsync(this);
+            var result = await _tcs.Task;
+            return result;
+        }
+
+        private async void BtnSearch_Click(object sender, EventArgs args)
+        {
+            if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+            {
+                await GetPersonel(entKeyword.Text);
+            }
+            else
+            {
+                var msg = "اینترنت شما قطع است";
+                DependencyService.Get<IMessage>().ShortTime(msg);
+            }
+        }
+
+        #endregion Methods
+    }
+}

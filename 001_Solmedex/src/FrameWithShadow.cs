@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Solmedex
+{
+    public class FrameWithShadow : Frame
+    {
+        public FrameWithShadow()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Solmedex
+{
+    public interface IPathManager
+    {
+        void SetLayoutRTL();
+
+        void SetLayoutLTR();
+    }
+}

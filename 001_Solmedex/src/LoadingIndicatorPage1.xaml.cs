@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Solmedex
+{
+    public partial class LoadingIndicatorPage1 : ContentPage
+    {
+        public LoadingIndicatorPage1()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

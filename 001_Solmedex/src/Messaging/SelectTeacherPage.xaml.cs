@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Solmedex.Helpers;
+using Solmedex.Model.Views;
+using Solmedex.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Solmedex.Messaging
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SelectTeacherPage : ContentPage
+    {
+        TaskCompletionSource<List<Recipient>> _tcs;
+        INavigation navi;
+        private bool checkAll;
+        List<Recipient> RecipientList { get; set; }
+        private List<Recipient> FirstRecipientList { get; set; }
+
+        public bool FooterIsVisible
+        { get; private set; }
+        private bool _firstAppearance = true;
+        public SelectTeacherPage(List<Recipient> recipients, INavigation navpage)
+        {
+            InitializeComponent();
+            navi = navpage;
+            FirstRecipientList = recipients;
+
+        }
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+
+            if (_firstAppearance)
+            {
+                _firstAppearance = false;
+                if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
+                {
+                    await GetRegistrations();
+                }
+                else
+                {
+                    var message = "اینترنت شما قطع است";
+                    DependencyService.Get<IMessage>().ShortTime(message);
+                }
+            }
+        }
+        private async Task GetRegistrations()
+        {
+            
+            try
+            {
+                FooterIsVisible = false;
+                DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
+                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                ApiStudent serverCon = new ApiStudent();
+                List<Registration> lst = await serverCon.SelectAllRegistrationAsync(Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
+                RecipientList = new List<Recipient>();
+                if (lst.Count > 0)
+                {
+                    foreach (Registration item in lst)
+                    {
+                        if (item.Teacher_UserID.HasValue)
+                        {
+                            RecipientList.Add(new Recipient()
+                            {
+                                Checked = false,
+                                Course_Name = item.Course_Name,
+                                Full_Name = item.TeacherFullName,
+                                User_ID = item.Teacher_UserID
+                            });
+                        }
+                    }
+                }
+                else
+                    FooterIsVisible = true;
+                ClassesListView.ItemsSource = RecipientList;
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                if (ex.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
+                }
+            }
+        }
+        void Handle_Clicked_2(object sender, System.EventArgs e)
+        {
+
+
+            var item = (Recipient)(sender as Button).CommandParameter;
+
+            var isChecked = item.Checked;
+            item.Checked = !isChecked;
+            var userChecked = RecipientList.FirstOrDefault(x => x.User_ID == item.User_ID);
+            if (userChecked!=null)
+            {
+                int index = RecipientList.IndexOf(userChecked);
+                RecipientList[index] = item;
+            }
+
+        }
+        async void BtnOK_Clicked(object sender, System.EventArgs e)
+        {
+
+            await navi.PopModalAsync();
+            List<Recipient> lst = new List<Recipient>();
+            foreach (Recipient item in RecipientList)
+            {
+                if (item.Checked)
+                {
+                    lst.Add(item);
+                }
+            }
+
+
+            _tcs?.SetResult(lst);
+        }
+        public async Task<List<Recipient>> Show()
+        {
+            // Open the window
+            _tcs = new TaskCompletionSource<List<Recipient>>();
+            await navi.PushModalAsync(this);
+            // waits until task is completed:
+            return await _tcs.Task;
+        }
+
+        async void Handle_Clicked_1(object sender, System.EventArgs e)
+        {
+            await navi.PopModalAsync();
+            _tcs?.SetResult(FirstRecipientList);
+        }
+
+        private void btnSelectAll_Clicked(object sender, EventArgs e)
+        {
+            if (RecipientList.Count > 0)
+            {
+                checkAll = !checkAll;
+                RecipientList.ToList().ForEach(c =>
+                { c.Checked = checkAll; });
+            }
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Solmedex.Helpers;
+using Solmedex.Services;
+using Solmedex.Model.Views;
+
+namespace Solmedex.Student
+{
+    public partial class StudentClassesAttend : ContentPage
+    {
+        public bool FooterIsVisible { get; private set; }
+        bool _firstAppearance = true;
+        public StudentClassesAttend()
+        {
+            InitializeComponent();
+            BindingContext = this;
+            ClassesListView.ItemTapped += (sender, e) =>
+            {
+                if (e.Item == null)
+                    return;
+
+                var item = sender as ListView;
+                if (item != null)
+                    item.SelectedItem = null; //de-select the row
+            };
+        }
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            if (_firstAppearance == true)
+            {
+                _firstAppearance = false;
+                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                {
+                    await GetRegistrations();
+                }
+                else
+                {
+                    string myMessage = "اینترنت شما قطع است";
+                    DependencyService.Get<IMessage>().ShortTime(myMessage);
+                }
+            }
+        }
+        private async Task GetRegistrations()
+        {
+            try
+            {
+                DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
+                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+
+                ApiStudent apiCredits = new ApiStudent();
+                var models = await apiCredits.SelectAllRegistrationAsync(
+                    Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
+                ClassesListView.ItemsSource = models;
+                
+                FooterIsVisible = models.Count == 0 ? true : false;
+
+                BindingContext = null;
+                BindingContext = this;
+
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                if (ex.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
+                }
+                return;
+            }
+        }
+        private async void MaterialButton_ClickedAsync(object sender, EventArgs e)
+        {
+            var btn = sender as XF.Material.Forms.UI.MaterialButton;
+            Registration model = btn.BindingContext as Registration;
+            await Navigation.PushAsync(new Student.RegAttend(model.Registration_ID.ToString()));
+        }
+    }
+}
