@@ -19,7 +19,7 @@ namespace Solmedex.Admin
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AttendReportPage : ContentPage
     {
-        private BranchCustomer Customer;
+        private Pub_Customer Customer;
         private TaskCompletionSource<bool> _tcs;
         public bool FooterIsVisible { get; private set; }
         private bool _firstAppearance = true;

@@ -1,4 +1,5 @@
 using Solmedex.Helpers;
+using Solmedex.Model.Tables;
 using Solmedex.Model.Views;
 using Solmedex.Services;
 using Solmedex.Views;
@@ -19,18 +20,18 @@ namespace Solmedex.Admin
 
         public bool FooterIsVisible { get; private set; }
 
-        private TaskCompletionSource<BranchCustomer> _tcs;
+        private TaskCompletionSource<Pub_Customer> _tcs;
         private INavigation navi;
 
         private long Branch_ID { get; set; }
 
-        private BranchCustomer Customer { get; set; }
+        private Pub_Customer Customer { get; set; }
 
         #endregion
 
         #region Constructors
 
-        public SelectCustomerPage(long branchId, INavigation navpage, BranchCustomer customer)
+        public SelectCustomerPage(long branchId, INavigation navpage, Pub_Customer customer)
         {
             InitializeComponent();
             navi = navpage;
@@ -66,7 +67,7 @@ namespace Solmedex.Admin
         private async void ListView_Tapped(object sender, ItemTappedEventArgs e)
         {
             await navi.PopModalAsync();
-            var item = e.Item as BranchCustomer;
+            var item = e.Item as Pub_Customer;
             _tcs?.SetResult(item);
         }
 
@@ -83,7 +84,7 @@ namespace Solmedex.Admin
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiAdmin Client = new ApiAdmin();
-                List<BranchCustomer> customer = await Client.SelectAllBranchCustomerAsync(Settings.Company_ID,
+                List<Pub_Customer> customer = await Client.SelectAllBranchCustomerAsync(Settings.Company_ID,
                                                                                           Branch_ID.ToString(),
                                                                                           keyword,
                                                                                           Settings.AccessToken);
@@ -110,9 +111,9 @@ namespace Solmedex.Admin
             _tcs?.SetResult(Customer);
         }
 
-        public async Task<BranchCustomer> Show()
+        public async Task<Pub_Customer> Show()
         {
-            _tcs = new TaskCompletionSource<BranchCustomer>();
+            _tcs = new TaskCompletionSource<Pub_Customer>();
             await navi.PushModalAsync(this);
             var result = await _tcs.Task;
             return result;

@@ -11,7 +11,6 @@ using Solmedex.Helpers;
 using Solmedex.Model;
 using Solmedex.Model.Tables;
 using Solmedex.Services;
-using Solmedex.Services.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -105,7 +105,7 @@ namespace Solmedex.Services
 
             return counter;
         }
-        public async Task<List<BranchCustomer>> SelectAllBranchCustomerAsync(string companyId, string branchId, string keyword, string accessToken)
+        public async Task<List<Pub_Customer>> SelectAllBranchCustomerAsync(string companyId, string branchId, string keyword, string accessToken)
         {
             HttpClient client = new HttpClient(new NativeMessageHandler());
 
@@ -118,7 +118,7 @@ namespace Solmedex.Services
               "&branchId=" + branchId +
               "&keyword=" + keyword);
 
-            var counter = JsonConvert.DeserializeObject<List<BranchCustomer>>(response);
+            var counter = JsonConvert.DeserializeObject<List<Pub_Customer>>(response);
 
             return counter;
         }

@@ -8,7 +8,6 @@ using Solmedex.Helpers;
 using Plugin.Media.Abstractions;
 using Solmedex.Model.Tables;
 using Solmedex.Model.Views;
-using System.Runtime.InteropServices.WindowsRuntime;
 using Newtonsoft.Json;
 using Plugin.FilePicker.Abstractions;
 using System.Threading;

@@ -267,14 +267,14 @@ namespace Solmedex.Services
 
         #region "Edu_Score"
 
-        public async Task<List<Edu_Score>> SelectAllEdu_ScoreAsync(string examSessionId, string accessToken)
+        public async Task<List<Scores>> SelectAllEdu_ScoreAsync(string examSessionId, string accessToken)
         {
             var httpClientHandler = new ModernHttpClient.NativeMessageHandler();
             HttpClient client = new HttpClient(httpClientHandler);
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
             var uri = new Uri(Settings.API_URL + "/api/teacher/SelectAllEdu_Score?examSessionId=" + examSessionId);
             var response = await client.GetStringAsync(uri);
-            return JsonConvert.DeserializeObject<List<Edu_Score>>(response);
+            return JsonConvert.DeserializeObject<List<Scores>>(response);
         }
 
         #endregion

@@ -81,7 +81,7 @@ namespace Solmedex.Services
             Settings.AccessTokenExpiration = accessTokenExpiration;
         }
 
-        public async Task<Users> SelectUserInfoAsync(string username, string accessToken)
+        public async Task<Pub_User> SelectUserInfoAsync(string username, string accessToken)
         {
             HttpClient client = new HttpClient(new NativeMessageHandler()
             {
@@ -93,7 +93,7 @@ namespace Solmedex.Services
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
             string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUser?username=" + username);
-            Users userInfo = JsonConvert.DeserializeObject<Users>(s);
+            Pub_User userInfo = JsonConvert.DeserializeObject<Pub_User>(s);
             return userInfo;
         }
 

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Solmedex.Helpers;
 using Solmedex.Model;
 using Solmedex.Model.Tables;
+using Solmedex.Model.Views;
 using Solmedex.Services;
 using Solmedex.Views;
 using Xamarin.Essentials;
@@ -338,7 +339,7 @@ namespace Solmedex.Student
 
                 long termId = (pickerTerm.SelectedItem as Por_WaitingTerm).WaitingTerm_Term_Ref;
                 Edu_Course course = pickerCourse.SelectedItem as Edu_Course;
-                Edu_WaitingList waiting = new Edu_WaitingList
+                WaitingList waiting = new WaitingList
                 {
                     WaitingList_Branch_Ref = long.Parse(Settings.Branch_ID),
                     WaitingList_Student_Ref = long.Parse(Settings.Customer_ID),

@@ -6,7 +6,6 @@
  * Login, and any other failure shows a generic toast.
  */
 using Solmedex.Helpers;
-using Solmedex.Model.Enums;
 using Solmedex.Model.Views;
 using Solmedex.Services;
 using System;

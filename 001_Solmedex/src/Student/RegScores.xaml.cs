@@ -175,7 +175,7 @@ namespace Solmedex.Student
                 var regModel = await apiRegistration.GetRegistrationAsync(
                     RegID, Settings.AccessToken);
 
-                int examsessionid = (pickerExams.SelectedItem as Edu_ExamSession).ExamSession_ID;
+                long examsessionid = (pickerExams.SelectedItem as Edu_ExamSession).ExamSession_ID;
                 string exam_id = examsessionid.ToString();
 
                 var myModel = await apiRegistration.SelectRegScoresAsync(

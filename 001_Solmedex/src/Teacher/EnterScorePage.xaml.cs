@@ -102,10 +102,10 @@ namespace Solmedex.Teacher
                 ModelList = new ObservableCollection<MyScoreModel>();
                 foreach (var student in StudentsList)
                 {
-                    var scrList = new List<MyEdu_Score>();
+                    var scrList = new List<Scores>();
                     foreach (var examScore in ExamScoreList)
                     {
-                        var myScore = new MyEdu_Score();
+                        var myScore = new Scores();
                         myScore.ExamScore_TopOfScore = examScore.ExamScore_TopOfScore;
                         myScore.ExamScore_CalcParam = examScore.ExamScore_CalcParam;
                         myScore.ExamScore_Formula = examScore.ExamScore_Formula;
@@ -177,9 +177,9 @@ namespace Solmedex.Teacher
                 return false;
 
             foreach (MyScoreModel mI in ModelList)
-                foreach (MyEdu_Score sI in mI)
+                foreach (Scores sI in mI)
                 {
-                    var item = new Edu_Score()
+                    var item = new Scores()
                     {
                         Score_ID = sI.Score_ID,
                         Score_Registration_Ref = sI.Score_Registration_Ref,
@@ -211,7 +211,7 @@ namespace Solmedex.Teacher
                 await DisplayAlert("خطا", "نمره را صحیح وارد نمایید" + ((Entry)sender).Text, "تایید");
                 return;
             }
-            var item = (MyEdu_Score)((Entry)sender).BindingContext;
+            var item = (Scores)((Entry)sender).BindingContext;
             if (item == null)
                 return;
             if (val > item.ExamScore_TopOfScore)
@@ -284,12 +284,12 @@ namespace Solmedex.Teacher
                     DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                     DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                     ApiTeacher api = new ApiTeacher();
-                    var list = new List<Edu_Score>();
+                    var list = new List<Scores>();
                     foreach (var item in ModelList)
                     {
                         foreach (var scr in item)
                         {
-                            var myScr = new Edu_Score()
+                            var myScr = new Scores()
                             {
                                 Score_ID = scr.Score_ID,
                                 Score_Registration_Ref = scr.Score_Registration_Ref,

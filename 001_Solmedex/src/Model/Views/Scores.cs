@@ -22,6 +22,10 @@ namespace Solmedex.Model.Views
         public bool ExamScore_FinalScore { get; set; }
         public float ExamScore_TopOfScore { get; set; }
         public int ExamScore_Order { get; set; }
+        public byte ExamScore_Type { get; set; }
+        public string ExamScore_CalcParam { get; set; }
+        public string ExamScore_Formula { get; set; }
+        public string ExamScore_FormulaDesc { get; set; }
 
         #endregion
 

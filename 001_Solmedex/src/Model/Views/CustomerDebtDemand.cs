@@ -1,0 +1,7 @@
+namespace Solmedex.Model.Views
+{
+    public class CustomerDebtDemand
+    {
+        public decimal Result { get; set; }
+    }
+}
