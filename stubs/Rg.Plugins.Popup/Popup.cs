@@ -1,6 +1,5 @@
 // Stand-in for the Rg.Plugins.Popup package (not served here): PopupPage with the properties the XAML
 // sets, MoveAnimation, and PopupNavigation.Instance, which shows a popup as a modal page and closes it.
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
@@ -95,24 +94,21 @@ namespace Rg.Plugins.Popup.Services
         // Shows each popup as a modal page over the app; the task ends once the popup is on screen.
         class ModalPopupNavigation : Contracts.IPopupNavigation
         {
-            readonly Stack<PopupPage> popups = new Stack<PopupPage>();
-
             public async Task PushAsync(PopupPage page, bool animate = true)
             {
-                popups.Push(page);
                 await Application.Current.MainPage.Navigation.PushModalAsync(page, false);
                 page.SendAppearing();
             }
 
+            // Closes the popup on top, if the top modal page is one.
             public async Task PopAsync(bool animate = true)
             {
-                if (popups.Count == 0)
-                    return;
-                var page = popups.Pop();
                 var modals = Application.Current.MainPage.Navigation.ModalStack;
-                if (modals.Count > 0 && modals[modals.Count - 1] == page)
+                if (modals.Count > 0 && modals[modals.Count - 1] is PopupPage page)
+                {
                     await Application.Current.MainPage.Navigation.PopModalAsync(false);
-                page.SendDisappearing();
+                    page.SendDisappearing();
+                }
             }
         }
     }

@@ -11,7 +11,7 @@ using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 namespace Solmedex.Student
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class FreeExamDtlTab : TabbedPage
+	public partial class FreeExamDtlTab : Xamarin.Forms.TabbedPage
 	{
         public string FID { get; set; }
         public FreeExamDtlTab (string feId)

@@ -104,7 +104,7 @@ namespace Solmedex.Student
 				DependencyService.Get<ILodingPageService>().HideLoadingPage();
 				if (e.Message.Contains("401"))
 				{
-					await Navigation.PushAsync(new Student.Login());
+					await Navigation.PushAsync(new Solmedex.Login());
 				}
 				else
 				{
@@ -196,7 +196,7 @@ namespace Solmedex.Student
 				DependencyService.Get<ILodingPageService>().HideLoadingPage();
 				if (e.Message.Contains("401"))
 				{
-					await Navigation.PushAsync(new Student.Login());
+					await Navigation.PushAsync(new Solmedex.Login());
 				}
 				else
 				{

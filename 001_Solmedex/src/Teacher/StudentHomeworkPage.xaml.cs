@@ -424,7 +424,7 @@ namespace Solmedex.Teacher
                         }
                     };
 
-                    downloader.StartDownloading(wifiOnly: true);
+                    downloader.StartDownloading(true);
 
                 }
             }
