@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Solmedex.Droid;
+using Solmedex.Server;
+
+namespace Solmedex.Tests
+{
+    // One run of the app as a user has it: the server stand-in on a free loopback port with the tests'
+    // data, and the phone stand-in with fresh settings pointed at it.
+    public sealed class AppRun : IDisposable
+    {
+        public RunningServer Server { get; }
+        public Phone Phone { get; }
+        readonly string folder;
+
+        public AppRun(Action<AppRun> arrange = null, Action<string> settings = null)
+        {
+            Server = ServerHost.StartAsync("http://127.0.0.1:0", Path.Combine(AppContext.BaseDirectory, "data.json")).GetAwaiter().GetResult();
+            arrange?.Invoke(this);
+            folder = Path.Combine(Path.GetTempPath(), "solmedex-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var settingsFile = Path.Combine(folder, "settings.json");
+            settings?.Invoke(settingsFile);
+            Phone = Phone.Start(Server.Url, settingsFile);
+        }
+
+        public string Do(string command) => Phone.Do(command);
+
+        public string Login(string user, string password = "123")
+        {
+            Do("menu ورود");
+            Do("type EntryNCode " + user);
+            Do("type EntryPassword " + password);
+            return Do("tap ورود");
+        }
+
+        public JsonArray Table(string name) => Server.Tables[name];
+
+        public JsonObject Row(string table, Func<JsonObject, bool> where) =>
+            Table(table).OfType<JsonObject>().First(where);
+
+        public void Add(string table, string json)
+        {
+            lock (Server.Sync)
+                Table(table).Add(JsonNode.Parse(json));
+        }
+
+        public void Dispose()
+        {
+            Phone.Dispose();
+            Server.StopAsync().GetAwaiter().GetResult();
+            Directory.Delete(folder, true);
+        }
+    }
+}
