@@ -54,18 +54,21 @@ namespace Solmedex.Tests
         }
 
         [Theory]
-        [InlineData("1234567890", "Solmedex.Student.StudentMDPageDetail", "علی رضایی", "1")]
-        [InlineData("2234567890", "Solmedex.Teacher.TeacherMDPageDetail", "مریم احمدی", "2")]
-        [InlineData("3234567890", "Solmedex.Staff.StaffMDPageDetail", "حسن کریمی", "3")]
-        [InlineData("admin", "Solmedex.Admin.AdminMDPageDetail", "آموزشگاه زبان نمونه", "4")]
-        public void EachRoleLandsOnItsDashboard(string user, string dashboard, string shown, string roleKind)
+        [InlineData("1234567890", "Solmedex.Student.StudentMDPageDetail", "lblCustomerName: علی رضایی", "1", "lblClassCount: کلاس ها: 1")]
+        [InlineData("2234567890", "Solmedex.Teacher.TeacherMDPageDetail", "lblCustomerName: مریم احمدی", "2", "lblClassCount: کلاس ها: 2")]
+        [InlineData("3234567890", "Solmedex.Staff.StaffMDPageDetail", "lblCustomerName: حسن کریمی", "3", "btnSalary")]
+        [InlineData("admin", "Solmedex.Admin.AdminMDPageDetail", "lblCompanyName: آموزشگاه زبان نمونه", "4", "btnAllBranch")]
+        public void EachRoleLandsOnItsDashboard(string user, string dashboard, string shown, string roleKind, string figure)
         {
             using var run = new AppRun();
             var screen = run.Login(user);
             Assert.Contains("== " + dashboard, screen);
             Assert.Contains(shown, screen);
-            Assert.Contains("btnMessage: پیام ها", screen);
+            Assert.Contains(figure, screen);
+            Assert.Contains("btnMessage: پیام ها\n1\n", screen);
             Assert.Equal(roleKind, (string)Settings(run)["RoleKind"]);
+            if (roleKind != "4")
+                Assert.Contains(shown, run.Do("tap btnMenu"));
         }
 
         [Fact]

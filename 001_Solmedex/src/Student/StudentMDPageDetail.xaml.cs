@@ -67,7 +67,12 @@ namespace Solmedex.Student
                     lblCustomerName.Text = c.Customer_FName + " " + (String.IsNullOrEmpty(c.Customer_LName) ? "" : c.Customer_LName);
 
                     ApiStudent _apis = new ApiStudent();
-                    StatisticsListView.ItemsSource = await _apis.GetStudentStatisticsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, Helpers.Settings.AccessToken);
+                    var stat = await _apis.GetStudentStatisticsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, Helpers.Settings.AccessToken);
+                    string Count(string key) => stat.TryGetValue(key, out int n) ? n.ToString() : "0";
+                    lblClassCount.Text = "کلاس ها: " + Count("ClassCount");
+                    lblHomeworkCount.Text = "تکالیف: " + Count("HomeworkCount");
+                    lblFreeExamCount.Text = "آزمون ها: " + Count("FreeExamCount");
+                    lblCertificateCount.Text = "گواهینامه ها: " + Count("CertificateCount");
                 }
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }
