@@ -481,8 +481,10 @@ public static class Routes
     {
         if ((c.Body?["Waiting"] as JsonObject)?.DeepClone() is not JsonObject wait) return Results.Text("اطلاعات پیش ثبت نام ناقص است", statusCode: 400);
         var row = new JsonObject();
-        Copy(row, c.Db.Row("Edu_Course", "Course_ID", Db.Text(wait["WaitingList_Course_Ref"])));
         Copy(row, wait);
+        Copy(row, c.Db.Row("Edu_Course", "Course_ID", Db.Text(wait["WaitingList_Course_Ref"])));
+        Copy(row, c.Db.Row("Edu_Term", "Term_ID", Db.Text(wait["WaitingList_Term_Ref"])));
+        Copy(row, c.Db.Row("Pub_Department", "Department_ID", Db.Text(wait["WaitingList_Department_Ref"])));
         var salary = Db.Num(wait["WaitingList_Salary"]);
         var discount = Discounts(c, c.Body!["DiscountList"], salary);
         row["WaitingList_Student_Ref"] = c.N("customerId");

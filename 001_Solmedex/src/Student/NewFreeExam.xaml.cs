@@ -171,7 +171,7 @@ namespace Solmedex.Student
 
 		private async void pickerTerm_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (pickerTerm.SelectedItem != null)
+			if (pickerTerm.SelectedItem != null && pickerDepartment.SelectedItem != null)
 			{
 				await GetExams();
 			}

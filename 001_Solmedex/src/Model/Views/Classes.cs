@@ -49,7 +49,11 @@ namespace Solmedex.Model.Views
         public decimal Class_FinalSalary
         {
             get { return Class_Salary + Stuffs_Price - Class_Discount; }
-            set { PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Class_FinalSalary))); }
+            set
+            {
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Stuffs_Price)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Class_FinalSalary)));
+            }
         }
     }
 }
