@@ -114,6 +114,7 @@ namespace Solmedex.Admin
                 var result = await api.SelectAllAppAttendanceReportAsync(Settings.Company_ID, branchId.ToString(), customerId, beginDate, endDate, Settings.AccessToken);
                 AttendListView.ItemsSource = result;
                 FooterIsVisible = result.Count == 0;
+                OnPropertyChanged(nameof(FooterIsVisible));
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
 
                 if (result.Count == 0)
