@@ -51,7 +51,9 @@ namespace Solmedex.Droid
                 case "show":
                     break;
                 case "type":
-                    Type(Find(name) as InputView ?? throw new PhoneError(name + " takes no text"), arg);
+                    var (row, text) = Split(arg);
+                    var inRow = Find(name, false) == null ? InRow(Chain().Last(), name + " " + row) : null;
+                    Type((inRow ?? Find(name)) as InputView ?? throw new PhoneError(name + " takes no text"), inRow == null ? arg : text);
                     break;
                 case "tap":
                     Tap(rest);
@@ -175,11 +177,11 @@ namespace Solmedex.Droid
         static Element InRow(Page page, string text)
         {
             var space = text.LastIndexOf(' ');
-            if (space < 0 || !int.TryParse(text.Substring(space + 1), out var index))
+            if (space < 0)
                 return null;
-            var name = text.Substring(0, space);
-            return page.Descendants().OfType<ListView>().Where(list => Shows(page, list) && index < list.TemplatedItems.Count)
-                .Select(list => list.TemplatedItems[index])
+            var (name, index) = (text.Substring(0, space), text.Substring(space + 1));
+            return page.Descendants().OfType<ListView>().Where(list => Shows(page, list))
+                .SelectMany(list => Rows(list).Where(row => row.Item1 == index).Select(row => row.Item2))
                 .SelectMany(cell => cell.Descendants().Where(e => (e.StyleId == name || Says(e, name)) && Shows(cell, e)))
                 .FirstOrDefault();
         }

@@ -55,8 +55,8 @@ namespace Solmedex.Droid
             if (element is ListView list)
             {
                 Write(screen, list.Header as Element);
-                for (var i = 0; i < list.TemplatedItems.Count; i++)
-                    screen.AppendLine($"{list.StyleId ?? "list"}[{i}]: {Row(list.TemplatedItems[i])}");
+                foreach (var (row, cell) in Rows(list))
+                    screen.AppendLine($"{list.StyleId ?? "list"}[{row}]: {Row(cell)}");
                 Write(screen, list.Footer as Element);
             }
             else if (element is ItemsView items)
@@ -74,6 +74,18 @@ namespace Solmedex.Droid
             else
                 foreach (var child in element.LogicalChildren)
                     Write(screen, child);
+        }
+
+        // A list's rows and their numbers: i, and in a grouped list the rows j of group i as i.j after its header i.
+        static IEnumerable<(string, Cell)> Rows(ListView list)
+        {
+            for (var i = 0; i < list.TemplatedItems.Count; i++)
+            {
+                yield return (i.ToString(), list.TemplatedItems[i]);
+                var group = list.IsGroupingEnabled ? ((ITemplatedItemsList<Cell>)list.TemplatedItems).GetGroup(i) : null;
+                for (var j = 0; j < (group?.Count ?? 0); j++)
+                    yield return ($"{i}.{j}", group[j]);
+            }
         }
 
         static List<object> Items(ItemsView items) => items.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
@@ -102,7 +114,7 @@ namespace Solmedex.Droid
             return OneLine(name == null ? text : name + ": " + text);
         }
 
-        // A row: the texts of its visible labels and buttons.
+        // A row: the texts of its visible labels, buttons and fields.
         static string Row(Cell cell) => cell switch
         {
             TextCell text => Join(new[] { text.Text, text.Detail }),
@@ -118,6 +130,8 @@ namespace Solmedex.Droid
                 yield return label.Text ?? label.FormattedText?.ToString();
             if (element is Button button)
                 yield return button.Text;
+            if (element is InputView input)
+                yield return input.Text;
             foreach (var child in element.LogicalChildren)
                 foreach (var text in Texts(child))
                     yield return text;

@@ -221,6 +221,7 @@ namespace Solmedex.Teacher
                 ((Entry)sender).Text = "0";
                 return;
             }
+            item.Score_Score = val;
 
 
             var regList = ModelList.Where(x => x.Registration_ID == item.Score_Registration_Ref).ToList();
@@ -344,6 +345,30 @@ namespace Solmedex.Teacher
                 }
             }
 
+        }
+
+        async void btnDelete_Clicked(object sender, EventArgs e)
+        {
+            if (await DisplayAlert("اخطار", "آیا مطمئن هستید؟", "بله", "خیر"))
+            {
+                try
+                {
+                    ApiTeacher api = new ApiTeacher();
+                    var result = await api.DeleteScoresAsync(((Classes)BindingContext).Class_ID.ToString(),
+                        ((Edu_ExamSession)pickerExams.SelectedItem).ExamSession_Exam_Ref.ToString(), Helpers.Settings.AccessToken);
+                    if (result == "1")
+                        await GetClassStudents(((Classes)BindingContext).Class_ID.ToString());
+                    else
+                        await DisplayAlert("پیام", result, "تایید");
+                }
+                catch (Exception ex)
+                {
+                    if (ex.Message.Contains("401"))
+                        await Navigation.PushAsync(new Login());
+                    else
+                        DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
+                }
+            }
         }
 
         private async void btnAddSession_Clicked(object sender, EventArgs e)
