@@ -25,12 +25,15 @@ namespace Solmedex.Droid
             var page = chain[chain.Count - 1];
             screen.AppendLine($"== {page.GetType().FullName} \"{page.Title}\"");
             foreach (var tabs in chain.OfType<TabbedPage>())
-                screen.AppendLine("tabs: " + string.Join(" / ", tabs.Children.Select(tab => tab == tabs.CurrentPage ? $"[{tab.Title}]" : tab.Title)));
+                screen.AppendLine("tabs: " + string.Join(" / ", tabs.Children.Select(tab => (tab == tabs.CurrentPage ? $"[{tab.Title}]" : tab.Title) + Badge(tab))));
             foreach (var item in chain.SelectMany(p => p.ToolbarItems))
                 screen.AppendLine("toolbar: " + item.Text);
             Write(screen, page);
             return screen.ToString();
         }
+
+        // The number Plugin.Badge draws on a tab.
+        static string Badge(Page tab) => Plugin.Badge.Abstractions.TabBadge.GetBadgeText(tab) is string b && b != "" ? $" ({b})" : "";
 
         static string Describe(object dialog) => OneLine(dialog switch
         {
