@@ -29,6 +29,7 @@ namespace Solmedex.Droid
         readonly List<string> events = new List<string>();
         readonly List<object> dialogs = new List<object>();
         readonly HashSet<FlyoutPage> flyouts = new HashSet<FlyoutPage>();
+        readonly HashSet<Cell> appeared = new HashSet<Cell>();
         List<Page> shown = new List<Page>();
         Thread thread;
         Application app;
@@ -100,6 +101,7 @@ namespace Solmedex.Droid
             shown.Clear();
             dialogs.Clear();
             flyouts.Clear();
+            appeared.Clear();
             Current = null;
         }
 
@@ -122,6 +124,8 @@ namespace Solmedex.Droid
         {
             loop.Post(action);
             WaitIdle();
+            while (loop.Invoke(Appear)?.Count > 0)
+                WaitIdle();
             if (leaving != null)
             {
                 loop.Post(Sleep);
@@ -215,6 +219,17 @@ namespace Solmedex.Droid
                 come.ForEach(page => page.SendAppearing());
             }
             Volatile.Write(ref waiting, dialogs.Count + app.MainPage.Navigation.ModalStack.OfType<PopupPage>().Count());
+        }
+
+        // The rows the screen shows come on it: each new one raises ItemAppearing, as the renderer does
+        // when it shows a row (an InfiniteScrollBehavior then loads more, and the grown list shows).
+        List<Cell> Appear()
+        {
+            var page = away == null ? Chain().LastOrDefault() : null;
+            var come = page == null ? new List<Cell>() : page.Descendants().OfType<ListView>().Where(list => Shows(page, list))
+                .SelectMany(list => list.TemplatedItems).Where(appeared.Add).ToList();
+            come.ForEach(cell => ((ListView)cell.Parent).SendCellAppearing(cell));
+            return come;
         }
 
         static void Add(List<Page> pages, Page page)

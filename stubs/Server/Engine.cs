@@ -59,7 +59,7 @@ public sealed class Db
         foreach (var (name, value) in row.ToList())
         {
             var d = Regex.Match(name, @"^(\w+?_)(\w*Date)$");
-            if (d.Success && !name.Contains("_Fa") && Date(value) is DateTime date)
+            if (d.Success && !name.Contains("_Fa") && Date(value) is DateTime date && date.Year > 622)
                 row[d.Groups[1].Value + "Fa" + d.Groups[2].Value] = PersianDate(date);
             if (name.EndsWith("Path") && Text(value) != "")
             {

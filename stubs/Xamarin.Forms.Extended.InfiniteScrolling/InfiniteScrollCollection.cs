@@ -1,6 +1,6 @@
 // Stand-in for the Xamarin.Forms.Extended.InfiniteScrolling package (not served here): a collection that
-// appends the next page of items through OnLoadMore while OnCanLoadMore allows it, and the ListView
-// behaviour that asks it for more when its last row comes on screen.
+// appends the next page of items through OnLoadMore, and the ListView behaviour that asks it for more
+// when its last row comes on screen, while OnCanLoadMore allows it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +11,8 @@ namespace Xamarin.Forms.Extended
 {
     public interface IInfiniteScrollLoader
     {
+        bool CanLoadMore { get; }
+
         Task LoadMoreAsync();
     }
 
@@ -19,10 +21,11 @@ namespace Xamarin.Forms.Extended
         public Func<Task<IEnumerable<T>>> OnLoadMore { get; set; }
         public Func<bool> OnCanLoadMore { get; set; }
         public bool IsLoadingMore { get; private set; }
+        public bool CanLoadMore => OnCanLoadMore?.Invoke() ?? true;
 
         public async Task LoadMoreAsync()
         {
-            if (IsLoadingMore || OnLoadMore == null || (OnCanLoadMore != null && !OnCanLoadMore()))
+            if (IsLoadingMore || OnLoadMore == null)
                 return;
             IsLoadingMore = true;
             try
@@ -56,7 +59,7 @@ namespace Xamarin.Forms.Extended
         async void OnItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
             var items = ((ListView)sender).ItemsSource as IList;
-            if (items is IInfiniteScrollLoader loader && items.Count > 0 && items[items.Count - 1] == e.Item)
+            if (items is IInfiniteScrollLoader loader && loader.CanLoadMore && items.Count > 0 && items[items.Count - 1] == e.Item)
                 await loader.LoadMoreAsync();
         }
     }

@@ -121,6 +121,7 @@ namespace Solmedex.Student
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     lblDone.Text = homeWorkStudent.HomeWorkStudent_DoneName;
+                    entDesc.Text = homeWorkStudent.HomeWorkStudent_Student_Desc;
                     lblTeacherDesc.Text = homeWorkStudent.HomeWorkStudent_Teacher_Desc;
                     lblTeacherDesc.IsVisible = homeWorkStudent.HasTeacherDesc;
                     lblTeacherDescLbl.IsVisible = homeWorkStudent.HasTeacherDesc;
