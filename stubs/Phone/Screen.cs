@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -94,6 +95,7 @@ namespace Solmedex.Droid
                 CheckBox check => check.IsChecked ? "on" : "off",
                 Image image => (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString() ?? "",
                 ProgressBar progress => $"{progress.Progress:P0}",
+                WebView web => (web.Source as UrlWebViewSource)?.Url ?? WebText((web.Source as HtmlWebViewSource)?.Html),
                 View tappable when tappable.GestureRecognizers.Count > 0 => "(tap)",
                 _ => null
             };
@@ -101,6 +103,10 @@ namespace Solmedex.Droid
                 return null;
             return OneLine(name == null ? text : name + ": " + text);
         }
+
+        // What a web view shows: its text, with each link or embedded file as its address.
+        static string WebText(string html) => Regex.Replace(Regex.Replace(html ?? "",
+            "<style.*?</style>|<[^>]*?(?:src|href)=\"([^\"]*)\"[^>]*>|<[^>]*>", " $1 ", RegexOptions.Singleline), @"\s+", " ").Trim();
 
         // A row: the texts of its visible labels and buttons.
         static string Row(Cell cell) => cell switch

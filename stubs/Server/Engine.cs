@@ -53,13 +53,13 @@ public sealed class Db
         return row;
     }
 
-    // Columns the back end fills in itself: Persian dates beside dates, a file's MIME type beside its path.
+    // Columns the back end fills in itself: Persian dates beside dates (unset dates, year 1, have none), a file's MIME type beside its path.
     public static void Prepare(JsonObject row)
     {
         foreach (var (name, value) in row.ToList())
         {
             var d = Regex.Match(name, @"^(\w+?_)(\w*Date)$");
-            if (d.Success && !name.Contains("_Fa") && Date(value) is DateTime date)
+            if (d.Success && !name.Contains("_Fa") && Date(value) is DateTime date && date >= new PersianCalendar().MinSupportedDateTime)
                 row[d.Groups[1].Value + "Fa" + d.Groups[2].Value] = PersianDate(date);
             if (name.EndsWith("Path") && Text(value) != "")
             {
