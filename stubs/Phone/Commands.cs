@@ -188,7 +188,8 @@ namespace Solmedex.Droid
 
         // A row tapped: ItemTapped and ItemSelected, as the renderer raises them. When the row's view is
         // a card that takes taps (a MaterialCard or Frame filling the row: the root, or followed down
-        // through a content view or a layout's only child), the finger is on it: its tap comes first.
+        // through a content view or a layout's only child), the finger is on it and, as on Android, the
+        // card takes the tap alone.
         static void Select(Element list, int index)
         {
             if (list is ListView listView)
@@ -198,7 +199,8 @@ namespace Solmedex.Droid
                 while (view != null && !TapOn(view))
                     view = view is ContentView content ? content.Content : view is ScrollView scroll ? scroll.Content
                         : view is Layout<View> layout && layout.Children.Count(v => v.IsVisible) == 1 ? layout.Children.First(v => v.IsVisible) : null;
-                listView.NotifyRowTapped(index, cell);
+                if (view == null)
+                    listView.NotifyRowTapped(index, cell);
             }
             else
                 ((SelectableItemsView)list).SelectedItem = Items((ItemsView)list)[index];
