@@ -57,7 +57,7 @@ namespace Solmedex.Tests
             });
             run.Login(Student);
             var screen = run.Do("menu تکالیف");
-            Assert.Contains("HomeworkListView[0]: مکالمه مقدماتی | تمرین 116 | مهلت: 2030/01/01", screen);
+            Assert.Contains("HomeworkListView[0]: مکالمه مقدماتی | تمرین 116 | مهلت: 1408/10/12", screen);
             Assert.Contains("HomeworkListView[16]: مکالمه مقدماتی | تمرین های درس سوم", screen); // 15 a page: the second page came
             Assert.DoesNotContain("موردی یافت نشد", screen);
 
@@ -97,7 +97,7 @@ namespace Solmedex.Tests
             Assert.StartsWith("%PDF", File.ReadAllText(download));
             run.Do("back");
 
-            Assert.Contains("FeedbackListView[1]: 2030/01/01 09:00 | نمونه درست | نمایش", run.Do("tap بازخورد"));
+            Assert.Contains("FeedbackListView[1]: 1408/10/12 09:00 | نمونه درست | نمایش", run.Do("tap بازخورد"));
             Assert.Contains("webview: " + run.Server.Url + "/Files/feedback1.pdf دانلود", run.Do("tap نمایش 0"));
         }
 
@@ -168,7 +168,7 @@ namespace Solmedex.Tests
         {
             using var run = new AppRun(r => r.Add("Edu_HomeWorkStudentFile",
                 "{\"HomeWorkStudentFile_ID\": 2, \"HomeWorkStudentFile_HomeWorkStudent_Ref\": 1, \"HomeWorkStudentFile_Date\": \"2030-01-01T10:00:00\", \"HomeWorkStudentFile_Path\": \"hw1.pdf\", \"HomeWorkStudentFile_MimeType\": \"application/pdf\"}"));
-            Assert.Contains("StdFilesListView[1]: 2030/01/01 10:00 | نمایش | حذف", OpenHomework(run, 0).Phone.Output);
+            Assert.Contains("StdFilesListView[1]: 1408/10/12 10:00 | نمایش | حذف", OpenHomework(run, 0).Phone.Output);
             var screen = run.Do("tap نمایش 0");
             Assert.Contains("lblTitle: نمایش فایل ارسالی شما", screen);
             Assert.Contains("webview: " + run.Server.Url + "/Files/answer1.jpg", screen);
@@ -178,7 +178,7 @@ namespace Solmedex.Tests
             Assert.Contains("StdFilesListView[1]", run.Do("answer no"));
             run.Do("tap حذف 0");
             screen = run.Do("answer yes");
-            Assert.Contains("StdFilesListView[0]: 2030/01/01 10:00", screen);
+            Assert.Contains("StdFilesListView[0]: 1408/10/12 10:00", screen);
             Assert.DoesNotContain("StdFilesListView[1]", screen);
             Assert.Equal(1, Count(run, "Edu_HomeWorkStudentFile", "HomeWorkStudentFile_HomeWorkStudent_Ref", 1));
         }
@@ -214,7 +214,7 @@ namespace Solmedex.Tests
             run.Login(Student);
             run.Do("menu کلاس های آنلاین");
             run.Do("select ClassesListView 0");
-            Assert.Contains("RecListView[1]: جلسه دوم | 2030/01/02 10:00", run.Do("tap جلسات ضبط شده 0"));
+            Assert.Contains("RecListView[1]: جلسه دوم | 1408/10/13 10:00", run.Do("tap جلسات ضبط شده 0"));
             Assert.Contains("RecListView[1]: video | 60 دقیقه", run.Do("select RecListView 1"));
             Assert.Contains("open: https://meet.example.org/video/rec-2", run.Do("select RecListView 1"));
             run.Do("back");
@@ -222,7 +222,7 @@ namespace Solmedex.Tests
             run.Do("back");
             var screen = run.Do("tap جلسات ضبط شده 1");
             Assert.Contains("== Solmedex.Student.AdobeRecords", screen);
-            Assert.Contains("RecListView[1]: ادوبی دوم | 2030/01/02 10:00", screen);
+            Assert.Contains("RecListView[1]: ادوبی دوم | 1408/10/13 10:00", screen);
             Assert.Contains("open: https://meet.example.org/p2rec/", run.Do("select RecListView 1"));
         }
 

@@ -163,7 +163,7 @@ namespace Solmedex.Tests
             Assert.Contains("== Solmedex.Student.RegPayments", screen);
             Assert.Contains("مانده:\n1,000,000\n", screen);
             Assert.Contains("PaymentsListView[0]: ", screen);
-            Assert.Contains("PaymentsListView[1]: 2026/01/05 | 500,000 | آنلاین | قسط دوم", screen);
+            Assert.Contains("PaymentsListView[1]: 1404/10/15 | 500,000 | آنلاین | قسط دوم", screen);
             Assert.Contains("== Solmedex.Student.CreditPaymentPage", run.Do("tap پرداخت"));
 
             run.Do("back");

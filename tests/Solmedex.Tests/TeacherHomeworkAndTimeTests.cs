@@ -71,7 +71,7 @@ namespace Solmedex.Tests
             run.Do("back");
             run.Do("back");
             screen = run.Do("tap تکالیف");
-            Assert.Contains("HomeworkListView[0]: تمرین درس چهارم و پنجم | مهلت: " + pc.ToDateTime(year, 1, 10, 17, 30, 0, 0).ToString("yyyy/MM/dd") + " 17:30", screen);
+            Assert.Contains("HomeworkListView[0]: تمرین درس چهارم و پنجم | مهلت: " + year + "/01/10 17:30", screen);
             Assert.Contains("HomeworkListView[1]: تمرین های درس سوم", screen);
         }
 
@@ -140,7 +140,7 @@ namespace Solmedex.Tests
             OpenHomeworks(run);
             var screen = run.Do("select HomeworkListView 0");
             Assert.Contains("HomeworkStudentListView[0]: دانشپذیر: 1 | تاریخ ارسال:", screen);
-            Assert.Contains("HomeworkStudentListView[1]: دانشپذیر: 5 | تاریخ ارسال: 2026/01/02 10:00 | انجام شده | پاسخ من", screen);
+            Assert.Contains("HomeworkStudentListView[1]: دانشپذیر: 5 | تاریخ ارسال: 1404/10/12 10:00 | انجام شده | پاسخ من", screen);
             screen = run.Do("select HomeworkStudentListView 0");
             Assert.Contains("تمرین ها را انجام دادم.", screen);
             Assert.Contains("StdFilesListView[0]:", screen);
@@ -278,7 +278,7 @@ namespace Solmedex.Tests
                 ""PersonelPayments_Minute"": 30, ""PersonelPayments_Description"": ""حق التدریس دی"", ""Payable"": 5000000, ""PricePaying"": 3000000, ""Remained"": 2000000}"));
             var screen = run.Do("menu حقوق و دستمزد");
             Assert.Contains("PaymentsListView[0]:", screen);
-            Assert.Contains("PaymentsListView[1]: از تاریخ: 2026/01/01 | تا تاریخ: 2026/01/31 | مبلغ: 3,000,000 | حق التدریس دی", screen);
+            Assert.Contains("PaymentsListView[1]: از تاریخ: 1404/10/11 | تا تاریخ: 1404/11/11 | مبلغ: 3,000,000 | حق التدریس دی", screen);
             screen = run.Do("select PaymentsListView 1");
             Assert.Contains("lblPeriod: از 1404/10/11 تا 1404/11/11", screen);
             Assert.Contains("lblTime: کارکرد: 20:30", screen);

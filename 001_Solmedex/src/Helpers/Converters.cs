@@ -71,4 +71,21 @@ namespace Solmedex.Helpers
             return "\uf00c";
         }
     }
+
+    // A date as the app shows it: the Persian date, and with a parameter (such as "HH:mm") its time too.
+    public class PersianDateConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (!(value is DateTime date))
+                return string.Empty;
+
+            return date.PersianDate() + (parameter == null ? "" : " " + date.ToString((string)parameter));
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+    }
 }
