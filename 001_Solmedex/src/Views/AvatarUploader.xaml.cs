@@ -4,7 +4,6 @@
  * that show the avatar (message "RefreshAvatar") to reload it. Show completes with true after a
  * save and with false on cancel.
  */
-using Plugin.Media;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -28,52 +27,12 @@ namespace Solmedex.Views
 
         private async void Handle_Clicked(object sender, System.EventArgs e)
         {
-            await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsPickPhotoSupported)
-            {
-                await DisplayAlert("خطا", "انتخاب عکس در دسترس نمی باشد", "تایید");
-                return;
-            }
-            _mediafile = await CrossMedia.Current.PickPhotoAsync();
-
-            if (_mediafile == null)
-                return;
-
-            imgPreview.Source = ImageSource.FromStream(() =>
-            {
-                return _mediafile.GetStream();
-            });
+            _mediafile = await PhotoChooser.PickAsync(this, imgPreview, _mediafile);
         }
 
         private async void Handle_Clicked_1(object sender, System.EventArgs e)
         {
-            await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
-            {
-                await DisplayAlert("خطا", "دوربین در دسترس نمی باشد", "تایید");
-                return;
-            }
-
-            _mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
-            {
-                Directory = "files",
-                SaveToAlbum = true,
-                CompressionQuality = 80,
-                CustomPhotoSize = 90,
-                PhotoSize = Plugin.Media.Abstractions.PhotoSize.MaxWidthHeight,
-                MaxWidthHeight = 2000,
-                DefaultCamera = Plugin.Media.Abstractions.CameraDevice.Front,
-                AllowCropping = true,
-
-            });
-
-            if (_mediafile == null)
-                return;
-
-            imgPreview.Source = ImageSource.FromStream(() =>
-            {
-                return _mediafile.GetStream();
-            });
+            _mediafile = await PhotoChooser.TakeAsync(this, imgPreview, _mediafile, Plugin.Media.Abstractions.CameraDevice.Front);
         }
 
         private async void Button_Clicked(object sender, System.EventArgs e)

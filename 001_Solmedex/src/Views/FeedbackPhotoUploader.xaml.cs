@@ -4,7 +4,6 @@
  * uploaded file name, the submission, the teacher and the current time. Callers set HwStudent_ID
  * and await Show, which completes with true once the feedback is saved and false on cancel.
  */
-using Plugin.Media;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -30,52 +29,12 @@ namespace Solmedex.Views
 
         private async void Handle_Clicked(object sender, System.EventArgs e)
         {
-            await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsPickPhotoSupported)
-            {
-                await DisplayAlert("خطا", "انتخاب عکس در دسترس نمی باشد", "تایید");
-                return;
-            }
-            _mediafile = await CrossMedia.Current.PickPhotoAsync();
-
-            if (_mediafile == null)
-                return;
-
-            imgPreview.Source = ImageSource.FromStream(() =>
-            {
-                return _mediafile.GetStream();
-            });
+            _mediafile = await PhotoChooser.PickAsync(this, imgPreview, _mediafile);
         }
 
         private async void Handle_Clicked_1(object sender, System.EventArgs e)
         {
-            await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
-            {
-                await DisplayAlert("خطا", "دوربین در دسترس نمی باشد", "تایید");
-                return;
-            }
-            _mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
-            {
-                Directory = "files",
-                SaveToAlbum = true,
-                CompressionQuality = 80,
-                CustomPhotoSize = 90,
-                PhotoSize = Plugin.Media.Abstractions.PhotoSize.MaxWidthHeight,
-                MaxWidthHeight = 2000,
-                DefaultCamera = Plugin.Media.Abstractions.CameraDevice.Rear,
-                AllowCropping = true,
-
-            });
-
-            if (_mediafile == null)
-                return;
-
-            imgPreview.Source = ImageSource.FromStream(() =>
-            {
-                return _mediafile.GetStream();
-            });
-
+            _mediafile = await PhotoChooser.TakeAsync(this, imgPreview, _mediafile, Plugin.Media.Abstractions.CameraDevice.Rear);
         }
 
         private async void Button_Clicked(object sender, System.EventArgs e)

@@ -4,7 +4,6 @@
  * "student" or "teacher"). A type that already has a file in AttachmentList gets the new file in
  * place of the old one. Show completes with true once the attachment is saved and false on cancel.
  */
-using Plugin.Media;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -57,52 +56,12 @@ namespace Solmedex.Views
 
         private async void Handle_Clicked(object sender, System.EventArgs e)
         {
-            await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsPickPhotoSupported)
-            {
-                await DisplayAlert("خطا", "انتخاب عکس در دسترس نمی باشد", "تایید");
-                return;
-            }
-            _mediafile = await CrossMedia.Current.PickPhotoAsync();
-
-            if (_mediafile == null)
-                return;
-
-            imgPreview.Source = ImageSource.FromStream(() =>
-            {
-                return _mediafile.GetStream();
-            });
+            _mediafile = await PhotoChooser.PickAsync(this, imgPreview, _mediafile);
         }
 
         private async void Handle_Clicked_1(object sender, System.EventArgs e)
         {
-            await CrossMedia.Current.Initialize();
-            if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
-            {
-                await DisplayAlert("خطا", "دوربین در دسترس نمی باشد", "تایید");
-                return;
-            }
-
-            _mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
-            {
-                Directory = "files",
-                SaveToAlbum = true,
-                CompressionQuality = 80,
-                CustomPhotoSize = 90,
-                PhotoSize = Plugin.Media.Abstractions.PhotoSize.MaxWidthHeight,
-                MaxWidthHeight = 2000,
-                DefaultCamera = Plugin.Media.Abstractions.CameraDevice.Rear,
-                AllowCropping = true,
-
-            });
-
-            if (_mediafile == null)
-                return;
-
-            imgPreview.Source = ImageSource.FromStream(() =>
-            {
-                return _mediafile.GetStream();
-            });
+            _mediafile = await PhotoChooser.TakeAsync(this, imgPreview, _mediafile, Plugin.Media.Abstractions.CameraDevice.Rear);
         }
 
         private async void Button_Clicked(object sender, System.EventArgs e)
