@@ -125,19 +125,29 @@ namespace Solmedex.Tests
         [Fact]
         public void AFileIsUploadedAndSavedToTheAnswerUnlessItsExtensionIsRefused()
         {
-            using var run = new AppRun();
+            // A homework not answered yet: the first upload makes the answer, the next ones join it.
+            using var run = new AppRun(r => r.Add("Edu_HomeWork",
+                "{\"HomeWork_ID\": 2, \"HomeWork_Class_Ref\": 1, \"HomeWork_HomeWork\": \"انشا بنویسید\", \"HomeWork_Deadline\": \"2030-01-01T18:00:00\"}"));
             OpenHomework(run, 0);
             run.Do("file " + Picked(run, "virus.exe", "x"));
             Assert.Contains("toast: این فایل با این پسوند مجاز نمی باشد", run.Do("tap ارسال فایل"));
-            Assert.Equal(1, Count(run, "Edu_HomeWorkStudentFile", "HomeWorkStudentFile_HomeWorkStudent_Ref", 1));
+            Assert.Single(run.Table("Edu_HomeWorkStudentFile"));
 
             run.Do("file " + Picked(run, "answer.txt", "my answer"));
             var screen = run.Do("tap ارسال فایل");
             Assert.Contains("alert: پیام | فایل با موفقیت ثبت شد | تایید", screen);
-            Assert.Contains("StdFilesListView[1]", screen);
+            Assert.Contains("StdFilesListView[0]", screen);
+            run.Do("answer yes");
+            run.Do("file " + Picked(run, "answer2.txt", "my second answer"));
+            run.Do("tap ارسال فایل");
+            Assert.Contains("StdFilesListView[1]", run.Do("answer yes"));
+
+            var answer = Assert.Single(run.Table("Edu_HomeWorkStudent"), s => Db.Num(s["HomeWorkStudent_HomeWork_Ref"]) == 2);
+            Assert.Equal(2, Count(run, "Edu_HomeWorkStudentFile", "HomeWorkStudentFile_HomeWorkStudent_Ref", (long)Db.Num(answer["HomeWorkStudent_ID"])));
             var saved = run.Table("Edu_HomeWorkStudentFile").Last();
-            Assert.Equal(1, Db.Num(saved["HomeWorkStudentFile_HomeWorkStudent_Ref"]));
-            Assert.Equal("my answer", File.ReadAllText(Path.Combine(run.Server.FilesFolder, (string)saved["HomeWorkStudentFile_Path"])));
+            Assert.Equal("my second answer", File.ReadAllText(Path.Combine(run.Server.FilesFolder, (string)saved["HomeWorkStudentFile_Path"])));
+            run.Do("back");
+            Assert.Contains("StdFilesListView[1]", run.Do("select HomeworkListView 0"));
         }
 
         [Fact]

@@ -326,6 +326,7 @@ namespace Solmedex.Student
                         var id = res.Content.ReadAsStringAsync().Result;
                         id = id.Replace("\\", "").Trim('"');
                         hwStudentId = Int64.Parse(id);
+                        HomeWorkStudent = await GetHomeworkStudent();
                     }
                     else
                     {
@@ -445,6 +446,7 @@ namespace Solmedex.Student
                         var id = res.Content.ReadAsStringAsync().Result;
                         id = id.Replace("\\", "").Trim('"');
                         hwStudentId = Int64.Parse(id);
+                        HomeWorkStudent = await GetHomeworkStudent();
                     }
                     else
                     {
