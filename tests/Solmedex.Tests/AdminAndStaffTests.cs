@@ -3,8 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using OxyPlot;
-using OxyPlot.Series;
 using Solmedex.Helpers;
 using Solmedex.Server;
 using Xamarin.Forms;
@@ -30,10 +28,9 @@ namespace Solmedex.Tests
             r.Add("CashPaymentCredit", "{\"Payment_ID\": 4, \"Payment_For\": \"reg\", \"Payment_For_Ref\": 3, \"Payment_Date\": \"" + Day(-3) + "\", \"Payment_Price\": 1500000}");
         }
 
-        // The page on top of the shell's detail, as the user sees it.
-        static T Visible<T>() where T : Page => (T)((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).CurrentPage;
-
-        static double[] Columns(PlotModel model) => ((ColumnSeries)model.Series.Single()).Items.Select(item => item.Value).ToArray();
+        // The 7-day registration chart's lines on the screen: its title, the days, the registrations of each.
+        static string Chart(params int[] counts) => "\nنمودار ثبت نام ۷ روز اخیر\n"
+            + string.Join(" | ", Enumerable.Range(-6, 7).Select(d => DateTime.Today.AddDays(d).PersianDate()[5..])) + "\n" + string.Join(" | ", counts) + "\n";
 
         // Opens a date field's MyDatePicker by tapping open, turns its pickers to date and confirms.
         static string PickDate(AppRun run, string open, DateTime date)
@@ -87,7 +84,7 @@ namespace Solmedex.Tests
             Assert.Contains("lblRegCount: 1", screen);
             Assert.Contains("lblIncome: 3,000,000 ریال", screen);
             Assert.Contains("lblNewRegCount: 1", screen);
-            Assert.Equal(new double[] { 0, 0, 0, 1, 0, 0, 1 }, Columns(Visible<Admin.AllBranchReport>().ModelChart));
+            Assert.Contains(Chart(0, 0, 0, 1, 0, 0, 1), screen);
 
             screen = PickDate(run, "تاریخ:", DateTime.Today.AddDays(-3));
             Assert.Contains("entDate: " + GlobalFunctions.PersianDate(DateTime.Today.AddDays(-3)), screen);
@@ -109,7 +106,7 @@ namespace Solmedex.Tests
             screen = run.Do("select BranchListView 1");
             Assert.Contains("== Solmedex.Admin.BranchReportPage", screen);
             Assert.Contains("ReportListView[0]: تعداد دانشپذیران: 1 | تعداد اساتید: 0 | تعداد دوره ها: 0 | تعداد تماس ها: 0 | ثبت نام جدید: 1 | درآمد: 3,000,000", screen);
-            Assert.Equal(new double[] { 0, 0, 0, 0, 0, 0, 1 }, Columns(Visible<Admin.BranchReportPage>().ModelChart));
+            Assert.Contains(Chart(0, 0, 0, 0, 0, 0, 1), screen);
         }
 
         [Fact]

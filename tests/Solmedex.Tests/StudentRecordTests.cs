@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
-using OxyPlot.Series;
-using Solmedex.Student;
 using Xamarin.Forms;
 using Xunit;
 
@@ -194,13 +192,11 @@ namespace Solmedex.Tests
             Assert.DoesNotContain("قبول", screen);
             screen = run.Do("pick pickerExams 1");
             Assert.Contains("pickerExams: تعیین سطح", screen);
-            Assert.Contains("مقایسه نمرات با بالاترین نمره کلاس", screen);
             Assert.Contains("ScoresListView[0]: شفاهی | نمره شما: 45 | بالاترین نمره کلاس: 45", screen);
             Assert.Contains("ScoresListView[1]: کتبی | نمره شما: 38 | بالاترین نمره کلاس: 49", screen);
             Assert.Contains("\nقبول\n", screen);
-            // The chart (no view draws it here): the student's scores beside the class's best.
-            var page = (RegScores)((NavigationPage)((FlyoutPage)Application.Current.MainPage).Detail).CurrentPage;
-            Assert.Equal(new[] { "45,38", "45,49" }, page.ModelChart.Series.Cast<ColumnSeries>().Select(c => string.Join(",", c.Items.Select(i => i.Value))));
+            // The chart: the student's scores beside the class's best.
+            Assert.Contains("\nمقایسه نمرات با بالاترین نمره کلاس\nOral | Written\n45 | 38\n45 | 49\n", screen);
         }
     }
 }
