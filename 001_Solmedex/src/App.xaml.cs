@@ -67,7 +67,7 @@ namespace Solmedex
             if (goMain)
                 Current.MainPage = new MainPage();
         }
-        async Task DownloadApp()
+        internal async Task DownloadApp()
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {

@@ -69,6 +69,7 @@ namespace Solmedex
                 {
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
                     await DisplayAlert("اخطار مهم", "لطفا نسخه جدید نرم افزار را دانلود نمایید", "تایید");
+                    await ((App)Application.Current).DownloadApp();
                     return;
                 }
                 var username = nCode.Trim();

@@ -126,8 +126,8 @@ namespace Solmedex.Tests
             PickDate(run, "stackBDate", DateTime.Today.AddDays(-1));
             screen = run.Do("tap btnReport");
             Assert.Contains("btnReport: مشاهده فیلتر", screen);
-            Assert.Contains("AttendListView[0]: حسن | کریمی | " + DateTime.Today.AddDays(-1).PersianDate() + " | 17:00", screen);
-            Assert.Contains("AttendListView[1]: حسن | کریمی | " + DateTime.Today.PersianDate() + " | 08:05", screen);
+            Assert.Contains("AttendListView[0]: حسن | کریمی | " + DateTime.Today.AddDays(-1).PersianDate() + " | خروج | 17:00", screen);
+            Assert.Contains("AttendListView[1]: حسن | کریمی | " + DateTime.Today.PersianDate() + " | ورود | 08:05", screen);
             Assert.DoesNotContain("AttendListView[2]", screen);
         }
 

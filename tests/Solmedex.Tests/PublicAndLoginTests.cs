@@ -79,6 +79,7 @@ namespace Solmedex.Tests
 
             run.Server.Values["Version"] = "6.2";
             run.Do("answer تایید");
+            Assert.Equal("Solmedex.apk", File.ReadAllText(Path.Combine(run.Phone.Folder, "Download", "Solmedex.apk")));
             ((JsonObject)run.Server.Values["Modules"])["Student"] = "0";
             Assert.Contains("alert: پیام | ماٰژول دانشپذیران فعال نمی باشد", run.Do("tap ورود"));
         }
