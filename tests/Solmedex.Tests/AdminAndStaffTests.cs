@@ -5,7 +5,6 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Solmedex.Helpers;
 using Solmedex.Server;
-using Xamarin.Forms;
 using Xunit;
 
 namespace Solmedex.Tests
