@@ -52,6 +52,8 @@ namespace Solmedex.Droid
 
         public static Phone Start(string serverUrl, string settingsPath = null)
         {
+            // A request's answer comes back on a pool thread, which the wait can't see: start with enough of them.
+            ThreadPool.SetMinThreads(32, 32);
             Current?.Dispose();
             GC.Collect(); // so that MessagingCenter lets go of an earlier app's pages
             GC.WaitForPendingFinalizers();
