@@ -64,17 +64,17 @@ namespace Solmedex
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 ApiUsers apiUsers = new ApiUsers();
                 ApiBase apiBase = new ApiBase();
-                var version = await apiBase.GetVersionAsync();
-                if (ApiBase.AppVersion != version)
-                {
-                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                    await DisplayAlert("اخطار مهم", "لطفا نسخه جدید نرم افزار را دانلود نمایید", "تایید");
-                    await ((App)Application.Current).DownloadApp();
-                    return;
-                }
-                var username = nCode.Trim();
                 try
                 {
+                    var version = await apiBase.GetVersionAsync();
+                    if (ApiBase.AppVersion != version)
+                    {
+                        DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                        await DisplayAlert("اخطار مهم", "لطفا نسخه جدید نرم افزار را دانلود نمایید", "تایید");
+                        await ((App)Application.Current).DownloadApp();
+                        return;
+                    }
+                    var username = nCode.Trim();
                     var result = await apiUsers.LoginAsync(username, pass);
                     
                     if (!string.IsNullOrEmpty(result))

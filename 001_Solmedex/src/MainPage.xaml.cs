@@ -38,7 +38,7 @@ namespace Solmedex
                 if (await DisplayAlert("اخطار", "آیا می خواهید از برنامه خارج شوید؟", "بله", "خیر"))
                 {
                     Process.GetCurrentProcess().CloseMainWindow();
-                    Process.GetCurrentProcess().Close();
+                    Process.GetCurrentProcess().Kill();
                 }
             }
             else if (item.CommandName == "dashboard")

@@ -42,7 +42,7 @@ namespace Solmedex.Droid
 
         internal bool Loading { get; set; }
 
-        // The phone's folder: the settings file, downloads (Download) and the app's storage.
+        // The phone's folder: the settings file, downloads (Download), the keystore (SecureStorage) and the app's storage.
         public string Folder { get; private set; }
 
         // What the start or the last command printed: what happened, then the screen.
@@ -61,6 +61,7 @@ namespace Solmedex.Droid
             settingsPath = Path.GetFullPath(settingsPath ?? Path.Combine(Path.GetTempPath(), "solmedex-phone", "settings.json"));
             phone.Folder = Directory.CreateDirectory(Path.GetDirectoryName(settingsPath)).FullName;
             CrossSettings.FilePath = settingsPath;
+            SecureStorage.Folder = Path.Combine(phone.Folder, "SecureStorage");
             CrossDownloadManager.DownloadFolder = Path.Combine(phone.Folder, "Download");
             CrossSettings.Current.AddOrUpdateValue("API_URL", serverUrl.TrimEnd('/'));
             CrossSettings.Current.AddOrUpdateValue("Web_URL", serverUrl.TrimEnd('/'));

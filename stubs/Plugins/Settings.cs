@@ -1,5 +1,5 @@
 // Stand-in for the Xam.Plugins.Settings package (not served here): CrossSettings.Current keeps the values
-// in a JSON file whose path the phone stand-in sets (FilePath), so they last between starts.
+// in a JSON file whose path the phone stand-in sets (FilePath), so they last between starts; Remove deletes a key.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +15,7 @@ namespace Plugin.Settings.Abstractions
         DateTime GetValueOrDefault(string key, DateTime defaultValue, string fileName = null);
         bool AddOrUpdateValue(string key, string value, string fileName = null);
         bool AddOrUpdateValue(string key, DateTime value, string fileName = null);
+        void Remove(string key, string fileName = null);
     }
 }
 
@@ -45,12 +46,15 @@ namespace Plugin.Settings
                     ?? new Dictionary<string, string>();
             }
 
-            bool Save(string key, string value)
+            bool Save(string key, string value, bool remove = false)
             {
                 lock (gate)
                 {
                     var values = Load();
-                    values[key] = value;
+                    if (remove)
+                        values.Remove(key);
+                    else
+                        values[key] = value;
                     if (!string.IsNullOrEmpty(FilePath))
                         File.WriteAllText(FilePath, JsonConvert.SerializeObject(values, Formatting.Indented));
                     return true;
@@ -74,6 +78,8 @@ namespace Plugin.Settings
 
             public bool AddOrUpdateValue(string key, DateTime value, string fileName = null) =>
                 Save(key, value.ToString("o", CultureInfo.InvariantCulture));
+
+            public void Remove(string key, string fileName = null) => Save(key, null, true);
         }
     }
 }

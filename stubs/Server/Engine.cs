@@ -17,6 +17,8 @@ public sealed class Db
     public Dictionary<string, JsonArray> Tables { get; } = new(StringComparer.OrdinalIgnoreCase);
     public JsonObject Values { get; private set; } = new();
     public string Files { get; }
+    /// <summary>Set by code among the tests: the status a request is answered with instead of its route (0: none).</summary>
+    public Func<HttpRequest, int>? Fault { get; set; }
 
     // Key columns that do not follow "<table without prefix>_ID".
     static readonly Dictionary<string, string> Keys = new(StringComparer.OrdinalIgnoreCase)

@@ -45,6 +45,11 @@ public static class ServerHost
     {
         var req = http.Request;
         var path = req.Path.Value ?? "/";
+        if (db.Fault?.Invoke(req) is int fault and > 0)
+        {
+            await Results.Text(fault + " " + ReasonPhrases.GetReasonPhrase(fault), statusCode: fault).ExecuteAsync(http);
+            return;
+        }
         if (await Web.Serve(http, db)) return;
         string text;
         using (var reader = new StreamReader(req.Body, Encoding.UTF8)) text = await reader.ReadToEndAsync();
@@ -103,6 +108,8 @@ public sealed class RunningServer(WebApplication app, Db db, string url)
     /// <summary>Hold this while touching the tables from outside the server.</summary>
     public object Sync => db;
     public string FilesFolder => db.Files;
+    /// <summary>Answers each request for which this gives a status (401, 500, ...) with that status alone, as an expired token or a failing back end would.</summary>
+    public Func<HttpRequest, int>? Fault { get => db.Fault; set => db.Fault = value; }
 
     /// <summary>Ends when the process is told to stop (Ctrl+C, SIGTERM).</summary>
     public Task WaitForShutdownAsync() => app.WaitForShutdownAsync();

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Essentials, the device: the served package's portable build only throws. The
-// network is always up; Launcher reports what it opens to the phone stand-in (Opened), and the file
-// picker returns the file that the phone was told to pick next (NextFile).
+// network is always up; Launcher reports what it opens to the phone stand-in (Opened), the file
+// picker returns the file that the phone was told to pick next (NextFile), and secure storage (the
+// device's keystore) keeps each value in a file of its own in a folder that the phone names.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -83,6 +84,25 @@ namespace Xamarin.Essentials
             var path = NextFile;
             NextFile = null;
             return Task.FromResult(path == null ? null : new FileResult(path));
+        }
+    }
+
+    public static class SecureStorage
+    {
+        // The folder the values are kept in, set by the phone stand-in.
+        public static string Folder { get; set; }
+
+        public static Task<string> GetAsync(string key)
+        {
+            var file = Path.Combine(Folder, key);
+            return Task.FromResult(File.Exists(file) ? File.ReadAllText(file) : null);
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            Directory.CreateDirectory(Folder);
+            File.WriteAllText(Path.Combine(Folder, key), value);
+            return Task.CompletedTask;
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json.Nodes;
 using Solmedex.Droid;
 using Solmedex.Server;
@@ -34,6 +36,30 @@ namespace Solmedex.Tests
             Do("type EntryNCode " + user);
             Do("type EntryPassword " + password);
             return Do("tap ورود");
+        }
+
+        // The phone as the README starts it, in a process of its own, given these commands: what it
+        // printed, if the app ended it within a minute while its standard input stayed open, else null.
+        public string EndsAfter(params string[] commands)
+        {
+            var output = new StringBuilder();
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, StandardInputEncoding = new UTF8Encoding(false) };
+            foreach (var arg in new[] { Path.Combine(AppContext.BaseDirectory, "Phone.dll"), "--server", Server.Url, "--settings", Path.Combine(folder, "process", "settings.json") })
+                start.ArgumentList.Add(arg);
+            using var process = Process.Start(start);
+            process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            process.BeginOutputReadLine();
+            foreach (var command in commands)
+                process.StandardInput.WriteLine(command);
+            process.StandardInput.Flush();
+            if (!process.WaitForExit(60000))
+            {
+                process.Kill(true);
+                return null;
+            }
+            process.WaitForExit();
+            lock (output)
+                return output.ToString();
         }
 
         public JsonArray Table(string name) => Server.Tables[name];

@@ -12,16 +12,22 @@ namespace Solmedex.Tests
         static JsonObject Settings(AppRun run) =>
             (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(run.Phone.Folder, "settings.json")));
 
+        // The password as the phone's secure storage keeps it.
+        static string SecurePassword(string folder) => File.ReadAllText(Path.Combine(folder, "SecureStorage", "Password"));
+
         [Fact]
         public void StartShowsThePublicHomeAndRenewsATokenAboutToExpire()
         {
-            using var run = new AppRun(settings: file => File.WriteAllText(file, new JsonObject
+            using var run = new AppRun(settings: file =>
             {
-                ["Username"] = "1234567890",
-                ["Password"] = "123",
-                ["AccessToken"] = "old",
-                ["AccessTokenExpiration"] = DateTime.UtcNow.AddMinutes(30).ToString("o"),
-            }.ToJsonString()));
+                File.WriteAllText(file, new JsonObject
+                {
+                    ["Username"] = "1234567890",
+                    ["AccessToken"] = "old",
+                    ["AccessTokenExpiration"] = DateTime.UtcNow.AddMinutes(30).ToString("o"),
+                }.ToJsonString());
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(file), "SecureStorage")).FullName, "Password"), "123");
+            });
 
             Assert.Contains("== Solmedex.MainPageDetail", run.Phone.Output);
             Assert.Contains("MenuItemsListView[1]: ورود", run.Do("tap btnMenu"));
@@ -37,6 +43,7 @@ namespace Solmedex.Tests
             Assert.Contains("== Solmedex.MainPageDetail", run.Do("menu پیشخوان"));
             Assert.Contains("open: " + run.Server.Url + "/Help/App/index.html", run.Do("menu راهنما"));
             Assert.Contains("alert: اخطار | آیا می خواهید از برنامه خارج شوید؟ | بله / خیر", run.Do("menu خروج"));
+            Assert.Contains("> answer yes", run.EndsAfter("menu خروج", "answer yes") ?? "(still running)");
         }
 
         [Fact]
@@ -67,6 +74,8 @@ namespace Solmedex.Tests
             Assert.Contains(figure, screen);
             Assert.Contains("btnMessage: پیام ها\n1\n", screen);
             Assert.Equal(roleKind, (string)Settings(run)["RoleKind"]);
+            Assert.False(Settings(run).ContainsKey("Password"));
+            Assert.Equal("123", SecurePassword(run.Phone.Folder));
             if (roleKind != "4")
                 Assert.Contains(shown, run.Do("tap btnMenu"));
         }
@@ -74,8 +83,13 @@ namespace Solmedex.Tests
         [Fact]
         public void LoginStopsOnAnotherServerVersionOrAModuleSwitchedOff()
         {
-            using var run = new AppRun(r => r.Server.Values["Version"] = "6.1");
-            Assert.Contains("alert: اخطار مهم | لطفا نسخه جدید نرم افزار را دانلود نمایید", run.Login("1234567890"));
+            using var run = new AppRun(r => r.Server.Fault = q => q.Path.Value.EndsWith("GetVersion") ? 500 : 0);
+            var screen = run.Login("1234567890");
+            Assert.DoesNotContain("UNHANDLED", screen);
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            run.Server.Fault = null;
+            run.Server.Values["Version"] = "6.1";
+            Assert.Contains("alert: اخطار مهم | لطفا نسخه جدید نرم افزار را دانلود نمایید", run.Do("tap ورود"));
 
             run.Server.Values["Version"] = "6.2";
             run.Do("answer تایید");
@@ -130,7 +144,8 @@ namespace Solmedex.Tests
             var settings = Settings(run);
             Assert.Equal("", (string)settings["AccessToken"]);
             Assert.Equal("0", (string)settings["Customer_ID"]);
-            Assert.Equal("", (string)settings["Password"]);
+            Assert.False(settings.ContainsKey("Password"));
+            Assert.Equal("", SecurePassword(run.Phone.Folder));
         }
 
         [Theory]
@@ -142,6 +157,7 @@ namespace Solmedex.Tests
             using var run = new AppRun();
             run.Login(user);
             Assert.Contains("alert: اخطار! | آیا مایل به خروج از برنامه هستید؟ | بله / خیر", run.Do("back"));
+            Assert.Contains("> answer yes", run.EndsAfter("menu ورود", "type EntryNCode " + user, "type EntryPassword 123", "tap ورود", "back", "answer yes") ?? "(still running)");
         }
     }
 }

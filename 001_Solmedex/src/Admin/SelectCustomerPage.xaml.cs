@@ -98,7 +98,7 @@ namespace Solmedex.Admin
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
                 if (ex.Message.Contains("401"))
                 {
-                    await Navigation.PushAsync(new Login());
+                    await Navigation.PushModalAsync(new NavigationPage(new Login()));
                 }
                 else
                     DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");

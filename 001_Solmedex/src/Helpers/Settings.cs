@@ -1,14 +1,16 @@
 /*
  * Wraps the platform key-value settings store in static properties, so login data, ids and display
- * options persist between app runs. Every getter reads the store again and every setter writes
- * straight through; this class caches nothing. Each key is the property's own name through nameof,
- * so renaming a property leaves the stored value under the old key, where it is no longer read.
+ * options persist between app runs; the password alone is kept in the device's secure storage. Every
+ * getter reads the store again and every setter writes straight through; this class caches nothing.
+ * Each key is the property's own name through nameof, so renaming a property leaves the stored value
+ * under the old key, where it is no longer read.
  * Text values default to empty, while id and flag values default to the string "0", which is also
  * what logout writes back to the id keys.
  */
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 using System;
+using Xamarin.Essentials;
 
 namespace Solmedex.Helpers
 {
@@ -44,15 +46,20 @@ namespace Solmedex.Helpers
             }
         }
 
+        /// <summary>
+        /// Kept in the device's secure storage, not in the settings store; setting it also removes a
+        /// copy that an earlier version left in the settings store.
+        /// </summary>
         public static string Password
         {
             get
             {
-                return AppSettings.GetValueOrDefault(nameof(Password), string.Empty);
+                return SecureStorage.GetAsync(nameof(Password)).Result ?? string.Empty;
             }
             set
             {
-                AppSettings.AddOrUpdateValue(nameof(Password), value);
+                SecureStorage.SetAsync(nameof(Password), value).Wait();
+                AppSettings.Remove(nameof(Password));
             }
         }
 

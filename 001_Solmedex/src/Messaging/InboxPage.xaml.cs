@@ -1,6 +1,7 @@
 using Plugin.Badge.Abstractions;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Solmedex.Model.Tables;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -61,18 +62,31 @@ namespace Solmedex.Messaging
                     {
                         OnLoadMore = async () =>
                         {
+                            try
+                            {
+                                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                                IsBusy = true;
+                                var page = Items.Count / PageSize;
+                                page += 1;
 
-                            DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                            IsBusy = true;
-                            var page = Items.Count / PageSize;
-                            page += 1;
-
-                            var items = await apiUser.SelectUserMessagesAsync(page.ToString(), PageSize.ToString(), Helpers.Settings.User_ID, "1", Helpers.Settings.Company_ID, "0", Helpers.Settings.AccessToken);
+                                var items = await apiUser.SelectUserMessagesAsync(page.ToString(), PageSize.ToString(), Helpers.Settings.User_ID, "1", Helpers.Settings.Company_ID, "0", Helpers.Settings.AccessToken);
 
 
-                            IsBusy = false;
-                            DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                            return items;
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                // after a delete the page also holds rows that are loaded already
+                                return items.Where(x => !Items.Any(y => y.MessageUser_ID == x.MessageUser_ID));
+                            }
+                            catch (Exception ex)
+                            {
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                if (!ex.Message.Contains("401"))
+                                {
+                                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + ex.Message);
+                                }
+                                return new List<Pub_MessageUser>();
+                            }
                         },
                         OnCanLoadMore = () =>
                         {

@@ -209,6 +209,7 @@ namespace Solmedex.Messaging
                                     MessageFile_FileName = uploadResult,
                                     MessageFile_Size = mystream.Length
                                 };
+                                mystream.Dispose();
 
                                 var MessageFileResult = await apiConnection.InsertMessageFileAsync(newMessageFile, Settings.AccessToken);
                                 if (MessageFileResult.IsSuccessStatusCode)

@@ -167,6 +167,7 @@ namespace Solmedex.Messaging
                                     MessageFile_FileName = filename,
                                     MessageFile_Size = fs.Length
                                 };
+                                fs.Dispose();
                                 var repFI = await service.InsertMessageFileAsync(messagefile, Settings.AccessToken);
                                 if (repFI.IsSuccessStatusCode)
                                 {

@@ -16,7 +16,7 @@ namespace Solmedex.Messaging
         TaskCompletionSource<List<Recipient>> _tcs;
         INavigation navi;
         private bool checkAll;
-        List<Recipient> RecipientList { get; set; }
+        List<Recipient> RecipientList { get; set; } = new List<Recipient>();
         private List<Recipient> FirstRecipientList { get; set; }
         public string ClassID;
         public bool FooterIsVisible
@@ -91,7 +91,7 @@ namespace Solmedex.Messaging
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
                 if (ex.Message.Contains("401"))
                 {
-                    await Navigation.PushAsync(new Login());
+                    await Navigation.PushModalAsync(new NavigationPage(new Login()));
                 }
                 else
                 {
@@ -107,7 +107,7 @@ namespace Solmedex.Messaging
 
             var isChecked = item.Checked;
             item.Checked = !isChecked;
-            var userChecked = RecipientList.FirstOrDefault(x => x.User_ID == item.User_ID);
+            var userChecked = RecipientList.FirstOrDefault(x => x == item);
             if (userChecked != null)
             {
                 int index = RecipientList.IndexOf(userChecked);

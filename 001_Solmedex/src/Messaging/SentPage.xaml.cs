@@ -13,6 +13,7 @@ using Solmedex.Model.Tables;
 using Solmedex.Services;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Extended;
@@ -79,21 +80,35 @@ namespace Solmedex.Messaging
                     {
                         OnLoadMore = async () =>
                         {
-                            DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                            try
+                            {
+                                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
-                            IsBusy = true;
-                            // load the next page
-                            var page = Items.Count / PageSize;
-                            // Pages are numbered from 1: with 30 rows loaded, 30 / 15 = 2, so page
-                            // 3 is requested.
-                            page++;
-                            var items = await api.SelectUserMessagesAsync(page.ToString(), PageSize.ToString(), Settings.User_ID, "2", Settings.Company_ID, "0", Settings.AccessToken);
+                                IsBusy = true;
+                                // load the next page
+                                var page = Items.Count / PageSize;
+                                // Pages are numbered from 1: with 30 rows loaded, 30 / 15 = 2, so page
+                                // 3 is requested.
+                                page++;
+                                var items = await api.SelectUserMessagesAsync(page.ToString(), PageSize.ToString(), Settings.User_ID, "2", Settings.Company_ID, "0", Settings.AccessToken);
 
-                            IsBusy = false;
-                            DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
 
-                            // return the items that need to be added
-                            return items;
+                                // return the items that need to be added: after a delete the page
+                                // also holds rows that are loaded already
+                                return items.Where(x => !Items.Any(y => y.MessageUser_ID == x.MessageUser_ID));
+                            }
+                            catch (Exception ex)
+                            {
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                if (!ex.Message.Contains("401"))
+                                {
+                                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + ex.Message);
+                                }
+                                return new List<Pub_MessageUser>();
+                            }
                         },
                         OnCanLoadMore = () =>
                         {

@@ -123,6 +123,10 @@ namespace Solmedex.Messaging
                             string msg = "متاسفانه خطایی رخ داده است" + e.Message;
                             DependencyService.Get<IMessage>().LongTime(msg);
                         }
+                        else
+                        {
+                            await Navigation.PushAsync(new Login());
+                        }
 
                     }
 

@@ -2,6 +2,7 @@ using Solmedex.Helpers;
 using Solmedex.Model.Tables;
 using Solmedex.Services;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -53,15 +54,28 @@ namespace Solmedex.Requests
                     {
                         OnLoadMore = async () =>
                         {
-                            DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                            IsBusy = true;
-                            int pageNumber = Items.Count / PageSize;
-                            pageNumber++;
+                            try
+                            {
+                                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                                IsBusy = true;
+                                int pageNumber = Items.Count / PageSize;
+                                pageNumber++;
 
-                            var items = await apiUsers.SelectAllRequestAsync(pageNumber.ToString(), PageSize.ToString(), Settings.Branch_ID, customerId, userId, Settings.AccessToken);
-                            IsBusy = false;
-                            DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                            return items;
+                                var items = await apiUsers.SelectAllRequestAsync(pageNumber.ToString(), PageSize.ToString(), Settings.Branch_ID, customerId, userId, Settings.AccessToken);
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                return items;
+                            }
+                            catch (Exception e)
+                            {
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                if (!e.Message.Contains("401"))
+                                {
+                                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + e.Message);
+                                }
+                                return new List<Model.Tables.Req_Request>();
+                            }
                         },
                         OnCanLoadMore = () =>
                         {

@@ -23,7 +23,7 @@ namespace Solmedex.Services
 
 
             var response = await client.GetStringAsync(Settings.API_URL + "/api/Admin/GetAdminCompanyID?" +
-              "username=" + username);
+              "username=" + System.Net.WebUtility.UrlEncode(username));
 
             return long.Parse(response);
         }
@@ -116,7 +116,7 @@ namespace Solmedex.Services
             var response = await client.GetStringAsync(Settings.API_URL + "/api/admin/SelectAllBranchCustomer?" +
               "companyId=" + companyId +
               "&branchId=" + branchId +
-              "&keyword=" + keyword);
+              "&keyword=" + System.Net.WebUtility.UrlEncode(keyword));
 
             var counter = JsonConvert.DeserializeObject<List<Pub_Customer>>(response);
 

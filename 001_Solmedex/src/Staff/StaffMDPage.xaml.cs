@@ -96,7 +96,7 @@ namespace Solmedex.Staff
                         if (result)
                         {
                             System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
-                            System.Diagnostics.Process.GetCurrentProcess().Close();
+                            System.Diagnostics.Process.GetCurrentProcess().Kill();
                         }
                     });
                     return true;

@@ -118,6 +118,8 @@ namespace Solmedex.Student
             }
             catch (Exception ex)
             {
+                // A class loaded only in part can't be registered.
+                clsModel = null;
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
                 if (ex.Message.Contains("401"))
                 {
@@ -317,7 +319,7 @@ namespace Solmedex.Student
         private async void btnDiscount_Clicked(object sender, EventArgs e)
         {
             string DiscountCode = entDiscountCode.Text;
-            if (DiscountCode == "")
+            if (string.IsNullOrEmpty(DiscountCode))
             {
                 DependencyService.Get<IMessage>().ShortTime("کد تخفیف را وارد نمایید");
                 return;

@@ -75,6 +75,7 @@ namespace Solmedex.Student
             }
             catch (Exception)
             {
+                DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
                 return;
             }
             finally

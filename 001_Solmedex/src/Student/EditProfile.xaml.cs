@@ -383,16 +383,30 @@ namespace Solmedex.Student
             if (result == false)
                 return;
 
-            var _apiCustomer = new ApiCustomer();
-            var customerPhoneId = Convert.ToInt64(((sender as Button).CommandParameter).ToString());
-            var deleteResult = await _apiCustomer.DeleteCustomerPhoneAsync(customerPhoneId.ToString(), Settings.AccessToken);
-            if (deleteResult == "1")
+            try
             {
-                await GetPhones();
+                var _apiCustomer = new ApiCustomer();
+                var customerPhoneId = Convert.ToInt64(((sender as Button).CommandParameter).ToString());
+                var deleteResult = await _apiCustomer.DeleteCustomerPhoneAsync(customerPhoneId.ToString(), Settings.AccessToken);
+                if (deleteResult == "1")
+                {
+                    await GetPhones();
+                }
+                else
+                {
+                    await DisplayAlert("پیام", deleteResult, "تایید");
+                }
             }
-            else
+            catch (Exception x)
             {
-                await DisplayAlert("پیام", deleteResult, "تایید");
+                if (x.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + x.Message);
+                }
             }
         }
 
@@ -583,10 +597,25 @@ namespace Solmedex.Student
                 customer.Customer_Job_Ref = (JobPicker.SelectedItem as Pub_Job).Job_ID;
 
 
-            var _apiCustomer = new ApiCustomer();
-            var updateResult = await _apiCustomer.UpdateCustomerAsync(Settings.Customer_ID, Settings.Branch_ID, customer, Settings.AccessToken);
-            DependencyService.Get<ILodingPageService>().HideLoadingPage();
-            await DisplayAlert("پیام", updateResult, "تایید");
+            try
+            {
+                var _apiCustomer = new ApiCustomer();
+                var updateResult = await _apiCustomer.UpdateCustomerAsync(Settings.Customer_ID, Settings.Branch_ID, customer, Settings.AccessToken);
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                await DisplayAlert("پیام", updateResult, "تایید");
+            }
+            catch (Exception x)
+            {
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                if (x.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + x.Message);
+                }
+            }
         }
 
         private async void btnAddHistory_Clicked(object sender, EventArgs e)
@@ -611,16 +640,30 @@ namespace Solmedex.Student
             if (result == false)
                 return;
 
-            var _apiCustomer = new ApiCustomer();
-            var customerHistoryId = Convert.ToInt64(((sender as Button).CommandParameter).ToString());
-            var deleteResult = await _apiCustomer.DeleteEducationHistoryAsync(customerHistoryId.ToString(), Settings.AccessToken);
-            if (deleteResult == "1")
+            try
             {
-                await GetHistory();
+                var _apiCustomer = new ApiCustomer();
+                var customerHistoryId = Convert.ToInt64(((sender as Button).CommandParameter).ToString());
+                var deleteResult = await _apiCustomer.DeleteEducationHistoryAsync(customerHistoryId.ToString(), Settings.AccessToken);
+                if (deleteResult == "1")
+                {
+                    await GetHistory();
+                }
+                else
+                {
+                    await DisplayAlert("پیام", deleteResult, "تایید");
+                }
             }
-            else
+            catch (Exception x)
             {
-                await DisplayAlert("پیام", deleteResult, "تایید");
+                if (x.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + x.Message);
+                }
             }
         }
 

@@ -501,29 +501,36 @@ namespace Solmedex.Student
                 var answer = await DisplayAlert("اخطار", "آیا این فایل حذف شود؟", "بله", "خیر");
                 if (answer)
                 {
-                    var _apiStudent = new ApiStudent();
-                    var id = (Int64.Parse((sender as Button).CommandParameter.ToString()));
-                    var res = await _apiStudent.DeleteHomeworkStudentFileAsync(id.ToString(), Settings.AccessToken);
-                    if (res.IsSuccessStatusCode)
+                    try
                     {
-                        try
+                        var _apiStudent = new ApiStudent();
+                        var id = (Int64.Parse((sender as Button).CommandParameter.ToString()));
+                        var res = await _apiStudent.DeleteHomeworkStudentFileAsync(id.ToString(), Settings.AccessToken);
+                        if (res.IsSuccessStatusCode)
                         {
-                            DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
-                            DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                            await GetHomeworkStudentFiles();
-                            DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                            try
+                            {
+                                DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
+                                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                                await GetHomeworkStudentFiles();
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                            }
+                            catch (Exception err)
+                            {
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + err.Message);
+                            }
                         }
-                        catch (Exception err)
+                        else
                         {
-                            DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                            DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + err.Message);
+                            var message = res.Content.ReadAsStringAsync().Result;
+                            message = message.Replace("\\", "").Trim('"');
+                            await DisplayAlert("پیام", message, "تایید");
                         }
                     }
-                    else
+                    catch (Exception err)
                     {
-                        var message = res.Content.ReadAsStringAsync().Result;
-                        message = message.Replace("\\", "").Trim('"');
-                        await DisplayAlert("پیام", message, "تایید");
+                        DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + err.Message);
                     }
                 }
             }

@@ -95,22 +95,39 @@ namespace Solmedex.Student
                     {
                         OnLoadMore = async () =>
                         {
-                            DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                            string classId = (pickerClasses.SelectedItem as Registration).Registration_Class_Ref.ToString();
-                            
-                            ApiStudent apiStudent = new ApiStudent();
-                            var count = await apiStudent.GetStudentHomeworksCountAsync(Settings.Customer_ID, Settings.Branch_ID, classId, Settings.AccessToken);
-                            ItemsCount = count;
-                            FooterIsVisible = ItemsCount == 0;
-                            IsBusy = true;
+                            try
+                            {
+                                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                                string classId = (pickerClasses.SelectedItem as Registration).Registration_Class_Ref.ToString();
 
-                            var page = Items.Count / PageSize;
-                            page++;
-                            var items = await apiStudent.SelectStudentHomeworksAsync(page.ToString(), PageSize.ToString(), Settings.Customer_ID, Settings.Branch_ID, classId, Settings.AccessToken);
+                                ApiStudent apiStudent = new ApiStudent();
+                                var count = await apiStudent.GetStudentHomeworksCountAsync(Settings.Customer_ID, Settings.Branch_ID, classId, Settings.AccessToken);
+                                ItemsCount = count;
+                                FooterIsVisible = ItemsCount == 0;
+                                IsBusy = true;
 
-                            IsBusy = false;
-                            DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                            return items;
+                                var page = Items.Count / PageSize;
+                                page++;
+                                var items = await apiStudent.SelectStudentHomeworksAsync(page.ToString(), PageSize.ToString(), Settings.Customer_ID, Settings.Branch_ID, classId, Settings.AccessToken);
+
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                return items;
+                            }
+                            catch (Exception e2)
+                            {
+                                IsBusy = false;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                if (e2.Message.Contains("401"))
+                                {
+                                    await Navigation.PushAsync(new Login());
+                                }
+                                else
+                                {
+                                    DependencyService.Get<IMessage>().ShortTime("متاسفانه خطایی رخ داده است");
+                                }
+                                return new List<Edu_HomeWork>();
+                            }
                         },
                         OnCanLoadMore = () => Items.Count < ItemsCount
                     };

@@ -116,56 +116,71 @@ namespace Solmedex.Student
 		{
 			if (pickerDepartment.SelectedItem != null)
 			{
-				pnlMessage.IsVisible = false;
-				ExamSetting = null;
-				DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-				ApiBase api = new ApiBase();
-				string depId = (pickerDepartment.SelectedItem as Pub_Department).Department_ID.ToString();
-				var exams = await api.SelectAllExamSettingAsync(Settings.Branch_ID);
-				var examlst = exams.Where(x => x.FreeExamSetting_Department_Ref == long.Parse(depId) || x.FreeExamSetting_Department_Ref == null).OrderByDescending(y=>y.FreeExamSetting_Department_Ref);
-				if (examlst.Count() > 0)
+				try
 				{
-					ExamSetting = examlst.First();
-				}
-				if (ExamSetting != null)
-				{
-					var terms = await api.SelectAllExamTermAsync(Settings.Branch_ID, ExamSetting.FreeExamSetting_ID.ToString());
-					if (ExamSetting.FreeExamSetting_BeginDate > DateTime.Now | ExamSetting.FreeExamSetting_EndDate < DateTime.Now)
+					pnlMessage.IsVisible = false;
+					ExamSetting = null;
+					DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+					ApiBase api = new ApiBase();
+					string depId = (pickerDepartment.SelectedItem as Pub_Department).Department_ID.ToString();
+					var exams = await api.SelectAllExamSettingAsync(Settings.Branch_ID);
+					var examlst = exams.Where(x => x.FreeExamSetting_Department_Ref == long.Parse(depId) || x.FreeExamSetting_Department_Ref == null).OrderByDescending(y=>y.FreeExamSetting_Department_Ref);
+					if (examlst.Count() > 0)
 					{
-						lblMessage.Text = "زمان فعال بودن ثبت نام از " + ExamSetting.FreeExamSetting_BeginDate.PersianDate() + " ساعت " + ExamSetting.FreeExamSetting_BeginDate.ToString("HH:mm") + " تا " + ExamSetting.FreeExamSetting_EndDate.PersianDate() + " ساعت " + ExamSetting.FreeExamSetting_EndDate.ToString("HH:mm") + " می باشد.";
-						pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
-						pnlMessage.IsVisible = true;
-						DependencyService.Get<ILodingPageService>().HideLoadingPage();
-						return;
+						ExamSetting = examlst.First();
 					}
-					if (ExamSetting.FreeExamSetting_PreventDebtor)
+					if (ExamSetting != null)
 					{
-						ApiStudent apist= new ApiStudent(); 
-						var debt = await apist.GetStudentDebtDemandAsync(Settings.Customer_ID,Settings.Branch_ID,Settings.AccessToken);
-						if (debt.Result>0)
+						var terms = await api.SelectAllExamTermAsync(Settings.Branch_ID, ExamSetting.FreeExamSetting_ID.ToString());
+						if (ExamSetting.FreeExamSetting_BeginDate > DateTime.Now | ExamSetting.FreeExamSetting_EndDate < DateTime.Now)
 						{
-							lblMessage.Text = "شما به علت داشتن بدهی قادر به ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید";
+							lblMessage.Text = "زمان فعال بودن ثبت نام از " + ExamSetting.FreeExamSetting_BeginDate.PersianDate() + " ساعت " + ExamSetting.FreeExamSetting_BeginDate.ToString("HH:mm") + " تا " + ExamSetting.FreeExamSetting_EndDate.PersianDate() + " ساعت " + ExamSetting.FreeExamSetting_EndDate.ToString("HH:mm") + " می باشد.";
 							pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
 							pnlMessage.IsVisible = true;
 							DependencyService.Get<ILodingPageService>().HideLoadingPage();
 							return;
 						}
+						if (ExamSetting.FreeExamSetting_PreventDebtor)
+						{
+							ApiStudent apist= new ApiStudent(); 
+							var debt = await apist.GetStudentDebtDemandAsync(Settings.Customer_ID,Settings.Branch_ID,Settings.AccessToken);
+							if (debt.Result>0)
+							{
+								lblMessage.Text = "شما به علت داشتن بدهی قادر به ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید";
+								pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
+								pnlMessage.IsVisible = true;
+								DependencyService.Get<ILodingPageService>().HideLoadingPage();
+								return;
+							}
+						}
+						pickerTerm.ItemsSource = terms;
+						if (terms.Count > 0)
+						{
+							pickerTerm.SelectedIndex = 0;
+						}
 					}
-					pickerTerm.ItemsSource = terms;
-					if (terms.Count > 0)
+					else
 					{
-						pickerTerm.SelectedIndex = 0;
+						pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
+						lblMessage.Text = "تنظیمات ثبت نام یافت نشد لطفا با شعبه تماس بگیرید";
+						pnlMessage.IsVisible = true;
+						DependencyService.Get<ILodingPageService>().HideLoadingPage();
+						return;
+					}
+					DependencyService.Get<ILodingPageService>().HideLoadingPage();
+				}
+				catch (Exception ex)
+				{
+					DependencyService.Get<ILodingPageService>().HideLoadingPage();
+					if (ex.Message.Contains("401"))
+					{
+						await Navigation.PushAsync(new Solmedex.Login());
+					}
+					else
+					{
+						DependencyService.Get<IMessage>().ShortTime("متاسفانه خطایی رخ داده است");
 					}
 				}
-				else
-				{
-					pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
-					lblMessage.Text = "تنظیمات ثبت نام یافت نشد لطفا با شعبه تماس بگیرید";
-					pnlMessage.IsVisible = true;
-					DependencyService.Get<ILodingPageService>().HideLoadingPage();
-					return;
-				}
-				DependencyService.Get<ILodingPageService>().HideLoadingPage();
 			}
 		}
 

@@ -117,71 +117,86 @@ namespace Solmedex.Student
         {
             if (pickerDepartment.SelectedItem != null)
             {
-                pnlMessage.IsVisible = false;
-                RegSetting = null;
-                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                ApiBase ap = new ApiBase();
-                var depId = ((Pub_Department)pickerDepartment.SelectedItem).Department_ID.ToString();
-                List<Edu_CourseGroup> courseGroups = await ap.SelectAllCourseGroupAsync(Helpers.Settings.Company_ID, Helpers.Settings.Branch_ID, depId, Helpers.Settings.Customer_ID, "Registration");
-                pickerCourseGroup.ItemsSource = courseGroups;
-                if (courseGroups.Count > 0)
+                try
                 {
-                    pickerCourseGroup.SelectedIndex = 0;
-                }
-                else
-                {
-                    pickerCourseGroup.ItemsSource = null;
-                    pickerCourse.ItemsSource = null;
-                }
-                var RegSettingPrg = (await ap.SelectAllRegSettingAsync(Helpers.Settings.Branch_ID))
-                      .Where(x => x.RegSetting_Department_Ref == long.Parse(depId) || x.RegSetting_Department_Ref == null).OrderByDescending(y => y.RegSetting_Department_Ref);
-                if (RegSettingPrg.Count() > 0)
-                {
-                    this.RegSetting = RegSettingPrg.First();
-                }
-                if (RegSetting != null)
-                {
-                    var terms = await ap.SelectAllRegTermAsync(Helpers.Settings.Branch_ID, RegSetting.RegSetting_ID.ToString());
-                    if (RegSetting.RegSetting_BeginDate > DateTime.Now || RegSetting.RegSetting_EndDate < DateTime.Now)
+                    pnlMessage.IsVisible = false;
+                    RegSetting = null;
+                    DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                    ApiBase ap = new ApiBase();
+                    var depId = ((Pub_Department)pickerDepartment.SelectedItem).Department_ID.ToString();
+                    List<Edu_CourseGroup> courseGroups = await ap.SelectAllCourseGroupAsync(Helpers.Settings.Company_ID, Helpers.Settings.Branch_ID, depId, Helpers.Settings.Customer_ID, "Registration");
+                    pickerCourseGroup.ItemsSource = courseGroups;
+                    if (courseGroups.Count > 0)
                     {
-                        lblMessage.Text = "زمان فعال بودن ثبت نام از " + Helpers.GlobalFunctions.PersianDate(RegSetting.RegSetting_BeginDate)
-                            + " ساعت " + RegSetting.RegSetting_BeginDate.ToString("HH:mm") + " تا " + Helpers.GlobalFunctions.PersianDate(RegSetting.RegSetting_EndDate)
-                              + " ساعت " + RegSetting.RegSetting_EndDate.ToString("HH:mm") + " می باشد.";
-                        pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
-                        pnlMessage.IsVisible = true;
-                        DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                        return;
+                        pickerCourseGroup.SelectedIndex = 0;
                     }
-                    if (RegSetting.RegSetting_PreventDebtorRegister)
+                    else
                     {
-                        ApiStudent student = new ApiStudent();
-                        var debt = await student.GetStudentDebtDemandAsync(Solmedex.Helpers.Settings.Customer_ID, Solmedex.Helpers.Settings.Branch_ID, Solmedex.Helpers.Settings.AccessToken);
-                        if (debt.Result > 0)
+                        pickerCourseGroup.ItemsSource = null;
+                        pickerCourse.ItemsSource = null;
+                    }
+                    var RegSettingPrg = (await ap.SelectAllRegSettingAsync(Helpers.Settings.Branch_ID))
+                          .Where(x => x.RegSetting_Department_Ref == long.Parse(depId) || x.RegSetting_Department_Ref == null).OrderByDescending(y => y.RegSetting_Department_Ref);
+                    if (RegSettingPrg.Count() > 0)
+                    {
+                        this.RegSetting = RegSettingPrg.First();
+                    }
+                    if (RegSetting != null)
+                    {
+                        var terms = await ap.SelectAllRegTermAsync(Helpers.Settings.Branch_ID, RegSetting.RegSetting_ID.ToString());
+                        if (RegSetting.RegSetting_BeginDate > DateTime.Now || RegSetting.RegSetting_EndDate < DateTime.Now)
                         {
-
-                            lblMessage.Text = "شما به علت داشتن بدهی قادر به ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید";
-
+                            lblMessage.Text = "زمان فعال بودن ثبت نام از " + Helpers.GlobalFunctions.PersianDate(RegSetting.RegSetting_BeginDate)
+                                + " ساعت " + RegSetting.RegSetting_BeginDate.ToString("HH:mm") + " تا " + Helpers.GlobalFunctions.PersianDate(RegSetting.RegSetting_EndDate)
+                                  + " ساعت " + RegSetting.RegSetting_EndDate.ToString("HH:mm") + " می باشد.";
                             pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
                             pnlMessage.IsVisible = true;
                             DependencyService.Get<ILodingPageService>().HideLoadingPage();
                             return;
                         }
+                        if (RegSetting.RegSetting_PreventDebtorRegister)
+                        {
+                            ApiStudent student = new ApiStudent();
+                            var debt = await student.GetStudentDebtDemandAsync(Solmedex.Helpers.Settings.Customer_ID, Solmedex.Helpers.Settings.Branch_ID, Solmedex.Helpers.Settings.AccessToken);
+                            if (debt.Result > 0)
+                            {
+
+                                lblMessage.Text = "شما به علت داشتن بدهی قادر به ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید";
+
+                                pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
+                                pnlMessage.IsVisible = true;
+                                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                                return;
+                            }
+                        }
+                        pickerTerm.ItemsSource = terms;
+                        if (terms.Count > 0)
+                        {
+                            pickerTerm.SelectedIndex = 0;
+                        }
                     }
-                    pickerTerm.ItemsSource = terms;
-                    if (terms.Count > 0)
+                    else
                     {
-                        pickerTerm.SelectedIndex = 0;
+                        pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
+                        lblMessage.Text = "تنظیمات ثبت نام یافت نشد لطفا با شعبه تماس بگیرید";
+                        pnlMessage.IsVisible = true;
+                        DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                        return;
+                    }
+                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                }
+                catch (Exception ex)
+                {
+                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                    if (ex.Message.Contains("401"))
+                    {
+                        await Navigation.PushAsync(new Login());
+                    }
+                    else
+                    {
+                        DependencyService.Get<IMessage>().ShortTime("متاسفانه خطایی رخ داده است");
                     }
                 }
-                else
-                {
-                    pnlMessage.BackgroundColor = Color.FromHex("#ef9a9a");
-                    lblMessage.Text = "تنظیمات ثبت نام یافت نشد لطفا با شعبه تماس بگیرید";
-                    pnlMessage.IsVisible = true;
-                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                    return;
-                }
-                DependencyService.Get<ILodingPageService>().HideLoadingPage();
 
             }
 

@@ -131,63 +131,78 @@ namespace Solmedex.Student
             if (pickerDepartment.SelectedItem == null)
                 return;
 
-            pnlMessage.IsVisible = false;
-            DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-            ApiBase apiBase = new ApiBase();
-            string depId = (pickerDepartment.SelectedItem as Pub_Department).Department_ID.ToString();
+            try
+            {
+                pnlMessage.IsVisible = false;
+                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                ApiBase apiBase = new ApiBase();
+                string depId = (pickerDepartment.SelectedItem as Pub_Department).Department_ID.ToString();
 
-            List<Edu_CourseGroup> courseGroups = await apiBase.SelectAllCourseGroupAsync(Settings.Company_ID, Settings.Branch_ID, depId, Settings.Customer_ID, "Waiting");
-            pickerCourseGroup.ItemsSource = courseGroups;
-            if (courseGroups.Count > 0)
-            {
-                pickerCourseGroup.SelectedIndex = 0;
-            }
-            else
-            {
-                pickerCourseGroup.ItemsSource = null;
-                pickerCourse.ItemsSource = null;
-            }
-
-            WaitSetting = null;
-            WaitSettingList = await apiBase.SelectAllWaitSettingAsync(Settings.Branch_ID);
-            IEnumerable<Por_WaitSetting> settings = WaitSettingList
-                .Where(x => x.WaitSetting_Department_Ref == long.Parse(depId) || !x.WaitSetting_Department_Ref.HasValue)
-                .OrderByDescending(y => y.WaitSetting_Department_Ref);
-            if (settings.Count() > 0)
-            {
-                WaitSetting = settings.First();
-            }
-
-            if (WaitSetting != null)
-            {
-                if (WaitSetting.WaitSetting_BeginDate > DateTime.Now || WaitSetting.WaitSetting_EndDate < DateTime.Now)
+                List<Edu_CourseGroup> courseGroups = await apiBase.SelectAllCourseGroupAsync(Settings.Company_ID, Settings.Branch_ID, depId, Settings.Customer_ID, "Waiting");
+                pickerCourseGroup.ItemsSource = courseGroups;
+                if (courseGroups.Count > 0)
                 {
-                    ShowPanelMessage(ActivePeriodMessage());
-                    return;
+                    pickerCourseGroup.SelectedIndex = 0;
                 }
-                if (WaitSetting.WaitSetting_PreventDebtor)
+                else
                 {
-                    ApiStudent apiStudent = new ApiStudent();
-                    var debt = await apiStudent.GetStudentDebtDemandAsync(Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
-                    if (debt.Result > decimal.Zero)
+                    pickerCourseGroup.ItemsSource = null;
+                    pickerCourse.ItemsSource = null;
+                }
+
+                WaitSetting = null;
+                WaitSettingList = await apiBase.SelectAllWaitSettingAsync(Settings.Branch_ID);
+                IEnumerable<Por_WaitSetting> settings = WaitSettingList
+                    .Where(x => x.WaitSetting_Department_Ref == long.Parse(depId) || !x.WaitSetting_Department_Ref.HasValue)
+                    .OrderByDescending(y => y.WaitSetting_Department_Ref);
+                if (settings.Count() > 0)
+                {
+                    WaitSetting = settings.First();
+                }
+
+                if (WaitSetting != null)
+                {
+                    if (WaitSetting.WaitSetting_BeginDate > DateTime.Now || WaitSetting.WaitSetting_EndDate < DateTime.Now)
                     {
-                        ShowPanelMessage("شما به علت داشتن بدهی قادر به پیش ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید");
+                        ShowPanelMessage(ActivePeriodMessage());
                         return;
                     }
+                    if (WaitSetting.WaitSetting_PreventDebtor)
+                    {
+                        ApiStudent apiStudent = new ApiStudent();
+                        var debt = await apiStudent.GetStudentDebtDemandAsync(Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
+                        if (debt.Result > decimal.Zero)
+                        {
+                            ShowPanelMessage("شما به علت داشتن بدهی قادر به پیش ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید");
+                            return;
+                        }
+                    }
+                    List<Por_WaitingTerm> terms = await apiBase.SelectAllWaitingTermAsync(Settings.Branch_ID, WaitSetting.WaitSetting_ID.ToString());
+                    pickerTerm.ItemsSource = terms;
+                    if (terms.Count > 0)
+                    {
+                        pickerTerm.SelectedIndex = 0;
+                    }
                 }
-                List<Por_WaitingTerm> terms = await apiBase.SelectAllWaitingTermAsync(Settings.Branch_ID, WaitSetting.WaitSetting_ID.ToString());
-                pickerTerm.ItemsSource = terms;
-                if (terms.Count > 0)
+                else
                 {
-                    pickerTerm.SelectedIndex = 0;
+                    ShowPanelMessage("تنظیمات پیش ثبت نام یافت نشد لطفا با شعبه تماس بگیرید");
+                    return;
+                }
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                if (ex.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().ShortTime("متاسفانه خطایی رخ داده است");
                 }
             }
-            else
-            {
-                ShowPanelMessage("تنظیمات پیش ثبت نام یافت نشد لطفا با شعبه تماس بگیرید");
-                return;
-            }
-            DependencyService.Get<ILodingPageService>().HideLoadingPage();
         }
 
         private async void pickerCourseGroup_SelectedIndexChanged(object sender, EventArgs e)

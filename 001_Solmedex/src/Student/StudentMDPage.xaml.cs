@@ -108,7 +108,7 @@ namespace Solmedex.Student
                         if (answer) /* User clicked 'OK' */
                         {
                             Process.GetCurrentProcess().CloseMainWindow();
-                            Process.GetCurrentProcess().Close();
+                            Process.GetCurrentProcess().Kill();
                         }
                     });
 

@@ -199,6 +199,10 @@ namespace Solmedex.Teacher
                 return;
             }
 
+            // The students' list failed to load: there is nothing to save.
+            if (MyAttendanceList == null)
+                return;
+
             bool itemsAreChecked = true;
             foreach (var item in MyAttendanceList)
             {

@@ -44,25 +44,40 @@ namespace Solmedex.Teacher
             DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
             DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
-            Edu_OnlineClass classRoom = (sender as Frame).BindingContext as Edu_OnlineClass;
-            if (classRoom.OnlineClass_Status == 0)
+            try
+            {
+                Edu_OnlineClass classRoom = (sender as Frame).BindingContext as Edu_OnlineClass;
+                if (classRoom.OnlineClass_Status == 0)
+                {
+                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                    await DisplayAlert("خطا", "این اتاق مجازی فعال نمی باشد", "تایید");
+                    return;
+                }
+                ApiTeacher api = new ApiTeacher();
+                var apiResult = await api.GetClassRoomUrlAsync(classRoom.OnlineClass_ID.ToString(), Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, Helpers.Settings.AccessToken);
+                string url = apiResult.Content.ReadAsStringAsync().Result;
+                url = url.Replace("\"", "");
+                DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                if (apiResult.StatusCode == System.Net.HttpStatusCode.OK)
+                {
+                    await Launcher.OpenAsync(new Uri(url));
+                }
+                else
+                {
+                    await DisplayAlert("خطا", url, "تایید");
+                }
+            }
+            catch (Exception ex)
             {
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                await DisplayAlert("خطا", "این اتاق مجازی فعال نمی باشد", "تایید");
-                return;
-            }
-            ApiTeacher api = new ApiTeacher();
-            var apiResult = await api.GetClassRoomUrlAsync(classRoom.OnlineClass_ID.ToString(), Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, Helpers.Settings.AccessToken);
-            string url = apiResult.Content.ReadAsStringAsync().Result;
-            url = url.Replace("\"", "");
-            DependencyService.Get<ILodingPageService>().HideLoadingPage();
-            if (apiResult.StatusCode == System.Net.HttpStatusCode.OK)
-            {
-                await Launcher.OpenAsync(new Uri(url));
-            }
-            else
-            {
-                await DisplayAlert("خطا", url, "تایید");
+                if (ex.Message.Contains("401"))
+                {
+                    await Navigation.PushAsync(new Login());
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
+                }
             }
         }
 

@@ -13,6 +13,7 @@ namespace Solmedex.Teacher
         public bool FooterIsVisible { get; private set; }
         public ClassTimePage()
         {
+            InitializeComponent();
         }
         public ClassTimePage(string clsID)
         {

@@ -381,16 +381,30 @@ namespace Solmedex.Teacher
         {
             if (await DisplayAlert("اخطار", "آیا این شماره حذف شود؟", "بله", "خیر"))
             {
-                var _api = new Services.ApiCustomer();
-                var Phone_ID = long.Parse((sender as Button).CommandParameter.ToString());
-                var result = await _api.DeleteCustomerPhoneAsync(Phone_ID.ToString(), Settings.AccessToken);
-                if (result == "1")
+                try
                 {
-                    await GetPhones();
+                    var _api = new Services.ApiCustomer();
+                    var Phone_ID = long.Parse((sender as Button).CommandParameter.ToString());
+                    var result = await _api.DeleteCustomerPhoneAsync(Phone_ID.ToString(), Settings.AccessToken);
+                    if (result == "1")
+                    {
+                        await GetPhones();
+                    }
+                    else
+                    {
+                        await DisplayAlert("پیام", result, "تایید");
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    await DisplayAlert("پیام", result, "تایید");
+                    if (ex.Message.Contains("401"))
+                    {
+                        await Navigation.PushAsync(new Login());
+                    }
+                    else
+                    {
+                        DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + ex.Message);
+                    }
                 }
             }
         }
@@ -502,102 +516,117 @@ namespace Solmedex.Teacher
             }
             if (await DisplayAlert("اخطار", "آیا اطلاعات ذخیره شود؟", "بله", "خیر"))
             {
-                var childCountValue = GlobalFunctions.PersianArabicNumberToEnglish(entChildCount.Text);
-                var insCode = GlobalFunctions.PersianArabicNumberToEnglish(entInsCode.Text);
-                DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                var customer = new Model.Tables.Pub_Customer
+                try
                 {
-                    Customer_Password = entPassword.Text != "" ? entPassword.Text : Customer_Password,
-                    Customer_ID = long.Parse(Settings.Customer_ID),
-                    Customer_Company_Ref = long.Parse(Settings.Company_ID),
-                    Customer_Active = Customer_Active,
-                    Customer_Barcode = Customer_Barcode,
-                    Customer_CompanyType = Customer_CompanyType,
-                    Customer_IsTeacher = Customer_IsTeacher,
-                    Customer_IsCompany = Customer_IsCompany,
-                    Customer_UserID = Customer_UserID,
-                    Customer_Picture = Customer_Picture,
-                    Customer_FName = entFName.Text,
-                    Customer_LName = entLName.Text,
-                    Customer_NCode = entNCode.Text,
-                    Customer_Shsh = entShsh.Text,
-                    Customer_SerialSh = entSerial.Text,
-                    Customer_Father = entFatherName.Text,
-                    Customer_BirthLocation = entBLocation.Text,
-                    Customer_ExportFrom = entExportFrom.Text,
-                    Customer_LFName = entLFName.Text,
-                    Customer_LLName = entLLName.Text,
-                    Customer_Address = entAddress.Text,
-                    Customer_Email = entEmail.Text,
-                    Customer_Description = entDescription.Text,
-                    Customer_PostalCode = entPostalCode.Text,
-                    Customer_BirthDay = Birthday,
-                    Customer_MarriageDate = MariageDate,
-                    Customer_AccountNo = entAccountNo.Text,
-                    Customer_Bank = entBank.Text,
-                    Customer_CardNo = entCardNo.Text,
-                    Customer_Sheba = entSheba.Text,
-                    Customer_Children = childCountValue != "" ? byte.Parse(childCountValue) : (byte)0,
-                    Customer_InsuranceNo = insCode,
-                    Customer_University = entUniversity.Text,
-                    Customer_DiplomaYear = entDiplomaYear.Text,
-                    Customer_Average = entAverage.Text,
-                    Customer_JobPlaceName = entJobPlaceName.Text,
-                    Customer_JobPlaceType = entJobPlaceType.Text,
-                    Customer_JobUnit = entJobUnit.Text,
-                    Customer_JobDeanery = entJobDeanery.Text,
-                    Customer_JobHistory = entJobHistory.Text,
-                    Customer_JobEmail = entJobEmail.Text,
-                    Customer_JobPhone = entJobPhone.Text,
-                    Customer_JobAddress = entJobAddress.Text,
-                    Customer_WebSiteDesc = entWebDesc.Text,
-                    Customer_WebSiteLDesc = Customer_WebSiteLDesc,
-                    Customer_WebSitePic = Customer_WebSitePic,
-                };
-                if (CountryPicker.SelectedItem != null)
-                {
-                    customer.Customer_Country_Ref = (CountryPicker.SelectedItem as Model.Tables.Pub_Country).Country_ID;
+                    var childCountValue = GlobalFunctions.PersianArabicNumberToEnglish(entChildCount.Text);
+                    var insCode = GlobalFunctions.PersianArabicNumberToEnglish(entInsCode.Text);
+                    DependencyService.Get<ILodingPageService>().ShowLoadingPage();
+                    var customer = new Model.Tables.Pub_Customer
+                    {
+                        Customer_Password = entPassword.Text != "" ? entPassword.Text : Customer_Password,
+                        Customer_ID = long.Parse(Settings.Customer_ID),
+                        Customer_Company_Ref = long.Parse(Settings.Company_ID),
+                        Customer_Active = Customer_Active,
+                        Customer_Barcode = Customer_Barcode,
+                        Customer_CompanyType = Customer_CompanyType,
+                        Customer_IsTeacher = Customer_IsTeacher,
+                        Customer_IsCompany = Customer_IsCompany,
+                        Customer_UserID = Customer_UserID,
+                        Customer_Picture = Customer_Picture,
+                        Customer_FName = entFName.Text,
+                        Customer_LName = entLName.Text,
+                        Customer_NCode = entNCode.Text,
+                        Customer_Shsh = entShsh.Text,
+                        Customer_SerialSh = entSerial.Text,
+                        Customer_Father = entFatherName.Text,
+                        Customer_BirthLocation = entBLocation.Text,
+                        Customer_ExportFrom = entExportFrom.Text,
+                        Customer_LFName = entLFName.Text,
+                        Customer_LLName = entLLName.Text,
+                        Customer_Address = entAddress.Text,
+                        Customer_Email = entEmail.Text,
+                        Customer_Description = entDescription.Text,
+                        Customer_PostalCode = entPostalCode.Text,
+                        Customer_BirthDay = Birthday,
+                        Customer_MarriageDate = MariageDate,
+                        Customer_AccountNo = entAccountNo.Text,
+                        Customer_Bank = entBank.Text,
+                        Customer_CardNo = entCardNo.Text,
+                        Customer_Sheba = entSheba.Text,
+                        Customer_Children = childCountValue != "" ? byte.Parse(childCountValue) : (byte)0,
+                        Customer_InsuranceNo = insCode,
+                        Customer_University = entUniversity.Text,
+                        Customer_DiplomaYear = entDiplomaYear.Text,
+                        Customer_Average = entAverage.Text,
+                        Customer_JobPlaceName = entJobPlaceName.Text,
+                        Customer_JobPlaceType = entJobPlaceType.Text,
+                        Customer_JobUnit = entJobUnit.Text,
+                        Customer_JobDeanery = entJobDeanery.Text,
+                        Customer_JobHistory = entJobHistory.Text,
+                        Customer_JobEmail = entJobEmail.Text,
+                        Customer_JobPhone = entJobPhone.Text,
+                        Customer_JobAddress = entJobAddress.Text,
+                        Customer_WebSiteDesc = entWebDesc.Text,
+                        Customer_WebSiteLDesc = Customer_WebSiteLDesc,
+                        Customer_WebSitePic = Customer_WebSitePic,
+                    };
+                    if (CountryPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Country_Ref = (CountryPicker.SelectedItem as Model.Tables.Pub_Country).Country_ID;
+                    }
+                    if (ReligionPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Religion_Ref = (ReligionPicker.SelectedItem as Model.Tables.Pub_Religion).Religion_ID;
+                    }
+                    if (ProvincePicker.SelectedItem != null)
+                    {
+                        customer.Customer_Province_Ref = (ProvincePicker.SelectedItem as Model.Tables.Pub_Province).Province_ID;
+                    }
+                    if (CityPicker.SelectedItem != null)
+                    {
+                        customer.Customer_City_Ref = (CityPicker.SelectedItem as Model.Tables.Pub_City).City_ID;
+                    }
+                    if (MarriageTypePicker.SelectedItem != null)
+                    {
+                        customer.Customer_MarriageType = (MarriageTypePicker.SelectedItem as Model.StaticPickerModel).ID;
+                    }
+                    if (SexPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Sex = (SexPicker.SelectedItem as Model.StaticPickerModel).ID;
+                    }
+                    if (EducationStatusPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Education_Status = (EducationStatusPicker.SelectedItem as Model.StaticPickerModel).ID;
+                    }
+                    if (DiplomaPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Diploma_Ref = (DiplomaPicker.SelectedItem as Model.Tables.Pub_Diploma).Diploma_ID;
+                    }
+                    if (EducationPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Education_Ref = (EducationPicker.SelectedItem as Model.Tables.Pub_Education).Education_ID;
+                    }
+                    if (JobPicker.SelectedItem != null)
+                    {
+                        customer.Customer_Job_Ref = (JobPicker.SelectedItem as Model.Tables.Pub_Job).Job_ID;
+                    }
+                    var _api = new Services.ApiCustomer();
+                    var _customerResult = await _api.UpdateCustomerAsync(Settings.Customer_ID, Settings.Branch_ID, customer, Settings.AccessToken);
+                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                    await DisplayAlert("پیام", _customerResult, "تایید");
                 }
-                if (ReligionPicker.SelectedItem != null)
+                catch (Exception ex)
                 {
-                    customer.Customer_Religion_Ref = (ReligionPicker.SelectedItem as Model.Tables.Pub_Religion).Religion_ID;
+                    DependencyService.Get<ILodingPageService>().HideLoadingPage();
+                    if (ex.Message.Contains("401"))
+                    {
+                        await Navigation.PushAsync(new Login());
+                    }
+                    else
+                    {
+                        DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + ex.Message);
+                    }
                 }
-                if (ProvincePicker.SelectedItem != null)
-                {
-                    customer.Customer_Province_Ref = (ProvincePicker.SelectedItem as Model.Tables.Pub_Province).Province_ID;
-                }
-                if (CityPicker.SelectedItem != null)
-                {
-                    customer.Customer_City_Ref = (CityPicker.SelectedItem as Model.Tables.Pub_City).City_ID;
-                }
-                if (MarriageTypePicker.SelectedItem != null)
-                {
-                    customer.Customer_MarriageType = (MarriageTypePicker.SelectedItem as Model.StaticPickerModel).ID;
-                }
-                if (SexPicker.SelectedItem != null)
-                {
-                    customer.Customer_Sex = (SexPicker.SelectedItem as Model.StaticPickerModel).ID;
-                }
-                if (EducationStatusPicker.SelectedItem != null)
-                {
-                    customer.Customer_Education_Status = (EducationStatusPicker.SelectedItem as Model.StaticPickerModel).ID;
-                }
-                if (DiplomaPicker.SelectedItem != null)
-                {
-                    customer.Customer_Diploma_Ref = (DiplomaPicker.SelectedItem as Model.Tables.Pub_Diploma).Diploma_ID;
-                }
-                if (EducationPicker.SelectedItem != null)
-                {
-                    customer.Customer_Education_Ref = (EducationPicker.SelectedItem as Model.Tables.Pub_Education).Education_ID;
-                }
-                if (JobPicker.SelectedItem != null)
-                {
-                    customer.Customer_Job_Ref = (JobPicker.SelectedItem as Model.Tables.Pub_Job).Job_ID;
-                }
-                var _api = new Services.ApiCustomer();
-                var _customerResult = await _api.UpdateCustomerAsync(Settings.Customer_ID, Settings.Branch_ID, customer, Settings.AccessToken);
-                DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                await DisplayAlert("پیام", _customerResult, "تایید");
             }
         }
         #endregion
@@ -627,16 +656,30 @@ namespace Solmedex.Teacher
         {
             if (await DisplayAlert("اخطار", "آیا این سابقه حذف شود؟", "بله", "خیر"))
             {
-                var _api = new Services.ApiCustomer();
-                var EduHistory_ID = long.Parse((sender as Button).CommandParameter.ToString());
-                var result = await _api.DeleteEducationHistoryAsync(EduHistory_ID.ToString(), Settings.AccessToken);
-                if (result == "1")
+                try
                 {
-                    await GetHistory();
+                    var _api = new Services.ApiCustomer();
+                    var EduHistory_ID = long.Parse((sender as Button).CommandParameter.ToString());
+                    var result = await _api.DeleteEducationHistoryAsync(EduHistory_ID.ToString(), Settings.AccessToken);
+                    if (result == "1")
+                    {
+                        await GetHistory();
+                    }
+                    else
+                    {
+                        await DisplayAlert("پیام", result, "تایید");
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    await DisplayAlert("پیام", result, "تایید");
+                    if (ex.Message.Contains("401"))
+                    {
+                        await Navigation.PushAsync(new Login());
+                    }
+                    else
+                    {
+                        DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + ex.Message);
+                    }
                 }
             }
         }

@@ -382,6 +382,8 @@ namespace Solmedex.Teacher
 
         private async void btnEditSession_Clicked(object sender, EventArgs e)
         {
+            if (pickerExams.SelectedItem == null)
+                return;
             long sessionID = ((Edu_ExamSession)pickerExams.SelectedItem).ExamSession_ID;
             var view = new Solmedex.Views.ManageExamSession(((Classes)BindingContext).Class_ID,
                 ((Classes)BindingContext).Class_Department_Ref, sessionID);

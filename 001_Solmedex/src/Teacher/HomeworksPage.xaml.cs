@@ -95,6 +95,8 @@ namespace Solmedex.Teacher
                 BindingContext = homework,
                 ClassID = ((Classes)BindingContext).Class_ID
             };
+            // the list is loaded again when the page shows after the homework is saved
+            _firstAppearance = true;
             await Navigation.PushAsync(NewHomeworkPage);
         }
         protected async void btnEditHomework_Clicked(object sender, EventArgs e)
@@ -106,6 +108,8 @@ namespace Solmedex.Teacher
                 BindingContext = HW,
                 ClassID = ((Classes)BindingContext).Class_ID
             };
+            // the list is loaded again when the page shows after the homework is saved
+            _firstAppearance = true;
             await Navigation.PushAsync(NewHomeworkPage);
         }
     }

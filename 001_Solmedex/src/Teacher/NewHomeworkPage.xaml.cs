@@ -425,6 +425,10 @@ namespace Solmedex.Teacher
 
 
 				}
+				else
+				{
+					await Navigation.PushAsync(new Login());
+				}
 			}
 
 		}
@@ -456,7 +460,7 @@ namespace Solmedex.Teacher
 			}
 			else if (mimeType.Contains("text"))
 			{
-				html = html + @"<iframe src=""" + uri + @""" style=""width: 100 %;""></iframe>";
+				html = html + @"<iframe src=""" + uri + @""" style=""width: 100%;""></iframe>";
 			}
 			else
 			{

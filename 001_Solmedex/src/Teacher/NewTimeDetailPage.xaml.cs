@@ -154,11 +154,13 @@ namespace Solmedex.Teacher
         }
         async void Button_Clicked_1(System.Object sender, System.EventArgs e)
         {
+            _tcs?.SetResult(false);
             await PopupNavigation.Instance.PopAsync();
         }
         /// <summary>
         /// Call this to open the form: pass null to create a slot in range timeId, or an existing
-        /// slot to edit it. The returned task completes with true after a successful save.
+        /// slot to edit it. The returned task completes with true after a successful save, and with
+        /// false when the form is cancelled.
         /// </summary>
         public async Task<bool> Show(Edu_TeacherTimeDtl detail , long timeId)
         {

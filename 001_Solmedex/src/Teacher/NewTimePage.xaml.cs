@@ -190,11 +190,13 @@ namespace Solmedex.Teacher
         }
         async void Button_Clicked_1(System.Object sender, System.EventArgs e)
         {
+            _tcs?.SetResult(new Dictionary<bool, long>());
             await PopupNavigation.Instance.PopAsync();
         }
         /// <summary>
         /// Call this with null to create a range, or with an existing range to edit it. The task
-        /// completes only after a successful save, with true mapped to the range ID.
+        /// completes after a successful save, with true mapped to the range ID, or with no entry
+        /// when the form is cancelled.
         /// </summary>
         public async Task<Dictionary<bool, long>> Show(Edu_TeacherTime teacherTime)
         {

@@ -499,7 +499,7 @@ namespace Solmedex.Teacher
             }
             else if (mimeType.Contains("text"))
             {
-                html += "<iframe src=\"" + fileUrl + "\" style=\"width: 100 %;\"></iframe>";
+                html += "<iframe src=\"" + fileUrl + "\" style=\"width: 100%;\"></iframe>";
             }
             else
             {

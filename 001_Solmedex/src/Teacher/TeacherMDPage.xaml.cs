@@ -114,7 +114,7 @@ namespace Solmedex.Teacher
                         if (exit)
                         {
                             System.Diagnostics.Process.GetCurrentProcess().CloseMainWindow();
-                            System.Diagnostics.Process.GetCurrentProcess().Close();
+                            System.Diagnostics.Process.GetCurrentProcess().Kill();
                         }
                     });
 

@@ -154,7 +154,7 @@ namespace Solmedex.Teacher
             if ((result = await newPage.Show(null)).ContainsKey(true))
             {
                 await GetTimes();
-                Edu_TeacherTime ce = TimesList.FirstOrDefault(X => X.TeacherTime_ID == result.Values.First());
+                Edu_TeacherTime ce = TimesList?.FirstOrDefault(X => X.TeacherTime_ID == result.Values.First());
                 if (ce != null)
                 {
 

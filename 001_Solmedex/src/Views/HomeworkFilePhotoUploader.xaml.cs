@@ -49,10 +49,11 @@ namespace Solmedex.Views
             }
             // Returns null when the user dismisses the picker, and the preview is then left
             // unchanged.
-            _mediafile = await CrossMedia.Current.PickPhotoAsync();
+            var mediafile = await CrossMedia.Current.PickPhotoAsync();
 
-            if (_mediafile == null)
+            if (mediafile == null)
                 return;
+            _mediafile = mediafile;
 
             // The factory calls GetStream whenever the image source loads, so the preview reads
             // the file itself.
@@ -73,7 +74,7 @@ namespace Solmedex.Views
 
             // Saves the shot under a files folder and to the album, scales it so its longer side
             // is at most 2000 pixels at quality 80, and lets the user crop it.
-            _mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+            var mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
             {
                 Directory = "files",
                 SaveToAlbum = true,
@@ -86,8 +87,9 @@ namespace Solmedex.Views
 
             });
 
-            if (_mediafile == null)
+            if (mediafile == null)
                 return;
+            _mediafile = mediafile;
 
             imgPreview.Source = ImageSource.FromStream(() =>
             {
@@ -176,7 +178,8 @@ namespace Solmedex.Views
 
         private async void Button_Clicked_1(object sender, System.EventArgs e)
         {
-            // Closes the pop-up without setting a result on _tcs.
+            // Closes the pop-up with false: nothing was saved.
+            _tcs?.SetResult(false);
             await PopupNavigation.Instance.PopAsync();
         }
 

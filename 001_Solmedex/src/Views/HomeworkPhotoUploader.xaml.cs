@@ -48,10 +48,11 @@ namespace Solmedex.Views
                 return;
             }
             // A cancelled picker yields null and leaves the preview as it was.
-            _mediafile = await CrossMedia.Current.PickPhotoAsync();
+            var mediafile = await CrossMedia.Current.PickPhotoAsync();
 
-            if (_mediafile == null)
+            if (mediafile == null)
                 return;
+            _mediafile = mediafile;
 
             // The preview pulls a stream from the media file through GetStream each time it loads.
             imgPreview.Source = ImageSource.FromStream(() =>
@@ -71,7 +72,7 @@ namespace Solmedex.Views
 
             // Rear camera by default, cropping allowed, longer side scaled to at most 2000 pixels
             // at quality 80, and the shot also saved to the album under a files folder.
-            _mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
+            var mediafile = await CrossMedia.Current.TakePhotoAsync(new Plugin.Media.Abstractions.StoreCameraMediaOptions
             {
                 Directory = "files",
                 SaveToAlbum = true,
@@ -84,8 +85,9 @@ namespace Solmedex.Views
 
             });
 
-            if (_mediafile == null)
+            if (mediafile == null)
                 return;
+            _mediafile = mediafile;
 
             imgPreview.Source = ImageSource.FromStream(() =>
             {
@@ -162,7 +164,8 @@ namespace Solmedex.Views
 
         private async void Button_Clicked_1(object sender, System.EventArgs e)
         {
-            // Closes without giving _tcs a result.
+            // Closes with false: nothing was saved.
+            _tcs?.SetResult(false);
             await PopupNavigation.Instance.PopAsync();
         }
 
