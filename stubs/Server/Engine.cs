@@ -17,7 +17,7 @@ public sealed class Db
     public Dictionary<string, JsonArray> Tables { get; } = new(StringComparer.OrdinalIgnoreCase);
     public JsonObject Values { get; private set; } = new();
     public string Files { get; }
-    /// <summary>Set by code among the tests: the status a request is answered with instead of its route (0: none).</summary>
+    /// <summary>Set by code among the tests: the status a request is answered with instead of its route (0: none, -1: the connection drops).</summary>
     public Func<HttpRequest, int>? Fault { get; set; }
 
     // Key columns that do not follow "<table without prefix>_ID".

@@ -45,9 +45,10 @@ public static class ServerHost
     {
         var req = http.Request;
         var path = req.Path.Value ?? "/";
-        if (db.Fault?.Invoke(req) is int fault and > 0)
+        if (db.Fault?.Invoke(req) is int fault and not 0)
         {
-            await Results.Text(fault + " " + ReasonPhrases.GetReasonPhrase(fault), statusCode: fault).ExecuteAsync(http);
+            if (fault < 0) http.Abort();
+            else await Results.Text(fault + " " + ReasonPhrases.GetReasonPhrase(fault), statusCode: fault).ExecuteAsync(http);
             return;
         }
         if (await Web.Serve(http, db)) return;
@@ -108,7 +109,7 @@ public sealed class RunningServer(WebApplication app, Db db, string url)
     /// <summary>Hold this while touching the tables from outside the server.</summary>
     public object Sync => db;
     public string FilesFolder => db.Files;
-    /// <summary>Answers each request for which this gives a status (401, 500, ...) with that status alone, as an expired token or a failing back end would.</summary>
+    /// <summary>Answers each request for which this gives a status (401, 500, ...) with that status alone, as an expired token or a failing back end would; -1 drops the connection, as a lost network does.</summary>
     public Func<HttpRequest, int>? Fault { get => db.Fault; set => db.Fault = value; }
 
     /// <summary>Ends when the process is told to stop (Ctrl+C, SIGTERM).</summary>
