@@ -95,6 +95,9 @@ namespace Solmedex.Tests
             Assert.Contains("علی رضایی٬ حسن کریمی", screen);
             Assert.Contains("AttachListView[0]: notice.pdf | دانلود", screen);
             Assert.Contains("AttachListView[1]: plan.docx | دانلود", screen);
+            run.Do("back");
+            run.Server.Fault = r => r.Path.Value.EndsWith("SelectMessage") ? 401 : 0;
+            Assert.Contains("== Solmedex.Login", run.Do("select MsgListView 0"));
         }
 
         [Fact]
@@ -253,6 +256,78 @@ namespace Solmedex.Tests
             run.Do("file " + Path.Combine(dir, "a.txt"));
             Assert.Contains("toast: فایل قبلا انتخاب شده است", run.Do("tap افزودن پیوست"));
             Assert.Equal(4, run.Table("Pub_Message").Count);
+        }
+
+        [Fact]
+        public void RecipientPickersKeepEachRowAndSurviveAFailedLoadOrAnExpiredToken()
+        {
+            using var run = new AppRun(r => Registration(r, 3, 9, 1, Student, "علی", "رضایی", Teacher, "مریم", "احمدی", "ادبیات"));
+            run.Login("1234567890");
+            run.Do("menu پیام ها");
+            run.Do("tap پیام جدید");
+            run.Do("tap انتخاب گیرنده");
+            run.Do("tap انتخاب 1");
+            var screen = run.Do("tap تایید");
+            Assert.Contains("ReciptListView[0]: مریم احمدی | ادبیات", screen);
+            Assert.DoesNotContain("ReciptListView[1]", screen);
+            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllRegistration") ? 500 : 0;
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("tap انتخاب گیرنده"));
+            screen = run.Do("tap تایید");
+            Assert.DoesNotContain("UNHANDLED", screen);
+            Assert.Contains("== Solmedex.Messaging.NewMessagePage", screen);
+
+            run.Server.Fault = null;
+            run.Do("back");
+            run.Do("back");
+            run.Do("menu خروج");
+            run.Do("answer yes");
+            run.Login("2234567890");
+            run.Do("menu پیام ها");
+            run.Do("tap پیام جدید");
+            run.Do("tap انتخاب گیرنده");
+            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllRegistration") ? 500 : 0;
+            run.Do("select ClassesListView 0");
+            screen = run.Do("tap تایید");
+            Assert.DoesNotContain("UNHANDLED", screen);
+            Assert.Contains("== Solmedex.Messaging.NewMessagePage", screen);
+            run.Do("tap انتخاب گیرنده");
+            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllRegistration") ? 401 : 0;
+            Assert.Contains("== Solmedex.Login", run.Do("select ClassesListView 0"));
+        }
+
+        [Fact]
+        public void AListThatFailsToLoadItsNextPageSaysSoAndKeepsItsRows()
+        {
+            using var run = new AppRun(r =>
+            {
+                for (var id = 10; id < 26; id++)
+                {
+                    r.Add("Pub_Message", $"{{\"Message_ID\":{id},\"Message_Company_Ref\":1,\"Message_UserID\":\"{Student}\",\"Message_Subject\":\"پیام {id}\",\"Message_Date\":\"2026-01-{id}T10:00:00\",\"Message_Body\":\"متن\"}}");
+                    r.Add("Pub_MessageUser", $"{{\"MessageUser_ID\":{id * 10 + 2},\"MessageUser_Company_Ref\":1,\"MessageUser_Message_Ref\":{id},\"MessageUser_UserID\":\"{Student}\",\"MessageUser_Folder\":2,\"MessageUser_IsRead\":true,\"MessageUser_Trash\":false}}");
+                    r.Add("Pub_MessageUser", $"{{\"MessageUser_ID\":{id * 10 + 1},\"MessageUser_Company_Ref\":1,\"MessageUser_Message_Ref\":{id},\"MessageUser_UserID\":\"{Student}\",\"MessageUser_Folder\":1,\"MessageUser_IsRead\":true,\"MessageUser_Trash\":false}}");
+                    r.Add("Req_Request", $"{{\"Request_ID\":{id},\"Request_Branch_Ref\":1,\"Request_Customer_Ref\":3,\"Request_RequestType_Ref\":2,\"Request_RequestStatus_Ref\":1,\"Request_Subject\":\"درخواست {id}\",\"Request_Date\":\"2026-01-{id}T09:00:00\",\"Request_Body\":\"متن\",\"Request_Priority\":1,\"Request_File\":\"\"}}");
+                }
+                r.Server.Fault = q => q.Query["pageNo"] == "2" ? 500 : 0;
+            });
+            run.Login("1234567890");
+            run.Do("menu پیام ها");
+            // the inbox asks for its next page when it shows again
+            foreach (var tab in new[] { "ارسال شده", "صندوق ورودی" })
+            {
+                var screen = run.Do("tab " + tab);
+                Assert.DoesNotContain("UNHANDLED", screen);
+                Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+                Assert.Contains("MsgListView[14]", screen);
+                Assert.DoesNotContain("MsgListView[15]", screen);
+            }
+            run.Do("menu خروج");
+            run.Do("answer yes");
+            run.Login("3234567890");
+            var requests = run.Do("menu درخواست ها");
+            Assert.DoesNotContain("UNHANDLED", requests);
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", requests);
+            Assert.Contains("RequestListView[14]", requests);
+            Assert.DoesNotContain("RequestListView[15]", requests);
         }
 
         [Fact]
