@@ -154,7 +154,7 @@ namespace Solmedex.Teacher
         }
         async void Button_Clicked_1(System.Object sender, System.EventArgs e)
         {
-            _tcs?.SetResult(false);
+            _tcs?.TrySetResult(false);
             await PopupNavigation.Instance.PopAsync();
         }
         /// <summary>

@@ -190,7 +190,7 @@ namespace Solmedex.Teacher
         }
         async void Button_Clicked_1(System.Object sender, System.EventArgs e)
         {
-            _tcs?.SetResult(new Dictionary<bool, long>());
+            _tcs?.TrySetResult(new Dictionary<bool, long>());
             await PopupNavigation.Instance.PopAsync();
         }
         /// <summary>

@@ -165,7 +165,7 @@ namespace Solmedex.Views
         private async void Button_Clicked_1(object sender, System.EventArgs e)
         {
             // Closes with false: nothing was saved.
-            _tcs?.SetResult(false);
+            _tcs?.TrySetResult(false);
             await PopupNavigation.Instance.PopAsync();
         }
 

@@ -214,7 +214,7 @@ namespace Solmedex.Views
 
         private async void Button_Clicked_1(object sender, EventArgs e)
         {
-            _tcs?.SetResult(false);
+            _tcs?.TrySetResult(false);
             await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
         }
 
