@@ -102,6 +102,12 @@ namespace Solmedex.Tests
             screen = run.Do("select SessionsListView 0");
             Assert.Contains("AttendanceListView[0]: علی | رضایی | وضعیت: 1", screen);
             Assert.Contains("AttendanceListView[1]: سارا | محمدی | وضعیت: 2", screen);
+            run.Do("back");
+            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAttendanceList") ? 500 : 0;
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("select SessionsListView 0"));
+            screen = run.Do("tap btnSave");
+            Assert.DoesNotContain("UNHANDLED", screen);
+            Assert.DoesNotContain("alert:", screen);
         }
 
         [Fact]
@@ -215,6 +221,13 @@ namespace Solmedex.Tests
             run.Do("answer تایید");
             Assert.EndsWith("T11:45:00", (string)run.Row("Edu_ExamSession", s => (long)s["ExamSession_ID"] == 2)["ExamSession_Date"]);
             Assert.Equal(2, run.Table("Edu_ExamSession").Count);
+            run.Do("back");
+            run.Do("back");
+            run.Do("tap lblClassID 1");
+            Assert.Contains("pickerExams: [جلسه آزمون]", run.Do("tap btnPay"));
+            var screen = run.Do("tap ویرایش جلسه");
+            Assert.DoesNotContain("UNHANDLED", screen);
+            Assert.Contains("== Solmedex.Teacher.EnterScorePage", screen);
         }
     }
 }

@@ -68,11 +68,16 @@ namespace Solmedex.Tests
             Assert.Contains("alert: پیام | تکلیف با موفقیت اصلاح شد", run.Do("tap ذخیره"));
             Assert.Equal("تمرین درس چهارم و پنجم", (string)saved["HomeWork_HomeWork"]);
             run.Do("answer تایید");
-            run.Do("back");
+            Assert.Contains("HomeworkListView[0]: تمرین درس چهارم و پنجم", run.Do("back"));
             run.Do("back");
             screen = run.Do("tap تکالیف");
             Assert.Contains("HomeworkListView[0]: تمرین درس چهارم و پنجم | مهلت: " + year + "/01/10 17:30", screen);
             Assert.Contains("HomeworkListView[1]: تمرین های درس سوم", screen);
+            run.Do("tap ویرایش 1");
+            run.Do("type entHomework تمرین درس سوم");
+            run.Do("tap ذخیره");
+            run.Do("answer تایید");
+            Assert.Contains("HomeworkListView[1]: تمرین درس سوم |", run.Do("back"));
         }
 
         [Fact]
@@ -205,6 +210,11 @@ namespace Solmedex.Tests
             Assert.Contains("alert: خطا | این اتاق مجازی فعال نمی باشد", run.Do("select RoomsListView 1"));
             run.Do("answer تایید");
             Assert.Contains("open: https://meet.example.org/room-1", run.Do("select RoomsListView 0"));
+            run.Do("back");
+            run.Server.Fault = r => r.Path.Value.EndsWith("GetClassRoomUrl") ? -1 : 0;
+            screen = run.Do("select RoomsListView 0");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.DoesNotContain("loading", screen);
         }
 
         [Fact]
@@ -368,6 +378,16 @@ namespace Solmedex.Tests
             using var run = Teacher();
             run.Do("tap btnMenu");
             run.Do("tap btnEditProfile");
+            run.Do("type entChildCount دو");
+            run.Do("tap ذخیره");
+            var screen = run.Do("answer بله");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.DoesNotContain("loading", screen);
+            run.Do("type entChildCount 2");
+            // From here on, each save or delete of the profile loses the network.
+            run.Server.Fault = r => r.Path.Value.Contains("/Customer/") && r.Method != "GET" ? -1 : 0;
+            run.Do("tap ذخیره");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("answer بله"));
             run.Do("type entPassword 12345");
             Assert.Contains("alert: خطا | طول رمز باید بیشتر از ۵ حرف باشد", run.Do("tap ذخیره"));
             run.Do("answer تایید");
@@ -380,11 +400,15 @@ namespace Solmedex.Tests
             Assert.Contains("alert: خطا | عنوان دوره را وارد نمایید", run.Do("tap ثبت"));
             run.Do("answer تایید");
             run.Do("tap انصراف");
+            run.Do("tap حذف 0");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("answer بله"));
             run.Do("tab تلفن ها");
             run.Do("tap افزودن شماره");
             Assert.Contains("alert: خطا | نوع تلفن را انتخاب نمایید", run.Do("tap ثبت"));
             run.Do("answer تایید");
             run.Do("tap انصراف");
+            run.Do("tap حذف 0");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("answer بله"));
             run.Do("tab مدارک");
             run.Do("tap افزودن مدرک");
             Assert.Contains("alert: خطا | نوع مدرک را انتخاب نمایید", run.Do("tap ثبت"));
