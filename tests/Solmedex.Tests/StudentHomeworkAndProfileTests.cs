@@ -40,6 +40,10 @@ namespace Solmedex.Tests
         static int Count(AppRun run, string table, string column, long value) =>
             run.Table(table).Count(r => Db.Num(r[column]) == value);
 
+        // A request of this name fails with this status (-1: the connection drops) until the fault is cleared.
+        static void Fail(AppRun run, string endpoint, int status = -1) =>
+            run.Server.Fault = q => q.Path.Value.EndsWith(endpoint) ? status : 0;
+
         static string Persian(DateTime d)
         {
             var pc = new PersianCalendar();
@@ -69,6 +73,15 @@ namespace Solmedex.Tests
             screen = run.Do("select HomeworkListView 16");
             Assert.Contains("== Solmedex.Student.HomeWork", screen);
             Assert.Contains("تمرین های درس سوم را حل کنید و پاسخ را بفرستید.", screen);
+
+            // The second page fails: a toast, and the first page stays.
+            run.Do("back");
+            run.Server.Fault = q => q.Path.Value.EndsWith("SelectStudentHomeworks") && q.Query["pageNo"] == "2" ? 500 : 0;
+            screen = run.Do("pick pickerClasses 0");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.Contains("HomeworkListView[14]: مکالمه مقدماتی | تمرین 102", screen);
+            Assert.DoesNotContain("HomeworkListView[15]", screen);
+            Assert.DoesNotContain("loading", screen);
         }
 
         [Fact]
@@ -153,8 +166,9 @@ namespace Solmedex.Tests
         [Fact]
         public void APhotoFromTheGalleryOrTheCameraIsSentToTheAnswer()
         {
-            using var run = new AppRun();
-            OpenHomework(run, 0);
+            using var run = new AppRun(r => r.Add("Edu_HomeWork",
+                "{\"HomeWork_ID\": 2, \"HomeWork_Class_Ref\": 1, \"HomeWork_HomeWork\": \"انشا بنویسید\", \"HomeWork_Deadline\": \"2030-01-01T18:00:00\"}"));
+            OpenHomework(run, 1);
             run.Do("tap ارسال تصویر");
             Assert.Contains("alert: خطا | تصویری انتخاب نشده است | تایید", run.Do("tap ثبت"));
             run.Do("answer yes");
@@ -171,6 +185,21 @@ namespace Solmedex.Tests
             Assert.Contains("== Solmedex.Student.HomeWork", screen);
             Assert.Contains("StdFilesListView[2]", screen);
             Assert.Equal(3, Count(run, "Edu_HomeWorkStudentFile", "HomeWorkStudentFile_HomeWorkStudent_Ref", 1));
+
+            // A homework not answered yet: the first photo makes the answer, the next one joins it.
+            run.Do("back");
+            run.Do("select HomeworkListView 0");
+            foreach (var name in new[] { "p1.jpg", "p2.jpg" })
+            {
+                run.Do("tap ارسال تصویر");
+                run.Do("file " + Picked(run, name, name));
+                run.Do("tap انتخاب عکس");
+                run.Do("tap ثبت");
+                screen = run.Do("answer yes");
+            }
+            Assert.Contains("StdFilesListView[1]", screen);
+            var answer = Assert.Single(run.Table("Edu_HomeWorkStudent"), s => Db.Num(s["HomeWorkStudent_HomeWork_Ref"]) == 2);
+            Assert.Equal(2, Count(run, "Edu_HomeWorkStudentFile", "HomeWorkStudentFile_HomeWorkStudent_Ref", (long)Db.Num(answer["HomeWorkStudent_ID"])));
         }
 
         [Fact]
@@ -186,6 +215,12 @@ namespace Solmedex.Tests
 
             Assert.Contains("alert: اخطار | آیا این فایل حذف شود؟ | بله / خیر", run.Do("tap حذف 0"));
             Assert.Contains("StdFilesListView[1]", run.Do("answer no"));
+            Fail(run, "DeleteHomeworkStudentFile");
+            run.Do("tap حذف 0");
+            screen = run.Do("answer yes");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.Contains("StdFilesListView[1]", screen);
+            run.Server.Fault = null;
             run.Do("tap حذف 0");
             screen = run.Do("answer yes");
             Assert.Contains("StdFilesListView[0]: 1408/10/12 10:00", screen);
@@ -257,6 +292,12 @@ namespace Solmedex.Tests
             Assert.Contains("alert: خطا | رمز جدید و تکرار آن باید برابر باشند | تایید", run.Do("tap ذخیره"));
             run.Do("answer yes");
             run.Do("type entPasswordConfirm 123456");
+            Fail(run, "UpdateCustomer");
+            run.Do("tap ذخیره");
+            screen = run.Do("answer yes");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.DoesNotContain("loading", screen);
+            run.Server.Fault = null;
             Assert.Contains("alert: اخطار | آیا اطلاعات ذخیره شود؟ | بله / خیر", run.Do("tap ذخیره"));
             Assert.Contains("alert: پیام | اطلاعات با موفقیت ذخیره شد | تایید", run.Do("answer yes"));
 
@@ -296,8 +337,14 @@ namespace Solmedex.Tests
             run.Do("tap ثبت");
             Assert.Contains("PhonesListView[2]: 09351111111", run.Do("answer yes"));
 
-            Assert.Contains("alert: اخطار | آیا این شماره حذف شود؟ | بله / خیر", run.Do("tap حذف 0"));
+            Fail(run, "DeleteCustomerPhone");
+            run.Do("tap حذف 0");
             var screen = run.Do("answer yes");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.Contains("PhonesListView[2]", screen);
+            run.Server.Fault = null;
+            Assert.Contains("alert: اخطار | آیا این شماره حذف شود؟ | بله / خیر", run.Do("tap حذف 0"));
+            screen = run.Do("answer yes");
             Assert.Contains("PhonesListView[0]: منزل | 02122222222", screen);
             Assert.DoesNotContain("PhonesListView[2]", screen);
             Assert.Equal(new[] { "02122222222", "09351111111" },
@@ -325,8 +372,14 @@ namespace Solmedex.Tests
             run.Do("tap ثبت");
             Assert.Contains("HistoryListView[2]: آیلتس | دانشگاه شریف | " + today, run.Do("answer yes"));
 
-            Assert.Contains("alert: اخطار | آیا این سابقه حذف شود؟ | بله / خیر", run.Do("tap حذف 0"));
+            Fail(run, "DeleteEducationHistory");
+            run.Do("tap حذف 0");
             var screen = run.Do("answer yes");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.Contains("HistoryListView[2]", screen);
+            run.Server.Fault = null;
+            Assert.Contains("alert: اخطار | آیا این سابقه حذف شود؟ | بله / خیر", run.Do("tap حذف 0"));
+            screen = run.Do("answer yes");
             Assert.Contains("HistoryListView[0]: مکالمه", screen);
             Assert.DoesNotContain("HistoryListView[2]", screen);
             Assert.Equal(new[] { "مکالمه", "آیلتس" },

@@ -27,6 +27,14 @@ namespace Solmedex.Tests
             r.Add("Classes", cls.ToJsonString());
         }
 
+        // A second department, so that the department picker can change.
+        static void SecondDepartment(AppRun r) => r.Add("Pub_Department",
+            "{\"Department_ID\": 2, \"Department_Company_Ref\": 1, \"Department_Branch_Ref\": 1, \"Department_Name\": \"زبان آلمانی\", \"Department_ShowPortal\": true}");
+
+        // A request of this name fails with this status until the fault is cleared.
+        static void Fail(AppRun run, string endpoint, int status = 500) =>
+            run.Server.Fault = q => q.Path.Value.EndsWith(endpoint) ? status : 0;
+
         [Fact]
         public void RegisterInANewClassWithAMaterialAndADiscountThenGoToPay()
         {
@@ -68,8 +76,23 @@ namespace Solmedex.Tests
             {
                 r.Row("Classes", c => Num(c["Class_ID"]) == 2)["Class_Salary"] = 0;
                 r.Table("Edu_ClassStuffRel").Clear();
+                SecondDepartment(r);
             });
             run.Do("menu ثبت نام");
+            // A request failing on a department change, or while a class opens, is reported; a class loaded in part is not registered.
+            Fail(run, "SelectAllCourseGroup");
+            var screen = run.Do("pick pickerDepartment 1");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.DoesNotContain("loading", screen);
+            run.Server.Fault = null;
+            Assert.Contains("ClassesListView[0]: 1 |", run.Do("pick pickerDepartment 0"));
+            Fail(run, "SelectAllClassStuff");
+            run.Do("select ClassesListView 0");
+            Assert.Contains("alert: خطا | کلاسی جهت ثبت نام یافت نشد | تایید", run.Do("tap ثبت نام"));
+            run.Do("answer تایید");
+            run.Do("back");
+            run.Server.Fault = null;
+
             run.Do("select ClassesListView 0");
             Assert.Contains("toast: کد تخفیف را وارد نمایید", run.Do("tap اعمال تخفیف"));
             run.Do("type entDiscountCode NONE");
@@ -94,10 +117,20 @@ namespace Solmedex.Tests
         [Fact]
         public void PreRegisterReadsTheSyllabusTakesADiscountAndSaves()
         {
-            using var run = Student(r => r.Row("Edu_Course", c => Num(c["Course_ID"]) == 1)["Course_Description"] = "");
+            using var run = Student(r =>
+            {
+                r.Row("Edu_Course", c => Num(c["Course_ID"]) == 1)["Course_Description"] = "";
+                SecondDepartment(r);
+            });
             var screen = run.Do("menu پیش ثبت نام");
             Assert.Contains("pickerDepartment: زبان انگلیسی", screen);
             Assert.Contains("pickerCourse: مکالمه مقدماتی", screen);
+            Fail(run, "SelectAllCourseGroup", -1);
+            screen = run.Do("pick pickerDepartment 1");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.DoesNotContain("loading", screen);
+            run.Server.Fault = null;
+            run.Do("pick pickerDepartment 0");
             Assert.Contains("toast: شرح و سرفصل تعریف نشده است", run.Do("tap BtnDesc"));
 
             Assert.Contains("lblCourseSalary: 4,000,000", run.Do("pick pickerCourse 1"));
@@ -123,14 +156,24 @@ namespace Solmedex.Tests
         [Fact]
         public void RegisterForAnExamOrOneOfItsSessions()
         {
-            using var run = Student(r => r.Add("Edu_FreeExamSession", """
+            using var run = Student(r =>
+            {
+                r.Add("Edu_FreeExamSession", """
                 {"FreeExamSession_ID": 3, "FreeExamSession_FreeExam_Ref": 2, "FreeExamSession_Date": "2030-01-05T00:00:00", "FreeExamSession_Time": "09:00",
                  "FreeExamSession_Capacity": 10, "CanSelect": false, "Status": "تکمیل ظرفیت"}
-                """));
+                """);
+                SecondDepartment(r);
+            });
             var screen = run.Do("menu ثبت نام آزمون");
             Assert.Contains("ExamsListView[0]: آزمون تعیین سطح", screen);
             Assert.Contains("ExamsListView[2]: آزمون پایان ترم زمستان", screen);
             Assert.DoesNotContain("toast:", screen);
+            Fail(run, "SelectAllExamSetting");
+            screen = run.Do("pick pickerDepartment 1");
+            Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
+            Assert.DoesNotContain("loading", screen);
+            run.Server.Fault = null;
+            run.Do("pick pickerDepartment 0");
             Assert.Contains("toast: ظرفیت تکمیل می باشد", run.Do("select ExamsListView 2"));
 
             Assert.Contains("SessionListView[1]: تاریخ:", run.Do("select ExamsListView 1"));
