@@ -150,7 +150,7 @@ namespace Solmedex.Tests
             Assert.Contains("alert: پیام | موردی یافت نشد", screen);
             Assert.Contains("btnReport: مشاهده گزارش", screen);
             Assert.Contains("\nموردی یافت نشد\n", run.Do("answer yes"));
-            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllBranchCustomer") ? 401 : 0;
+            run.Fail("SelectAllBranchCustomer", 401);
             screen = run.Do("tap stackPersonel");
             Assert.DoesNotContain("UNHANDLED", screen);
             Assert.Contains("== Solmedex.Login", screen);

@@ -62,6 +62,10 @@ namespace Solmedex.Tests
                 return output.ToString();
         }
 
+        // Each request whose path ends with endpoint fails with status (-1: the connection drops) until Server.Fault is cleared.
+        public void Fail(string endpoint, int status) =>
+            Server.Fault = request => request.Path.Value.EndsWith(endpoint) ? status : 0;
+
         public JsonArray Table(string name) => Server.Tables[name];
 
         public JsonObject Row(string table, Func<JsonObject, bool> where) =>

@@ -96,7 +96,7 @@ namespace Solmedex.Tests
             Assert.Contains("AttachListView[0]: notice.pdf | دانلود", screen);
             Assert.Contains("AttachListView[1]: plan.docx | دانلود", screen);
             run.Do("back");
-            run.Server.Fault = r => r.Path.Value.EndsWith("SelectMessage") ? 401 : 0;
+            run.Fail("SelectMessage", 401);
             Assert.Contains("== Solmedex.Login", run.Do("select MsgListView 0"));
         }
 
@@ -270,7 +270,7 @@ namespace Solmedex.Tests
             var screen = run.Do("tap تایید");
             Assert.Contains("ReciptListView[0]: مریم احمدی | ادبیات", screen);
             Assert.DoesNotContain("ReciptListView[1]", screen);
-            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllRegistration") ? 500 : 0;
+            run.Fail("SelectAllRegistration", 500);
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("tap انتخاب گیرنده"));
             screen = run.Do("tap تایید");
             Assert.DoesNotContain("UNHANDLED", screen);
@@ -285,13 +285,13 @@ namespace Solmedex.Tests
             run.Do("menu پیام ها");
             run.Do("tap پیام جدید");
             run.Do("tap انتخاب گیرنده");
-            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllRegistration") ? 500 : 0;
+            run.Fail("SelectAllRegistration", 500);
             run.Do("select ClassesListView 0");
             screen = run.Do("tap تایید");
             Assert.DoesNotContain("UNHANDLED", screen);
             Assert.Contains("== Solmedex.Messaging.NewMessagePage", screen);
             run.Do("tap انتخاب گیرنده");
-            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAllRegistration") ? 401 : 0;
+            run.Fail("SelectAllRegistration", 401);
             Assert.Contains("== Solmedex.Login", run.Do("select ClassesListView 0"));
         }
 

@@ -83,7 +83,7 @@ namespace Solmedex.Tests
         [Fact]
         public void LoginStopsOnAnotherServerVersionOrAModuleSwitchedOff()
         {
-            using var run = new AppRun(r => r.Server.Fault = q => q.Path.Value.EndsWith("GetVersion") ? 500 : 0);
+            using var run = new AppRun(r => r.Fail("GetVersion", 500));
             var screen = run.Login("1234567890");
             Assert.DoesNotContain("UNHANDLED", screen);
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);

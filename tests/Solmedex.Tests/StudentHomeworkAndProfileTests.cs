@@ -40,10 +40,6 @@ namespace Solmedex.Tests
         static int Count(AppRun run, string table, string column, long value) =>
             run.Table(table).Count(r => Db.Num(r[column]) == value);
 
-        // A request of this name fails with this status (-1: the connection drops) until the fault is cleared.
-        static void Fail(AppRun run, string endpoint, int status = -1) =>
-            run.Server.Fault = q => q.Path.Value.EndsWith(endpoint) ? status : 0;
-
         static string Persian(DateTime d)
         {
             var pc = new PersianCalendar();
@@ -215,7 +211,7 @@ namespace Solmedex.Tests
 
             Assert.Contains("alert: اخطار | آیا این فایل حذف شود؟ | بله / خیر", run.Do("tap حذف 0"));
             Assert.Contains("StdFilesListView[1]", run.Do("answer no"));
-            Fail(run, "DeleteHomeworkStudentFile");
+            run.Fail("DeleteHomeworkStudentFile", -1);
             run.Do("tap حذف 0");
             screen = run.Do("answer yes");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
@@ -292,7 +288,7 @@ namespace Solmedex.Tests
             Assert.Contains("alert: خطا | رمز جدید و تکرار آن باید برابر باشند | تایید", run.Do("tap ذخیره"));
             run.Do("answer yes");
             run.Do("type entPasswordConfirm 123456");
-            Fail(run, "UpdateCustomer");
+            run.Fail("UpdateCustomer", -1);
             run.Do("tap ذخیره");
             screen = run.Do("answer yes");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
@@ -337,7 +333,7 @@ namespace Solmedex.Tests
             run.Do("tap ثبت");
             Assert.Contains("PhonesListView[2]: 09351111111", run.Do("answer yes"));
 
-            Fail(run, "DeleteCustomerPhone");
+            run.Fail("DeleteCustomerPhone", -1);
             run.Do("tap حذف 0");
             var screen = run.Do("answer yes");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
@@ -372,7 +368,7 @@ namespace Solmedex.Tests
             run.Do("tap ثبت");
             Assert.Contains("HistoryListView[2]: آیلتس | دانشگاه شریف | " + today, run.Do("answer yes"));
 
-            Fail(run, "DeleteEducationHistory");
+            run.Fail("DeleteEducationHistory", -1);
             run.Do("tap حذف 0");
             var screen = run.Do("answer yes");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);

@@ -31,10 +31,6 @@ namespace Solmedex.Tests
         static void SecondDepartment(AppRun r) => r.Add("Pub_Department",
             "{\"Department_ID\": 2, \"Department_Company_Ref\": 1, \"Department_Branch_Ref\": 1, \"Department_Name\": \"زبان آلمانی\", \"Department_ShowPortal\": true}");
 
-        // A request of this name fails with this status until the fault is cleared.
-        static void Fail(AppRun run, string endpoint, int status = 500) =>
-            run.Server.Fault = q => q.Path.Value.EndsWith(endpoint) ? status : 0;
-
         [Fact]
         public void RegisterInANewClassWithAMaterialAndADiscountThenGoToPay()
         {
@@ -80,13 +76,13 @@ namespace Solmedex.Tests
             });
             run.Do("menu ثبت نام");
             // A request failing on a department change, or while a class opens, is reported; a class loaded in part is not registered.
-            Fail(run, "SelectAllCourseGroup");
+            run.Fail("SelectAllCourseGroup", 500);
             var screen = run.Do("pick pickerDepartment 1");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
             Assert.DoesNotContain("loading", screen);
             run.Server.Fault = null;
             Assert.Contains("ClassesListView[0]: 1 |", run.Do("pick pickerDepartment 0"));
-            Fail(run, "SelectAllClassStuff");
+            run.Fail("SelectAllClassStuff", 500);
             run.Do("select ClassesListView 0");
             Assert.Contains("alert: خطا | کلاسی جهت ثبت نام یافت نشد | تایید", run.Do("tap ثبت نام"));
             run.Do("answer تایید");
@@ -125,7 +121,7 @@ namespace Solmedex.Tests
             var screen = run.Do("menu پیش ثبت نام");
             Assert.Contains("pickerDepartment: زبان انگلیسی", screen);
             Assert.Contains("pickerCourse: مکالمه مقدماتی", screen);
-            Fail(run, "SelectAllCourseGroup", -1);
+            run.Fail("SelectAllCourseGroup", -1);
             screen = run.Do("pick pickerDepartment 1");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
             Assert.DoesNotContain("loading", screen);
@@ -168,7 +164,7 @@ namespace Solmedex.Tests
             Assert.Contains("ExamsListView[0]: آزمون تعیین سطح", screen);
             Assert.Contains("ExamsListView[2]: آزمون پایان ترم زمستان", screen);
             Assert.DoesNotContain("toast:", screen);
-            Fail(run, "SelectAllExamSetting");
+            run.Fail("SelectAllExamSetting", 500);
             screen = run.Do("pick pickerDepartment 1");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
             Assert.DoesNotContain("loading", screen);

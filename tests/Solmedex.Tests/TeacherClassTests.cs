@@ -103,7 +103,7 @@ namespace Solmedex.Tests
             Assert.Contains("AttendanceListView[0]: علی | رضایی | وضعیت: 1", screen);
             Assert.Contains("AttendanceListView[1]: سارا | محمدی | وضعیت: 2", screen);
             run.Do("back");
-            run.Server.Fault = r => r.Path.Value.EndsWith("SelectAttendanceList") ? 500 : 0;
+            run.Fail("SelectAttendanceList", 500);
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", run.Do("select SessionsListView 0"));
             screen = run.Do("tap btnSave");
             Assert.DoesNotContain("UNHANDLED", screen);

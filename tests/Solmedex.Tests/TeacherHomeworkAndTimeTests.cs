@@ -211,7 +211,7 @@ namespace Solmedex.Tests
             run.Do("answer تایید");
             Assert.Contains("open: https://meet.example.org/room-1", run.Do("select RoomsListView 0"));
             run.Do("back");
-            run.Server.Fault = r => r.Path.Value.EndsWith("GetClassRoomUrl") ? -1 : 0;
+            run.Fail("GetClassRoomUrl", -1);
             screen = run.Do("select RoomsListView 0");
             Assert.Contains("toast: متاسفانه خطایی رخ داده است", screen);
             Assert.DoesNotContain("loading", screen);
