@@ -1,4 +1,4 @@
-// Stands in for the user's finger on the Android screen: the phone stand-in's commands (DESIGN.md),
+// Stands in for the user's finger on the Android screen: the phone stand-in's commands (README.md),
 // each passed to the app the way the Xamarin.Forms Android renderer passes a touch.
 using System;
 using System.Globalization;

@@ -1,5 +1,5 @@
 // Stands in for the Android screen: what the user sees, as plain text, one line an element (the format
-// is in DESIGN.md): open alerts, the visible page's type and title, then its elements in order.
+// is in README.md): open alerts, the visible page's type and title, then its elements in order.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 10: the admin's dashboard and reports (all branches, one branch, entry/exit), the staff
+    // The admin's dashboard and reports (all branches, one branch, entry/exit), the staff
     // dashboard and the check-in pages.
     public class AdminAndStaffTests
     {

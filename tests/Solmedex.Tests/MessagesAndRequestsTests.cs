@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 11: the message folders (read, download, reply, trash, compose) and the requests and
+    // The message folders (read, download, reply, trash, compose) and the requests and
     // suggestions, from the menus of the roles that list them.
     public class MessagesAndRequestsTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 4: start, the public menu, log in for every role, branch choice, forgot password, log out,
+    // Start, the public menu, log in for every role, branch choice, forgot password, log out,
     // dashboards and the back button on a shell's root.
     public class PublicAndLoginTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 7: the student's homework (list, read, answer, files, photos), online classes and their
+    // The student's homework (list, read, answer, files, photos), online classes and their
     // recordings, and the profile (fields, phones, education history, documents, picture).
     public class StudentHomeworkAndProfileTests
     {

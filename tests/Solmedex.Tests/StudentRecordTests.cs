@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 5: the student's classes and their record: the registration's tabs, its PDF, the class sessions,
+    // The student's classes and their record: the registration's tabs, its PDF, the class sessions,
     // attendance, tuition and scores, from the student menu.
     public class StudentRecordTests
     {

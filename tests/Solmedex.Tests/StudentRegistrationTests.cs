@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 6: the student registers in a class, pre-registers, registers for an exam, sees his exam
+    // The student registers in a class, pre-registers, registers for an exam, sees his exam
     // registrations, pays (wallet or bank gateway), tops up and reads his wallet, and gets his certificates.
     public class StudentRegistrationTests
     {

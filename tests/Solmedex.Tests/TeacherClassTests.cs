@@ -7,8 +7,7 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 8: the teacher's classes (T1, T2), attendance (T3), session confirmation (T4), exam scores (T5)
-    // and exam sessions (T6).
+    // The teacher's classes, attendance, session confirmation, exam scores and exam sessions.
     public class TeacherClassTests
     {
         // A second student in class 1 (the first is in the shared data).

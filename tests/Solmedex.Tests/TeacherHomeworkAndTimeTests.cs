@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Solmedex.Tests
 {
-    // Step 9: the teacher's homework (T7), its files (T8), submissions (T9) and feedback (T10), the online
-    // classroom (T11), availability ranges and weekly slots (T12, T13), salary (S2) and the profile (T14-T18).
+    // The teacher's homework, its files, submissions and feedback, the online classroom, availability
+    // ranges and weekly slots, salary and the profile.
     public class TeacherHomeworkAndTimeTests
     {
         static AppRun Teacher(Action<AppRun> arrange = null, string user = "2234567890")
