@@ -24,8 +24,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllRegistration?customerId=" + customer_id + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<List<Registration>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllRegistration?customerId=" + customer_id + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<List<Registration>>(response);
         }
         public async Task<List<WaitingList>> SelectAllWaitingListAsync(string customer_id, string branchId, string accessToken)
         {
@@ -36,8 +36,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllWaitingList?customerId=" + customer_id + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<List<WaitingList>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllWaitingList?customerId=" + customer_id + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<List<WaitingList>>(response);
         }
         public async Task<WaitingList> SelectWaitingListAsync(string waitId, string accessToken)
         {
@@ -48,8 +48,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectWaitingList?id=" + waitId);
-            return JsonConvert.DeserializeObject<WaitingList>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectWaitingList?id=" + waitId);
+            return JsonConvert.DeserializeObject<WaitingList>(response);
         }
         public async Task<List<RegistrationStudent>> SelectAllOnlineClassAsync(string customer_id, string branchId, string accessToken)
         {
@@ -60,8 +60,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllOnlineClass?customerId=" + customer_id + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<List<RegistrationStudent>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllOnlineClass?customerId=" + customer_id + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<List<RegistrationStudent>>(response);
         }
         public async Task<List<Edu_OnlineClass>> SelectAllClassRoomAsync(string classId, string accessToken)
         {
@@ -72,8 +72,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllClassRoom?classId=" + classId );
-            return JsonConvert.DeserializeObject<List<Edu_OnlineClass>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllClassRoom?classId=" + classId );
+            return JsonConvert.DeserializeObject<List<Edu_OnlineClass>>(response);
         }
         public async Task<List<ClassTimes>> SelectClassTimeWithRegIDAsync(string regId, string accessToken)
         {
@@ -84,8 +84,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectClassTimeWithRegID?regId=" + regId);
-            return JsonConvert.DeserializeObject<List<ClassTimes>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectClassTimeWithRegID?regId=" + regId);
+            return JsonConvert.DeserializeObject<List<ClassTimes>>(response);
         }
         public async Task<RegistrationStudent> GetRegistrationAsync(string registration_id, string accessToken)
         {
@@ -96,8 +96,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegistration?id=" + registration_id);
-            return JsonConvert.DeserializeObject<RegistrationStudent>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegistration?id=" + registration_id);
+            return JsonConvert.DeserializeObject<RegistrationStudent>(response);
         }
         public async Task<List<CashPaymentCredit>> SelectRegPaymentsAsync(string regId, string accessToken)
         {
@@ -108,8 +108,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegPayments?regId=" + regId);
-            return JsonConvert.DeserializeObject<List<CashPaymentCredit>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegPayments?regId=" + regId);
+            return JsonConvert.DeserializeObject<List<CashPaymentCredit>>(response);
         }
         public async Task<List<CashPaymentCredit>> SelectWaitPaymentsAsync(string waitId, string accessToken)
         {
@@ -120,8 +120,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectWaitPayments?waitId=" + waitId);
-            return JsonConvert.DeserializeObject<List<CashPaymentCredit>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectWaitPayments?waitId=" + waitId);
+            return JsonConvert.DeserializeObject<List<CashPaymentCredit>>(response);
         }
         public async Task<List<Attendance>> SelectRegAttendanceAsync(string regId, string accessToken)
         {
@@ -132,8 +132,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegAttendance?regId=" + regId);
-            return JsonConvert.DeserializeObject<List<Attendance>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegAttendance?regId=" + regId);
+            return JsonConvert.DeserializeObject<List<Attendance>>(response);
         }
         public async Task<List<Edu_ExamSession>> SelectRegOtherExamAsync(string regId, string accessToken)
         {
@@ -144,8 +144,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegOtherExam?regId=" + regId);
-            return JsonConvert.DeserializeObject<List<Edu_ExamSession>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegOtherExam?regId=" + regId);
+            return JsonConvert.DeserializeObject<List<Edu_ExamSession>>(response);
         }
         public async Task<List<ScoresStudent>> SelectRegFinalScoresAsync(string regId, string accessToken)
         {
@@ -156,8 +156,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegFinalScores?regId=" + regId);
-            return JsonConvert.DeserializeObject<List<ScoresStudent>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegFinalScores?regId=" + regId);
+            return JsonConvert.DeserializeObject<List<ScoresStudent>>(response);
         }
         public async Task<List<ScoresStudent>> SelectRegScoresAsync(string regId, string examSessionId, string accessToken)
         {
@@ -168,8 +168,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegScores?regId=" + regId + "&examSessionId=" + examSessionId);
-            return JsonConvert.DeserializeObject<List<ScoresStudent>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegScores?regId=" + regId + "&examSessionId=" + examSessionId);
+            return JsonConvert.DeserializeObject<List<ScoresStudent>>(response);
         }
         public async Task<string> GetExamStatusAsync(string regId, string examSessionId, string accessToken)
         {
@@ -180,8 +180,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetExamStatus?regId=" + regId + "&examSessionId=" + examSessionId);
-            return statistics;
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetExamStatus?regId=" + regId + "&examSessionId=" + examSessionId);
+            return response;
         }
         public async Task<Dictionary<string, int>> GetStudentStatisticsAsync(string customerId, string branchId, string accessToken)
         {
@@ -192,8 +192,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetStudentStatistics?customerId=" + customerId + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<Dictionary<string, int>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetStudentStatistics?customerId=" + customerId + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<Dictionary<string, int>>(response);
         }
         public async Task<CustomerDebtDemand> GetStudentDebtDemandAsync(string customerId, string branchId, string accessToken)
         {
@@ -204,8 +204,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetStudentDebtDemand?customerId=" + customerId + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<CustomerDebtDemand>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetStudentDebtDemand?customerId=" + customerId + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<CustomerDebtDemand>(response);
         }
         public async Task<HttpResponseMessage> GetClassRoomUrlAsync(string roomId, string customerId, string branchId, string accessToken)
         {
@@ -216,8 +216,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetAsync(Settings.API_URL + "/api/student/GetClassRoomUrl?roomId=" + roomId + "&customerId=" + customerId + "&branchId=" + branchId);
-            return statistics;
+            var response = await httpClient.GetAsync(Settings.API_URL + "/api/student/GetClassRoomUrl?roomId=" + roomId + "&customerId=" + customerId + "&branchId=" + branchId);
+            return response;
         }
         public async Task<HttpResponseMessage> InsertWaitingAsync(string customerId, WaitingModel waitingList, string accessToken)
         {
@@ -232,8 +232,8 @@ namespace Solmedex.Services
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PutAsync(Settings.API_URL + "/api/student/InsertWaiting?customerId=" + customerId, content);
-            return statistics;
+            var response = await httpClient.PutAsync(Settings.API_URL + "/api/student/InsertWaiting?customerId=" + customerId, content);
+            return response;
         }
         public async Task<AppPaymentType> SelectPaymentInfoAsync(string customerId, string branchId, string id, string companyId, string typ, string accessToken)
         {
@@ -244,8 +244,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectPaymentInfo?customerId=" + customerId + "&branchId=" + branchId + "&id=" + id + "&typ=" + typ + "&companyId=" + companyId);
-            return JsonConvert.DeserializeObject<AppPaymentType>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectPaymentInfo?customerId=" + customerId + "&branchId=" + branchId + "&id=" + id + "&typ=" + typ + "&companyId=" + companyId);
+            return JsonConvert.DeserializeObject<AppPaymentType>(response);
         }
         public async Task<HttpResponseMessage> PayFromCreditAsync(string customerId, string branchId, string id, string companyId, string UserAmount, string typ, string accessToken)
         {
@@ -257,8 +257,8 @@ namespace Solmedex.Services
             var httpClient = new HttpClient(httpClientHandler);
             HttpContent content = new StringContent("ok");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PostAsync(Settings.API_URL + "/api/student/PayFromCredit?customerId=" + customerId + "&branchId=" + branchId + "&id=" + id + "&UserAmount=" + UserAmount + "&companyId=" + companyId + "&typ=" + typ, content);
-            return statistics;
+            var response = await httpClient.PostAsync(Settings.API_URL + "/api/student/PayFromCredit?customerId=" + customerId + "&branchId=" + branchId + "&id=" + id + "&UserAmount=" + UserAmount + "&companyId=" + companyId + "&typ=" + typ, content);
+            return response;
         }
         public async Task<HttpResponseMessage> InsertRegistrationAsync(string customerId, string branchId, string companyId, RegisterModel registerModel, string accessToken)
         {
@@ -273,8 +273,8 @@ namespace Solmedex.Services
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PutAsync(Settings.API_URL + "/api/student/InsertRegistration?customerId=" + customerId + "&branchId=" + branchId + "&companyId=" + companyId, content);
-            return statistics;
+            var response = await httpClient.PutAsync(Settings.API_URL + "/api/student/InsertRegistration?customerId=" + customerId + "&branchId=" + branchId + "&companyId=" + companyId, content);
+            return response;
         }
         public async Task<List<Credits>> SelectAllCreditPaymentAsync(string customerId, string branchId, string termId, string departmentId, string accessToken)
         {
@@ -285,8 +285,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllCreditPayment?customerId=" + customerId + "&branchId=" + branchId + "&termId=" + termId + "&departmentId=" + departmentId);
-            return JsonConvert.DeserializeObject<List<Credits>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllCreditPayment?customerId=" + customerId + "&branchId=" + branchId + "&termId=" + termId + "&departmentId=" + departmentId);
+            return JsonConvert.DeserializeObject<List<Credits>>(response);
         }
         public async Task<HttpResponseMessage> InsertOnlinePayAsync(string customerId, string branchId, string gatewayId, string amount, string companyId, string id, string typ, string accessToken)
         {
@@ -298,8 +298,8 @@ namespace Solmedex.Services
             var httpClient = new HttpClient(httpClientHandler);
             HttpContent content = new StringContent("ok");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PostAsync(Settings.API_URL + "/api/student/InsertOnlinePay?customerId=" + customerId + "&branchId=" + branchId + "&gatewayId=" + gatewayId + "&amount=" + amount + "&companyId=" + companyId + "&id=" + id + "&typ=" + typ, content);
-            return statistics;
+            var response = await httpClient.PostAsync(Settings.API_URL + "/api/student/InsertOnlinePay?customerId=" + customerId + "&branchId=" + branchId + "&gatewayId=" + gatewayId + "&amount=" + amount + "&companyId=" + companyId + "&id=" + id + "&typ=" + typ, content);
+            return response;
         }
         public async Task<Csh_OnlinePayment> SelectOnlinePaymentAsync(string orderId, string accessToken)
         {
@@ -310,8 +310,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectOnlinePayment?orderId=" + orderId);
-            return JsonConvert.DeserializeObject<Csh_OnlinePayment>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectOnlinePayment?orderId=" + orderId);
+            return JsonConvert.DeserializeObject<Csh_OnlinePayment>(response);
         }
         public async Task<List<FreeExamDetails>> SelectAllFreeExamDetailsAsync(string customerId, string branchId, string termId, string departmentId, string accessToken)
         {
@@ -322,8 +322,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllFreeExamDetails?customerId=" + customerId + "&branchId=" + branchId );
-            return JsonConvert.DeserializeObject<List<FreeExamDetails>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllFreeExamDetails?customerId=" + customerId + "&branchId=" + branchId );
+            return JsonConvert.DeserializeObject<List<FreeExamDetails>>(response);
         }
         public async Task<FreeExamDetails> SelectFreeExamDetailsAsync(string Id, string accessToken)
         {
@@ -334,8 +334,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectFreeExamDetails?Id=" + Id);
-            return JsonConvert.DeserializeObject<FreeExamDetails>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectFreeExamDetails?Id=" + Id);
+            return JsonConvert.DeserializeObject<FreeExamDetails>(response);
         }
         public async Task<List<Edu_FreeExamScore>> SelectFreeExamScoresAsync(string examId, string freeExamdtlId, string accessToken)
         {
@@ -346,8 +346,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectFreeExamScores?examId=" + examId + "&freeExamdtlId=" + freeExamdtlId);
-            return JsonConvert.DeserializeObject<List<Edu_FreeExamScore>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectFreeExamScores?examId=" + examId + "&freeExamdtlId=" + freeExamdtlId);
+            return JsonConvert.DeserializeObject<List<Edu_FreeExamScore>>(response);
         }
         public async Task<string> SelectFreeExamConditionAsync(string freeExamdtlId, string accessToken)
         {
@@ -358,8 +358,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectFreeExamCondition?freeExamdtlId=" + freeExamdtlId);
-            return statistics;
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectFreeExamCondition?freeExamdtlId=" + freeExamdtlId);
+            return response;
         }
         public async Task<List<CashPaymentCredit>> SelectExamPaymentsAsync(string customerId, string branchId, string Id, string accessToken)
         {
@@ -370,8 +370,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectExamPayments?customerId=" + customerId + "&branchId=" + branchId + "&Id=" + Id);
-            return JsonConvert.DeserializeObject<List<CashPaymentCredit>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectExamPayments?customerId=" + customerId + "&branchId=" + branchId + "&Id=" + Id);
+            return JsonConvert.DeserializeObject<List<CashPaymentCredit>>(response);
         }
         public async Task<HttpResponseMessage> RegisterExamAsync(string customerId, string branchId, string Id, string regType, string accessToken)
         {
@@ -383,8 +383,8 @@ namespace Solmedex.Services
             var httpClient = new HttpClient(httpClientHandler);
             HttpContent content = new StringContent("ok");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PostAsync(Settings.API_URL + "/api/student/RegisterExam?customerId=" + customerId + "&branchId=" + branchId + "&Id=" + Id + "&regType=" + regType, content);
-            return statistics;
+            var response = await httpClient.PostAsync(Settings.API_URL + "/api/student/RegisterExam?customerId=" + customerId + "&branchId=" + branchId + "&Id=" + Id + "&regType=" + regType, content);
+            return response;
         }
         public async Task<List<Edu_CertificateIssue>> SelectAllCertificateIssueAsync(string customerId, string branchId, string companyId, string accessToken)
         {
@@ -395,8 +395,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllCertificateIssue?customerId=" + customerId + "&branchId=" + branchId + "&companyId=" + companyId);
-            return JsonConvert.DeserializeObject<List<Edu_CertificateIssue>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllCertificateIssue?customerId=" + customerId + "&branchId=" + branchId + "&companyId=" + companyId);
+            return JsonConvert.DeserializeObject<List<Edu_CertificateIssue>>(response);
         }
         public async Task<Edu_CertificateIssue> SelectCertificateIssueAsync(string Id, string accessToken)
         {
@@ -407,8 +407,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectCertificateIssue?Id=" + Id);
-            return JsonConvert.DeserializeObject<Edu_CertificateIssue>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectCertificateIssue?Id=" + Id);
+            return JsonConvert.DeserializeObject<Edu_CertificateIssue>(response);
         }
         public async Task<HttpResponseMessage> CertificateRequestAsync(string customerId, string branchId, string companyId,string Id, string accessToken)
         {
@@ -420,8 +420,8 @@ namespace Solmedex.Services
             var httpClient = new HttpClient(httpClientHandler);
             HttpContent content = new StringContent("ok");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PostAsync(Settings.API_URL + "/api/student/CertificateRequest?customerId=" + customerId + "&branchId=" + branchId + "&companyId=" + companyId + "&Id=" + Id, content);
-            return statistics;
+            var response = await httpClient.PostAsync(Settings.API_URL + "/api/student/CertificateRequest?customerId=" + customerId + "&branchId=" + branchId + "&companyId=" + companyId + "&Id=" + Id, content);
+            return response;
         }
         public async Task<HttpResponseMessage> DeleteWaitingAsync(string waitId, string accessToken)
         {
@@ -432,8 +432,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.DeleteAsync(Settings.API_URL + "/api/student/DeleteWaiting?waitId=" + waitId);
-            return statistics;
+            var response = await httpClient.DeleteAsync(Settings.API_URL + "/api/student/DeleteWaiting?waitId=" + waitId);
+            return response;
         }
         public async Task<HttpResponseMessage> DeleteRegistrationAsync(string regId, string accessToken)
         {
@@ -444,8 +444,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.DeleteAsync(Settings.API_URL + "/api/student/DeleteRegistration?regId=" + regId);
-            return statistics;
+            var response = await httpClient.DeleteAsync(Settings.API_URL + "/api/student/DeleteRegistration?regId=" + regId);
+            return response;
         }
         public async Task<HttpResponseMessage> SessionConfirmAsync(string sessionId, string confirmed, string accessToken)
         {
@@ -457,8 +457,8 @@ namespace Solmedex.Services
             var httpClient = new HttpClient(httpClientHandler);
             HttpContent content = new StringContent(("confirmed=" + confirmed));
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PutAsync(Settings.API_URL + "/api/student/SessionConfirm?sessionId=" + sessionId + "&confirmed=" + confirmed, content);
-            return statistics;
+            var response = await httpClient.PutAsync(Settings.API_URL + "/api/student/SessionConfirm?sessionId=" + sessionId + "&confirmed=" + confirmed, content);
+            return response;
         }
         public async Task<List<ClassSessionStudents>> SelectTodaySessionsAsync(string customerId, string branchId, string accessToken)
         {
@@ -469,8 +469,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectTodaySessions?customerId=" + customerId + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<List<ClassSessionStudents>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectTodaySessions?customerId=" + customerId + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<List<ClassSessionStudents>>(response);
         }
         public async Task<RegistrationPrices> SelectRegistrationPricesAsync(string regId, string accessToken)
         {
@@ -481,8 +481,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegistrationPrices?id=" + regId);
-            return JsonConvert.DeserializeObject<RegistrationPrices>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectRegistrationPrices?id=" + regId);
+            return JsonConvert.DeserializeObject<RegistrationPrices>(response);
         }
         public async Task<Edu_OnlineClass> SelectOnlineClassAsync(string classId, string accessToken)
         {
@@ -493,8 +493,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectOnlineClass?classId=" + classId);
-            return JsonConvert.DeserializeObject<Edu_OnlineClass>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectOnlineClass?classId=" + classId);
+            return JsonConvert.DeserializeObject<Edu_OnlineClass>(response);
         }
         public async Task<List<Edu_HomeWork>> SelectStudentHomeworksAsync(string pageNo, string rowCount, string customerId, string branchId, string classId, string accessToken)
         {
@@ -505,8 +505,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectStudentHomeworks?customerId=" + customerId + "&branchId=" + branchId + "&classId=" + classId + "&pageNo=" + pageNo + "&rowCount=" + rowCount);
-            return JsonConvert.DeserializeObject<List<Edu_HomeWork>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectStudentHomeworks?customerId=" + customerId + "&branchId=" + branchId + "&classId=" + classId + "&pageNo=" + pageNo + "&rowCount=" + rowCount);
+            return JsonConvert.DeserializeObject<List<Edu_HomeWork>>(response);
         }
         public async Task<int> GetStudentHomeworksCountAsync(string customerId, string branchId, string classId, string accessToken)
         {
@@ -517,8 +517,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetStudentHomeworksCount?customerId=" + customerId + "&branchId=" + branchId + "&classId=" + classId);
-            return Int32.Parse(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetStudentHomeworksCount?customerId=" + customerId + "&branchId=" + branchId + "&classId=" + classId);
+            return Int32.Parse(response);
         }
         public async Task<Edu_HomeWork> SelectHomeworkAsync(string hwId, string accessToken)
         {
@@ -529,8 +529,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectHomework?Id=" + hwId);
-            return JsonConvert.DeserializeObject<Edu_HomeWork>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectHomework?Id=" + hwId);
+            return JsonConvert.DeserializeObject<Edu_HomeWork>(response);
         }
         public async Task<List<Edu_HomeWorkFile>> SelectAllHomeworkFilesAsync(string hwId, string accessToken)
         {
@@ -541,8 +541,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllHomeworkFiles?Id=" + hwId);
-            return JsonConvert.DeserializeObject<List<Edu_HomeWorkFile>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllHomeworkFiles?Id=" + hwId);
+            return JsonConvert.DeserializeObject<List<Edu_HomeWorkFile>>(response);
         }
         public async Task<List<Edu_HomeWorkStudent>> SelectHomeworkStudentAsync(string hwId, string customerId, string accessToken)
         {
@@ -553,8 +553,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectHomeworkStudent?customerId=" + customerId + "&Id=" + hwId);
-            return JsonConvert.DeserializeObject<List<Edu_HomeWorkStudent>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectHomeworkStudent?customerId=" + customerId + "&Id=" + hwId);
+            return JsonConvert.DeserializeObject<List<Edu_HomeWorkStudent>>(response);
         }
         public async Task<List<Edu_HomeWorkStudentFile>> SelectAllHomeworkStudentFilesAsync(string hwsId, string accessToken)
         {
@@ -565,8 +565,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllHomeworkStudentFiles?Id=" + hwsId);
-            return JsonConvert.DeserializeObject<List<Edu_HomeWorkStudentFile>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllHomeworkStudentFiles?Id=" + hwsId);
+            return JsonConvert.DeserializeObject<List<Edu_HomeWorkStudentFile>>(response);
         }
         public async Task<List<Edu_HomeWorkFeedback>> SelectAllHomeworkFeedbackAsync(string hwsId, string accessToken)
         {
@@ -577,8 +577,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllHomeworkFeedback?Id=" + hwsId);
-            return JsonConvert.DeserializeObject<List<Edu_HomeWorkFeedback>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllHomeworkFeedback?Id=" + hwsId);
+            return JsonConvert.DeserializeObject<List<Edu_HomeWorkFeedback>>(response);
         }
         public async Task<HttpResponseMessage> InsertHomeworkStudentAsync(Edu_HomeWorkStudent hwStudent, string accessToken)
         {
@@ -591,8 +591,8 @@ namespace Solmedex.Services
             HttpContent content = new StringContent(JsonConvert.SerializeObject(hwStudent));
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PutAsync(Settings.API_URL + "/api/student/InsertHomeworkStudent",content);
-            return statistics;
+            var response = await httpClient.PutAsync(Settings.API_URL + "/api/student/InsertHomeworkStudent",content);
+            return response;
         }
         public async Task<HttpResponseMessage> SaveHomeworkStudentFileAsync(Edu_HomeWorkStudentFile attachment, string accessToken)
         {
@@ -605,8 +605,8 @@ namespace Solmedex.Services
             HttpContent content = new StringContent(JsonConvert.SerializeObject(attachment));
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PutAsync(Settings.API_URL + "/api/student/SaveHomeworkStudentFile", content);
-            return statistics;
+            var response = await httpClient.PutAsync(Settings.API_URL + "/api/student/SaveHomeworkStudentFile", content);
+            return response;
         }
         public async Task<HttpResponseMessage> SaveHomeworkStudentDescAsync(DescModel desc, string accessToken)
         {
@@ -619,8 +619,8 @@ namespace Solmedex.Services
             HttpContent content = new StringContent(JsonConvert.SerializeObject(desc));
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.PutAsync(Settings.API_URL + "/api/student/SaveHomeworkStudentDesc", content);
-            return statistics;
+            var response = await httpClient.PutAsync(Settings.API_URL + "/api/student/SaveHomeworkStudentDesc", content);
+            return response;
         }
         public async Task<HttpResponseMessage> DeleteHomeworkStudentFileAsync(string Id, string accessToken)
         {
@@ -631,8 +631,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.DeleteAsync(Settings.API_URL + "/api/student/DeleteHomeworkStudentFile?Id=" + Id);
-            return statistics;
+            var response = await httpClient.DeleteAsync(Settings.API_URL + "/api/student/DeleteHomeworkStudentFile?Id=" + Id);
+            return response;
         }
         public async Task<string> CanPayRegistrationAsync(string regId, string accessToken)
         {
@@ -643,8 +643,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/CanPayRegistration?regId=" + regId);
-            return statistics;
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/CanPayRegistration?regId=" + regId);
+            return response;
         }
         public async Task<List<ACRecording>> SelectAllAdobeRecordAsync(string customerId, long serverId, string meetingId, string accessToken)
         {
@@ -655,8 +655,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllAdobeRecord?customerId=" + customerId + "&serverId=" + serverId.ToString() + "&meetingId=" + meetingId);
-            return JsonConvert.DeserializeObject<List<ACRecording>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllAdobeRecord?customerId=" + customerId + "&serverId=" + serverId.ToString() + "&meetingId=" + meetingId);
+            return JsonConvert.DeserializeObject<List<ACRecording>>(response);
         }
         public async Task<List<BBBRecording>> SelectAllBBBRecordAsync(string customerId, long serverId, string meetingId, string accessToken)
         {
@@ -667,8 +667,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllBBBRecord?customerId=" + customerId + "&serverId=" + serverId.ToString() + "&meetingId=" + meetingId );
-            return JsonConvert.DeserializeObject<List<BBBRecording>>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectAllBBBRecord?customerId=" + customerId + "&serverId=" + serverId.ToString() + "&meetingId=" + meetingId );
+            return JsonConvert.DeserializeObject<List<BBBRecording>>(response);
         }
         public async Task<string> GetOnlineServerURLAsync(string serverId, string accessToken)
         {
@@ -679,8 +679,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetOnlineServerURL?serverId=" + serverId);
-            return statistics;
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/GetOnlineServerURL?serverId=" + serverId);
+            return response;
         }
 
         public async Task<string> CheckRegistrationAsync(string branchId, string classId, string customerId, string courseId, string regSettingId, string accessToken)
@@ -692,8 +692,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/CheckRegistration?branchId=" + branchId + "&classId=" + classId + "&customerId=" + customerId + "&courseId=" + courseId + "&regSettingId=" + regSettingId);
-            return statistics;
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/CheckRegistration?branchId=" + branchId + "&classId=" + classId + "&customerId=" + customerId + "&courseId=" + courseId + "&regSettingId=" + regSettingId);
+            return response;
         }
         public async Task<Pub_DiscountType> SelectDiscountTypeByCodeAsync(string code, string companyId, string branchId, string accessToken)
         {
@@ -704,8 +704,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectDiscountTypeByCode?code=" + code + "&companyId=" + companyId + "&branchId=" + branchId);
-            return JsonConvert.DeserializeObject<Pub_DiscountType>(statistics);
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/SelectDiscountTypeByCode?code=" + code + "&companyId=" + companyId + "&branchId=" + branchId);
+            return JsonConvert.DeserializeObject<Pub_DiscountType>(response);
         }
         public async Task<string> CheckCustomerUseDiscount(string discountId, string customerId, string accessToken)
         {
@@ -716,8 +716,8 @@ namespace Solmedex.Services
 
             var httpClient = new HttpClient(httpClientHandler);
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
-            var statistics = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/CheckCustomerUseDiscount?discountId=" + discountId + "&customerId=" + customerId);
-            return statistics;
+            var response = await httpClient.GetStringAsync(Settings.API_URL + "/api/student/CheckCustomerUseDiscount?discountId=" + discountId + "&customerId=" + customerId);
+            return response;
         }
     }
 }

@@ -81,9 +81,9 @@ namespace Solmedex.Services
               "&toDate=" + toDate +
               "&branchId=" + branchId);
 
-            var counter = JsonConvert.DeserializeObject<List<RegisterDateCount>>(response);
+            var registerCounts = JsonConvert.DeserializeObject<List<RegisterDateCount>>(response);
 
-            return counter;
+            return registerCounts;
         }
 
         public async Task<List<App_Attendance>> SelectAllAppAttendanceReportAsync(string companyId, string branchId, string customerId, string beginDate, string endDate, string accessToken)
@@ -101,9 +101,9 @@ namespace Solmedex.Services
               "&beginDate=" + beginDate +
               "&endDate=" + endDate);
 
-            var counter = JsonConvert.DeserializeObject<List<App_Attendance>>(response);
+            var attendances = JsonConvert.DeserializeObject<List<App_Attendance>>(response);
 
-            return counter;
+            return attendances;
         }
         public async Task<List<Pub_Customer>> SelectAllBranchCustomerAsync(string companyId, string branchId, string keyword, string accessToken)
         {
@@ -118,9 +118,9 @@ namespace Solmedex.Services
               "&branchId=" + branchId +
               "&keyword=" + System.Net.WebUtility.UrlEncode(keyword));
 
-            var counter = JsonConvert.DeserializeObject<List<Pub_Customer>>(response);
+            var customers = JsonConvert.DeserializeObject<List<Pub_Customer>>(response);
 
-            return counter;
+            return customers;
         }
     }
 }

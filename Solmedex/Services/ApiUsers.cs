@@ -92,8 +92,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUser?username=" + username);
-            Pub_User userInfo = JsonConvert.DeserializeObject<Pub_User>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUser?username=" + username);
+            Pub_User userInfo = JsonConvert.DeserializeObject<Pub_User>(response);
             return userInfo;
         }
 
@@ -108,8 +108,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUserBranchList?username=" + username);
-            List<Pub_Branch> value = JsonConvert.DeserializeObject<List<Pub_Branch>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUserBranchList?username=" + username);
+            List<Pub_Branch> value = JsonConvert.DeserializeObject<List<Pub_Branch>>(response);
             return value;
         }
 
@@ -124,8 +124,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUser_Company?username=" + username);
-            Pub_Company value = JsonConvert.DeserializeObject<Pub_Company>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUser_Company?username=" + username);
+            Pub_Company value = JsonConvert.DeserializeObject<Pub_Company>(response);
             return value;
         }
 
@@ -140,8 +140,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserCompanyCount?userId=" + userId);
-            return int.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserCompanyCount?userId=" + userId);
+            return int.Parse(response);
         }
 
         public async Task<long> getUserCompanyIDAsync(string userId, string accessToken)
@@ -155,8 +155,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserCompanyID?userId=" + userId);
-            return long.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserCompanyID?userId=" + userId);
+            return long.Parse(response);
         }
 
         public async Task<int> getUserBranchCountAsync(string userId, long companyId , string accessToken)
@@ -170,8 +170,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserBranchCount?userId=" + userId + "&companyId=" + companyId);
-            return int.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserBranchCount?userId=" + userId + "&companyId=" + companyId);
+            return int.Parse(response);
         }
 
         public async Task<long> getUserCustomerIDAsync(string userId , long companyId , string accessToken)
@@ -185,8 +185,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserCustomerID?userId=" + userId + "&companyId=" + companyId);
-            return long.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserCustomerID?userId=" + userId + "&companyId=" + companyId);
+            return long.Parse(response);
         }
 
         public async Task<long> getUserBranchIDAsync(string userId , long companyId, string accessToken)
@@ -200,8 +200,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserBranchID?userId=" + userId + "&companyId=" + companyId);
-            return long.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/getUserBranchID?userId=" + userId + "&companyId=" + companyId);
+            return long.Parse(response);
         }
         
         public async Task<HttpResponseMessage> SendPasswordAsync(string username)
@@ -263,8 +263,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectMessage?messageId=" + messageId);
-            Pub_Message value = JsonConvert.DeserializeObject<Pub_Message>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectMessage?messageId=" + messageId);
+            Pub_Message value = JsonConvert.DeserializeObject<Pub_Message>(response);
             return value;
         }
 
@@ -312,8 +312,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectMessageAttachments?messageId=" + messageId);
-            List<Pub_MessageAttachment> value = JsonConvert.DeserializeObject<List<Pub_MessageAttachment>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectMessageAttachments?messageId=" + messageId);
+            List<Pub_MessageAttachment> value = JsonConvert.DeserializeObject<List<Pub_MessageAttachment>>(response);
             return value;
         }
 
@@ -394,9 +394,9 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllMessageRecipients?messageId=" + messageId);
-            List<Pub_MessageRecipient> messages = JsonConvert.DeserializeObject<List<Pub_MessageRecipient>>(s);
-            return messages;
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllMessageRecipients?messageId=" + messageId);
+            List<Pub_MessageRecipient> recipients = JsonConvert.DeserializeObject<List<Pub_MessageRecipient>>(response);
+            return recipients;
         }
 
         public async Task<int> SelectUserMessagesCountAsync(string userId, string folder, string companyId , string branchId , string isRead, string accessToken)
@@ -410,8 +410,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUserMessagesCount?userId=" + userId + "&companyId=" + companyId + "&folder=" + folder + "&branchId=" + branchId + "&isRead=" + isRead);
-            int value = int.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUserMessagesCount?userId=" + userId + "&companyId=" + companyId + "&folder=" + folder + "&branchId=" + branchId + "&isRead=" + isRead);
+            int value = int.Parse(response);
             return value;
         }
 
@@ -426,8 +426,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectLastMessageID?userId=" + userId + "&companyId=" + companyId + "&branchId=" + branchId);
-            int value = int.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectLastMessageID?userId=" + userId + "&companyId=" + companyId + "&branchId=" + branchId);
+            int value = int.Parse(response);
             return value;
         }
 
@@ -442,8 +442,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUserMessages?userId=" + userId + "&companyId=" + companyId + "&folder=" + folder + "&branchId=" + branchId + "&pageNo=" + pageNo + "&rowCount=" + rowCount);
-            List<Pub_MessageUser> value = JsonConvert.DeserializeObject<List<Pub_MessageUser>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectUserMessages?userId=" + userId + "&companyId=" + companyId + "&folder=" + folder + "&branchId=" + branchId + "&pageNo=" + pageNo + "&rowCount=" + rowCount);
+            List<Pub_MessageUser> value = JsonConvert.DeserializeObject<List<Pub_MessageUser>>(response);
             return value;
         }
 
@@ -493,8 +493,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestType?companyId=" + companyId + "&student=" + student + "&teacher=" + teacher +"&personel=" + personel +"&kind=" + kind);
-            List<Req_RequestType> requestType = JsonConvert.DeserializeObject<List<Req_RequestType>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestType?companyId=" + companyId + "&student=" + student + "&teacher=" + teacher +"&personel=" + personel +"&kind=" + kind);
+            List<Req_RequestType> requestType = JsonConvert.DeserializeObject<List<Req_RequestType>>(response);
             return requestType;
         }
 
@@ -509,8 +509,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestStatus");
-            List<Req_RequestStatus> requestStatus = JsonConvert.DeserializeObject<List<Req_RequestStatus>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestStatus");
+            List<Req_RequestStatus> requestStatus = JsonConvert.DeserializeObject<List<Req_RequestStatus>>(response);
             return requestStatus;
         }
 
@@ -525,8 +525,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestCount?branchId=" + branchId + "&customerId=" + customerId + "&userId=" + userId);
-            return int.Parse(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestCount?branchId=" + branchId + "&customerId=" + customerId + "&userId=" + userId);
+            return int.Parse(response);
         }
 
         public async Task<List<Req_Request>> SelectAllRequestAsync(string pageNo, string rowCount, string branchId , long customerId , long userId ,string accessToken)
@@ -540,8 +540,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequest?branchId=" + branchId + "&customerId=" + customerId + "&userId=" + userId + "&pageNo=" + pageNo + "&rowCount=" + rowCount);
-            List<Req_Request> requests = JsonConvert.DeserializeObject<List<Req_Request>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequest?branchId=" + branchId + "&customerId=" + customerId + "&userId=" + userId + "&pageNo=" + pageNo + "&rowCount=" + rowCount);
+            List<Req_Request> requests = JsonConvert.DeserializeObject<List<Req_Request>>(response);
             return requests;
         }
 
@@ -556,8 +556,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer" , accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectRequest?requestId=" + requestId);
-            Req_Request request = JsonConvert.DeserializeObject<Req_Request>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectRequest?requestId=" + requestId);
+            Req_Request request = JsonConvert.DeserializeObject<Req_Request>(response);
             return request;
         }
 
@@ -606,8 +606,8 @@ namespace Solmedex.Services
             });
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", accessToken);
 
-            string s = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestComment?requestId=" + requestId);
-            List<Req_RequestComment> comments = JsonConvert.DeserializeObject<List<Req_RequestComment>>(s);
+            string response = await client.GetStringAsync(Settings.API_URL + "/api/Account/SelectAllRequestComment?requestId=" + requestId);
+            List<Req_RequestComment> comments = JsonConvert.DeserializeObject<List<Req_RequestComment>>(response);
             return comments;
         }
 
