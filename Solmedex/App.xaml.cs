@@ -71,8 +71,7 @@ namespace Solmedex
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string str = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().LongTime(str);
+                DependencyService.Get<IMessage>().LongTime("اینترنت شما قطع است");
                 return;
             }
             try

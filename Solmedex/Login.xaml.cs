@@ -235,28 +235,24 @@ namespace Solmedex
                         else
                         {
                             DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                            string str = "کد ملی یا رمز اشتباه است";
-                            DependencyService.Get<IMessage>().ShortTime(str);
+                            DependencyService.Get<IMessage>().ShortTime("کد ملی یا رمز اشتباه است");
                         }
                     }
                     else
                     {
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                        string str = "کد ملی یا رمز اشتباه است";
-                        DependencyService.Get<IMessage>().ShortTime(str);
+                        DependencyService.Get<IMessage>().ShortTime("کد ملی یا رمز اشتباه است");
                     }
                 }
                 catch (Exception ex)
                 {
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                    string str = "متاسفانه خطایی رخ داده است" + ex.Message;
-                    DependencyService.Get<IMessage>().ShortTime(str);
+                    DependencyService.Get<IMessage>().ShortTime("متاسفانه خطایی رخ داده است" + ex.Message);
                 }
             }
             else
             {
-                string str = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(str);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
         private async void Handle_Clicked()
@@ -270,13 +266,13 @@ namespace Solmedex
         async System.Threading.Tasks.Task RefreshTokenAsync()
         {
             ApiCustomer apiCustomer = new ApiCustomer();
-            var obj = new Solmedex.Model.Tables.Pub_NotificationDevice()
+            var device = new Solmedex.Model.Tables.Pub_NotificationDevice()
             {
                 NotificationDevice_ID = 0,
                 NotificationDevice_Customer_Ref = Customer_ID,
                 NotificationDevice_DeviceToken = CrossFirebasePushNotification.Current.Token
             };
-            await apiCustomer.RefreshDeviceTokenAsync(obj, Settings.AccessToken);
+            await apiCustomer.RefreshDeviceTokenAsync(device, Settings.AccessToken);
         }
     }
 }

@@ -33,8 +33,7 @@ namespace Solmedex
                 }
                 else
                 {
-                    string str = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(str);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -159,8 +158,7 @@ namespace Solmedex
             }
             else
             {
-                string str = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(str);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

@@ -45,14 +45,12 @@ namespace Solmedex
                 catch (Exception ex)
                 {
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                    string str = "متاسفانه خطایی رخ داده است" + ex.Message;
-                    DependencyService.Get<IMessage>().ShortTime(str);
+                    DependencyService.Get<IMessage>().ShortTime("متاسفانه خطایی رخ داده است" + ex.Message);
                 }
             }
             else
             {
-                string str = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(str);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }
