@@ -41,8 +41,7 @@ namespace Solmedex.Admin
                 }
                 else
                 {
-                    var s = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(s);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -119,10 +118,10 @@ namespace Solmedex.Admin
             if (entryDate.Text != "" && entryDate.Text != null)
             {
                 var myPicker = new MyDatePicker(GlobalFunctions.ConvertPersianDate(entryDate.Text));
-                var result2 = await myPicker.Show();
+                var selectedDate = await myPicker.Show();
                 var time = DateTime.Now;
-                regDate = new DateTime(result2.Year, result2.Month, result2.Day,time.Hour,time.Minute,time.Second);
-                entryDate.Text = GlobalFunctions.PersianDate(result2);
+                regDate = new DateTime(selectedDate.Year, selectedDate.Month, selectedDate.Day,time.Hour,time.Minute,time.Second);
+                entryDate.Text = GlobalFunctions.PersianDate(selectedDate);
                 try
                 {
                     DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());

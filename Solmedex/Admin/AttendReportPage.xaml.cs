@@ -37,9 +37,9 @@ namespace Solmedex.Admin
                 if (e.Item == null)
                     return;
                 // Clear selection on list view to suppress the grey
-                var lvt = sender as ListView;
-                if (lvt != null)
-                    lvt.SelectedItem = null;
+                var listView = sender as ListView;
+                if (listView != null)
+                    listView.SelectedItem = null;
             };
         }
         protected override async void OnAppearing()
@@ -54,8 +54,7 @@ namespace Solmedex.Admin
                 }
                 else
                 {
-                    var s = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(s);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -171,8 +170,7 @@ namespace Solmedex.Admin
                 return;
             }
             var selectCustomer = new SelectCustomerPage((pickerBranch.SelectedItem as Pub_Branch).Branch_ID, Navigation, Customer);
-            var result = await selectCustomer.Show();
-            Customer = result;
+            Customer = await selectCustomer.Show();
             if (Customer != null)
             {
                 entPersonel.Text = Customer.Customer_FName + " " + Customer.Customer_LName;
@@ -196,30 +194,30 @@ namespace Solmedex.Admin
             if (entryDate.Text != "" && entryDate.Text != null)
             {
                 var myPicker = new MyDatePicker(GlobalFunctions.ConvertPersianDate(entryDate.Text));
-                var result2 = await myPicker.Show();
+                var selectedDate = await myPicker.Show();
                 if (sender == stackBDate)
                 {
-                    BeginDate = result2;
+                    BeginDate = selectedDate;
                 }
                 else
                 {
-                    EndDate = result2;
+                    EndDate = selectedDate;
                 }
-                entryDate.Text = GlobalFunctions.PersianDate(result2);
+                entryDate.Text = GlobalFunctions.PersianDate(selectedDate);
             }
             else
             {
                 var myPicker = new MyDatePicker(null);
-                var result2 = await myPicker.Show();
+                var selectedDate = await myPicker.Show();
                 if (sender == stackBDate)
                 {
-                    BeginDate = result2;
+                    BeginDate = selectedDate;
                 }
                 else
                 {
-                    EndDate = result2;
+                    EndDate = selectedDate;
                 }
-                entryDate.Text = GlobalFunctions.PersianDate(result2);
+                entryDate.Text = GlobalFunctions.PersianDate(selectedDate);
             }
         }
     }

@@ -45,8 +45,7 @@ namespace Solmedex.Admin
                 }
                 else
                 {
-                    var msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
 
@@ -96,16 +95,16 @@ namespace Solmedex.Admin
         {
             var frame = sender as Frame;
 
-            var cl = frame.BindingContext as Pub_Branch;            
+            var branch = frame.BindingContext as Pub_Branch;            
 
-            cl.StudentCount = 10;
+            branch.StudentCount = 10;
 
-            var ps = new BranchReportPage()
+            var reportPage = new BranchReportPage()
             {
-                Branch = cl
+                Branch = branch
             };
 
-            await Navigation.PushAsync(ps);
+            await Navigation.PushAsync(reportPage);
         }
 
         #endregion Methods

@@ -56,8 +56,7 @@ namespace Solmedex.Admin
                 }
                 else
                 {
-                    var msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }

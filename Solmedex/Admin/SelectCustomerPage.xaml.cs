@@ -58,8 +58,7 @@ namespace Solmedex.Admin
                 }
                 else
                 {
-                    var msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -84,13 +83,13 @@ namespace Solmedex.Admin
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiAdmin Client = new ApiAdmin();
-                List<Pub_Customer> customer = await Client.SelectAllBranchCustomerAsync(Settings.Company_ID,
-                                                                                          Branch_ID.ToString(),
-                                                                                          keyword,
-                                                                                          Settings.AccessToken);
+                List<Pub_Customer> customers = await Client.SelectAllBranchCustomerAsync(Settings.Company_ID,
+                                                                                           Branch_ID.ToString(),
+                                                                                           keyword,
+                                                                                           Settings.AccessToken);
 
-                FooterIsVisible = customer.Count == 0;
-                PersonelListView.ItemsSource = customer;
+                FooterIsVisible = customers.Count == 0;
+                PersonelListView.ItemsSource = customers;
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }
             catch (Exception ex)
@@ -115,8 +114,7 @@ namespace Solmedex.Admin
         {
             _tcs = new TaskCompletionSource<Pub_Customer>();
             await navi.PushModalAsync(this);
-            var result = await _tcs.Task;
-            return result;
+            return await _tcs.Task;
         }
 
         private async void BtnSearch_Click(object sender, EventArgs args)
@@ -127,8 +125,7 @@ namespace Solmedex.Admin
             }
             else
             {
-                var msg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(msg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 

@@ -12,12 +12,12 @@ namespace Solmedex.Staff
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
             MasterPage.ListView.ItemSelected += ListView_ItemSelected;
-            TapGestureRecognizer imageshomeTap = new TapGestureRecognizer();
-            imageshomeTap.Tapped += (s, e) =>
+            TapGestureRecognizer avatarTap = new TapGestureRecognizer();
+            avatarTap.Tapped += (s, e) =>
             {
                 EditAvatar();
             };
-            MasterPage.ImgAvatar.GestureRecognizers.Add(imageshomeTap);
+            MasterPage.ImgAvatar.GestureRecognizers.Add(avatarTap);
             MasterPage.BtnEdit.Clicked += (object sender, EventArgs e) => { EditProfileClick(); };
             Detail = new NavigationPage(new StaffMDPageDetail(() => OnToggleRequest()));
         }

@@ -61,8 +61,7 @@ namespace Solmedex.Staff
                 }
                 else
                 {
-                    string _massage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(_massage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
             base.OnAppearing();
@@ -75,23 +74,23 @@ namespace Solmedex.Staff
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiCustomer _api = new ApiCustomer();
-                var c = await _api.SelectCustomerAsync(Int64.Parse(Helpers.Settings.Customer_ID), Helpers.Settings.AccessToken);
+                var customer = await _api.SelectCustomerAsync(Int64.Parse(Helpers.Settings.Customer_ID), Helpers.Settings.AccessToken);
 
-                if (c != null)
+                if (customer != null)
                 {
                     ApiBase _apib = new ApiBase();
-                    var m = await _apib.GetCompanyMoneyUnitAsync(Helpers.Settings.Company_ID);
+                    var moneyUnit = await _apib.GetCompanyMoneyUnitAsync(Helpers.Settings.Company_ID);
 
                     ApiUsers _apiu = new ApiUsers();
-                    var y = await _apiu.SelectUserMessagesCountAsync(Solmedex.Helpers.Settings.User_ID, "1", Solmedex.Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
-                    msgBadge.BadgeText = y.ToString();
+                    var unreadCount = await _apiu.SelectUserMessagesCountAsync(Solmedex.Helpers.Settings.User_ID, "1", Solmedex.Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
+                    msgBadge.BadgeText = unreadCount.ToString();
 
-                    lblCustomerName.Text = c.Customer_FName + " " + (String.IsNullOrEmpty(c.Customer_LName) ? "" : c.Customer_LName);
-                    lblCustomerLName.Text = c.Customer_LFName + " " + (String.IsNullOrEmpty(c.Customer_LLName) ? "" : c.Customer_LLName);
+                    lblCustomerName.Text = customer.Customer_FName + " " + (String.IsNullOrEmpty(customer.Customer_LName) ? "" : customer.Customer_LName);
+                    lblCustomerLName.Text = customer.Customer_LFName + " " + (String.IsNullOrEmpty(customer.Customer_LLName) ? "" : customer.Customer_LLName);
                     string PicPath = "Avatar.png";
-                    if (!String.IsNullOrEmpty(c.Customer_Picture))
+                    if (!String.IsNullOrEmpty(customer.Customer_Picture))
                     {
-                        PicPath = Solmedex.Helpers.Settings.Web_URL + "/Files/" + c.Customer_Picture;
+                        PicPath = Solmedex.Helpers.Settings.Web_URL + "/Files/" + customer.Customer_Picture;
                     }
                     CustomerPic.Source = PicPath;
                 }

@@ -19,14 +19,14 @@ namespace Solmedex.Model.Tables
                     return "";
                 }
 
-                int c = 0;
+                int start = 0;
                 if(MessageFile_FileName.LastIndexOf('/') > -1)
                 {
-                    c = MessageFile_FileName.LastIndexOf('/') + 1;
+                    start = MessageFile_FileName.LastIndexOf('/') + 1;
                 }
 
 
-                return MessageFile_FileName.Substring(c);
+                return MessageFile_FileName.Substring(start);
             }
         }
     }

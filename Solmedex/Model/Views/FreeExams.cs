@@ -43,8 +43,7 @@ namespace Solmedex.Model.Views
                     if (FreeExam_Date == DateTime.Now.Date)
                     {
                         var _time = DateTime.ParseExact(FreeExam_Time, "HH:mm", CultureInfo.InvariantCulture);
-                        var _now = DateTime.Now;
-                        if (_time <= _now)
+                        if (_time <= DateTime.Now)
                             _st = "برگزار شده است";
                     }
                     if (FreeExam_SessionCount > 0)
@@ -71,8 +70,7 @@ namespace Solmedex.Model.Views
                     if (FreeExam_Date == DateTime.Now.Date)
                     {
                         var _time = DateTime.ParseExact(FreeExam_Time, "HH:mm", CultureInfo.InvariantCulture);
-                        var _now = DateTime.Now;
-                        if (_time <= _now)
+                        if (_time <= DateTime.Now)
                             _st = false;
                     }
                     if (FreeExam_SessionCount > 0)
