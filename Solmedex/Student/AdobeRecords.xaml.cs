@@ -44,8 +44,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -61,8 +60,7 @@ namespace Solmedex.Student
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 ApiStudent api = new ApiStudent();
 
-                string result3 = await api.GetOnlineServerURLAsync((this.BindingContext as Edu_OnlineClass).OnlineClass_OnlineServer_Ref.Value.ToString(), Settings.AccessToken);
-                ServerURL = result3;
+                ServerURL = await api.GetOnlineServerURLAsync((this.BindingContext as Edu_OnlineClass).OnlineClass_OnlineServer_Ref.Value.ToString(), Settings.AccessToken);
 
                 List<ACRecording> result = await api.SelectAllAdobeRecordAsync(Settings.Customer_ID, Room.OnlineClass_OnlineServer_Ref.Value, Room.OnlineClass_Room_ID, Settings.AccessToken);
                 RecListView.ItemsSource = result;

@@ -42,8 +42,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -84,8 +83,8 @@ namespace Solmedex.Student
         }
         async void MaterialCard_Clicked(object sender, EventArgs e)
         {
-            BBBRecordPlaybacks s = new BBBRecordPlaybacks() { BindingContext = ((sender as MaterialCard).BindingContext as BBBRecording) };
-            await this.Navigation.PushAsync(s);
+            BBBRecordPlaybacks page = new BBBRecordPlaybacks() { BindingContext = ((sender as MaterialCard).BindingContext as BBBRecording) };
+            await this.Navigation.PushAsync(page);
 
 
         }

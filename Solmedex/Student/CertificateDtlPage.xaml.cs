@@ -52,8 +52,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -94,19 +93,18 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                var msg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(msg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             try
             {
-                var id = CertificateIssue.CertificateIssue_PDFFile;
+                var pdfFile = CertificateIssue.CertificateIssue_PDFFile;
                 var lblPercent = (Label)((sender as Button).Parent as StackLayout).FindByName("lblPercent");
 
-                if (!string.IsNullOrEmpty(id))
+                if (!string.IsNullOrEmpty(pdfFile))
                 {
-                    var Download1 = new Downloader($@"{Settings.Web_URL}/Files/{id}");
-                    Download1.File.PropertyChanged += (s, e1) =>
+                    var downloadFile = new Downloader($@"{Settings.Web_URL}/Files/{pdfFile}");
+                    downloadFile.File.PropertyChanged += (s, e1) =>
                     {
                         if (e1.PropertyName == "Status")
                         {
@@ -136,16 +134,16 @@ namespace Solmedex.Student
                         //Percentage of download
                         if (e1.PropertyName == "TotalBytesWritten" || e1.PropertyName == "TotalBytesExpected")
                         {
-                            var percentageSize = ((IDownloadFile)s).TotalBytesExpected;
+                            var totalSize = ((IDownloadFile)s).TotalBytesExpected;
                             var writeSize = ((IDownloadFile)s).TotalBytesWritten;
-                            if (percentageSize > 0)
+                            if (totalSize > 0)
                             {
-                                var percentage = Math.Round(((float)writeSize / (float)percentageSize) * 100);
+                                var percentage = Math.Round((writeSize / totalSize) * 100);
                                 Device.BeginInvokeOnMainThread(() => { lblPercent.Text = percentage + " %"; });
                             }
                         }
                     };
-                    Download1.StartDownloading(true);
+                    downloadFile.StartDownloading(true);
                 }
             }
             catch (Exception ex)

@@ -32,8 +32,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }

@@ -45,8 +45,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string Message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(Message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -157,8 +156,7 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string Message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(Message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -263,8 +261,8 @@ namespace Solmedex.Student
                         await Navigation.PushAsync(new RegistrationInfo(retRegID, clsModel.Class_ID.ToString()));
                         return;
                     }
-                    bool x = await DisplayAlert("پیام", " ثبت نام شما بصورت موقت و تایید نشده ثبت شد. جهت تایید ثبت نام٬ می بایست حداقل شهریه را پرداخت نمایید", "پرداخت", "بعدا");
-                    if (x)
+                    bool payNow = await DisplayAlert("پیام", " ثبت نام شما بصورت موقت و تایید نشده ثبت شد. جهت تایید ثبت نام٬ می بایست حداقل شهریه را پرداخت نمایید", "پرداخت", "بعدا");
+                    if (payNow)
                     {
                         await Navigation.PushAsync(new CreditPaymentPage(retRegID, "reg"));
                     }

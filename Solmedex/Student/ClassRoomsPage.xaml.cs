@@ -43,8 +43,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string Message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(Message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }

@@ -41,8 +41,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }

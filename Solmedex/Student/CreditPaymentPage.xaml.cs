@@ -50,8 +50,7 @@ namespace Solmedex.Student
             }
             else
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
 
         }
@@ -60,8 +59,7 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             if (regModel == null)

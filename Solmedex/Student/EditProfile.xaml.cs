@@ -89,8 +89,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
 
             }
@@ -671,8 +670,7 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var messageNet = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(messageNet);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             try

@@ -69,8 +69,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string t = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(t);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -80,11 +79,11 @@ namespace Solmedex.Student
             {
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                ApiStudent student = new ApiStudent();
+                ApiStudent api = new ApiStudent();
                 // Details must be fetched before payments, because the payment query needs their
                 // FreeExamDtl_ID, not the id the page was given.
-                _freeExamDetails = await student.SelectFreeExamDetailsAsync(FID, Helpers.Settings.AccessToken);
-                List<CashPaymentCredit> list = await student.SelectExamPaymentsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, _freeExamDetails.FreeExamDtl_ID.ToString(), Helpers.Settings.AccessToken);
+                _freeExamDetails = await api.SelectFreeExamDetailsAsync(FID, Helpers.Settings.AccessToken);
+                List<CashPaymentCredit> list = await api.SelectExamPaymentsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, _freeExamDetails.FreeExamDtl_ID.ToString(), Helpers.Settings.AccessToken);
                 ExamListView.ItemsSource = list;
                 FooterIsVisible = list.Count == 0;
                 // Setting the context to null and back makes bindings reread FooterIsVisible and

@@ -34,10 +34,10 @@ namespace Solmedex.Student
                 FreeExams examModel = (BindingContext as FreeExams);
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                ApiStudent student = new ApiStudent();
+                ApiStudent api = new ApiStudent();
                 // The type string "exam" goes with an exam id; the session page sends session ids
                 // with "session" instead.
-                HttpResponseMessage res = await student.RegisterExamAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, examModel.FreeExam_ID.ToString(), "exam", Helpers.Settings.AccessToken);
+                HttpResponseMessage res = await api.RegisterExamAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, examModel.FreeExam_ID.ToString(), "exam", Helpers.Settings.AccessToken);
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
                 if (res.IsSuccessStatusCode)
                 {

@@ -54,8 +54,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string t = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(t);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -65,18 +64,18 @@ namespace Solmedex.Student
             {
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                ApiStudent student = new ApiStudent();
-                FreeExamDetails details = await student.SelectFreeExamDetailsAsync(FID, Helpers.Settings.AccessToken);
+                ApiStudent api = new ApiStudent();
+                FreeExamDetails details = await api.SelectFreeExamDetailsAsync(FID, Helpers.Settings.AccessToken);
                 // The score query needs the exam reference and the detail id from the fetched
                 // details, neither of which is the page's own id, so the details call must come
                 // first.
-                List<Edu_FreeExamScore> list = await student.SelectFreeExamScoresAsync(details.FreeExamDtl_FreeExam_Ref.ToString(), details.FreeExamDtl_ID.ToString(), Helpers.Settings.AccessToken);
+                List<Edu_FreeExamScore> list = await api.SelectFreeExamScoresAsync(details.FreeExamDtl_FreeExam_Ref.ToString(), details.FreeExamDtl_ID.ToString(), Helpers.Settings.AccessToken);
                 ScoresListView.ItemsSource = list;
                 ChartIsVisible = list.Count != 0;
                 ListIsEmpty = !ChartIsVisible;
                 // The condition is queried with the page's own id, not with the detail id used for
                 // the scores.
-                var status = await student.SelectFreeExamConditionAsync(FID, Helpers.Settings.AccessToken);
+                var status = await api.SelectFreeExamConditionAsync(FID, Helpers.Settings.AccessToken);
                 StatusIcon = GlobalFunctions.GetPassStatusFaIcon(status);
                 StatusColor = GlobalFunctions.GetPassStatusColor(status);
                 StatusText = GlobalFunctions.GetPassStatusText(status);

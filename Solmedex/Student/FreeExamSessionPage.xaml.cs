@@ -48,8 +48,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string t = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(t);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -97,10 +96,10 @@ namespace Solmedex.Student
                 {
                     DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                     DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                    ApiStudent student = new ApiStudent();
+                    ApiStudent api = new ApiStudent();
                     // The session id goes in the same argument that FreeExamPage uses for the exam
                     // id; "session" is what sets the two calls apart.
-                    HttpResponseMessage res = await student.RegisterExamAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, (selectedSession).FreeExamSession_ID.ToString(), "session", Helpers.Settings.AccessToken);
+                    HttpResponseMessage res = await api.RegisterExamAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, (selectedSession).FreeExamSession_ID.ToString(), "session", Helpers.Settings.AccessToken);
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
                     if (res.IsSuccessStatusCode)
                     {

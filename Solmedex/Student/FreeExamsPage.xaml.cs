@@ -38,8 +38,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string t = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(t);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -49,10 +48,10 @@ namespace Solmedex.Student
             {
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                ApiStudent student = new ApiStudent();
+                ApiStudent api = new ApiStudent();
                 // The two "0" arguments are fixed, so every call requests the same list for this
                 // customer and branch.
-                List<FreeExamDetails> list = await student.SelectAllFreeExamDetailsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, "0", "0", Helpers.Settings.AccessToken);
+                List<FreeExamDetails> list = await api.SelectAllFreeExamDetailsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, "0", "0", Helpers.Settings.AccessToken);
                 ExamsListView.ItemsSource = list;
                 FooterIsVisible = (list.Count == 0);
                 // The null-then-this reset makes bindings reread FooterIsVisible, which raises no

@@ -66,8 +66,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
 
             }
@@ -113,8 +112,8 @@ namespace Solmedex.Student
         private async Task<Edu_HomeWorkStudent> GetHomeworkStudent()
         {
             Edu_HomeWorkStudent homeWorkStudent = null;
-            ApiStudent s = new ApiStudent();
-            var data = await s.SelectHomeworkStudentAsync((this.BindingContext as Edu_HomeWork).HomeWork_ID.ToString(), Settings.Customer_ID, Settings.AccessToken);
+            ApiStudent apiStudent = new ApiStudent();
+            var data = await apiStudent.SelectHomeworkStudentAsync((this.BindingContext as Edu_HomeWork).HomeWork_ID.ToString(), Settings.Customer_ID, Settings.AccessToken);
             if (data.Count > 0)
             {
                 homeWorkStudent = data.FirstOrDefault();
@@ -164,8 +163,7 @@ namespace Solmedex.Student
 
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             try
@@ -223,8 +221,7 @@ namespace Solmedex.Student
 
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             try
@@ -298,8 +295,7 @@ namespace Solmedex.Student
 
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -377,16 +373,16 @@ namespace Solmedex.Student
                             return;
                         }
                     }
-                    var result2 = await _apiBase.UploadFile2(result, Settings.AccessToken);
-                    if (!string.IsNullOrEmpty(result2))
+                    var fileName = await _apiBase.UploadFile2(result, Settings.AccessToken);
+                    if (!string.IsNullOrEmpty(fileName))
                     {
                         var _apiStudent = new ApiStudent();
-                        Edu_HomeWorkStudentFile hwo = new Edu_HomeWorkStudentFile();
-                        hwo.HomeWorkStudentFile_HomeWorkStudent_Ref = hwStudentId;
-                        hwo.HomeWorkStudentFile_Date = DateTime.Now;
-                        hwo.HomeWorkStudentFile_Path = result2;
-                        var resu = await _apiStudent.SaveHomeworkStudentFileAsync(hwo, Settings.AccessToken);
-                        if (resu.IsSuccessStatusCode)
+                        Edu_HomeWorkStudentFile hwStudentFile = new Edu_HomeWorkStudentFile();
+                        hwStudentFile.HomeWorkStudentFile_HomeWorkStudent_Ref = hwStudentId;
+                        hwStudentFile.HomeWorkStudentFile_Date = DateTime.Now;
+                        hwStudentFile.HomeWorkStudentFile_Path = fileName;
+                        var saveRes = await _apiStudent.SaveHomeworkStudentFileAsync(hwStudentFile, Settings.AccessToken);
+                        if (saveRes.IsSuccessStatusCode)
                         {
                             await GetHomeworkStudentFiles();
                             DependencyService.Get<ILodingPageService>().HideLoadingPage();
@@ -395,7 +391,7 @@ namespace Solmedex.Student
                         else
                         {
                             DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                            var message = resu.Content.ReadAsStringAsync().Result;
+                            var message = saveRes.Content.ReadAsStringAsync().Result;
                             message = message.Replace("\\", "").Trim('"');
                             await DisplayAlert("پیام", message, "تایید");
                         }
@@ -418,8 +414,7 @@ namespace Solmedex.Student
 
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -492,8 +487,7 @@ namespace Solmedex.Student
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             else
@@ -539,8 +533,7 @@ namespace Solmedex.Student
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             else
@@ -554,8 +547,7 @@ namespace Solmedex.Student
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             else
@@ -569,8 +561,7 @@ namespace Solmedex.Student
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             else

@@ -42,8 +42,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var mess = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(mess);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -101,8 +100,7 @@ namespace Solmedex.Student
                                 string classId = (pickerClasses.SelectedItem as Registration).Registration_Class_Ref.ToString();
 
                                 ApiStudent apiStudent = new ApiStudent();
-                                var count = await apiStudent.GetStudentHomeworksCountAsync(Settings.Customer_ID, Settings.Branch_ID, classId, Settings.AccessToken);
-                                ItemsCount = count;
+                                ItemsCount = await apiStudent.GetStudentHomeworksCountAsync(Settings.Customer_ID, Settings.Branch_ID, classId, Settings.AccessToken);
                                 FooterIsVisible = ItemsCount == 0;
                                 IsBusy = true;
 

@@ -37,8 +37,7 @@ namespace Solmedex.Student
             }
             else
             {
-                var mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 
@@ -50,9 +49,9 @@ namespace Solmedex.Student
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiCustomer api = new ApiCustomer();
-                var x = await api.GetCustomerCreditAsync(Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
+                var creditText = await api.GetCustomerCreditAsync(Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
 
-                if (decimal.TryParse(x, out var credit))
+                if (decimal.TryParse(creditText, out var credit))
                 {
                     lblCredit.Text = credit.ToString("N0") + " " + Settings.MoneyUnitText;
                 }
@@ -85,8 +84,7 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                const string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -116,8 +114,8 @@ namespace Solmedex.Student
                 await DisplayAlert("خطا", "لطفا درگاه بانکی را انتخاب نمایید", "تایید");
                 return;
             }
-            var a1 = await DisplayAlert("اخطار", "آیا مطمئن هستید؟", "بله", "خیر");
-            if (!a1) return;
+            var answer = await DisplayAlert("اخطار", "آیا مطمئن هستید؟", "بله", "خیر");
+            if (!answer) return;
 
             try
             {
@@ -138,9 +136,9 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    var m = response.Content.ReadAsStringAsync().Result;
-                    m = m.Replace("\\", "").Trim('"');
-                    await DisplayAlert("پیام", m, "تایید");
+                    var message = response.Content.ReadAsStringAsync().Result;
+                    message = message.Replace("\\", "").Trim('"');
+                    await DisplayAlert("پیام", message, "تایید");
                 }
             }
             catch (Exception exception)
@@ -160,15 +158,15 @@ namespace Solmedex.Student
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiStudent api = new ApiStudent();
-                var col = await api.SelectOnlinePaymentAsync(OrderID, Settings.AccessToken);
+                var payment = await api.SelectOnlinePaymentAsync(OrderID, Settings.AccessToken);
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                if (col != null)
+                if (payment != null)
                 {
-                    if (col.OnlinePayment_Confirmed)
+                    if (payment.OnlinePayment_Confirmed)
                     {
                         OldOrderID = OrderID;
                         MessagingCenter.Send(this, "RefreshCredit");
-                        await DisplayAlert("پیام", "پرداخت با موفقیت انجام شد . کد پیگیری شما: " + col.OnlinePayment_BankRef, "تایید");
+                        await DisplayAlert("پیام", "پرداخت با موفقیت انجام شد . کد پیگیری شما: " + payment.OnlinePayment_BankRef, "تایید");
                     }
                     else
                     {

@@ -36,8 +36,7 @@ namespace Solmedex.Student
 				}
 				else
 				{
-					string Message = "اینترنت شما قطع است";
-					DependencyService.Get<IMessage>().ShortTime(Message);
+					DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				}
 			}
 		}
@@ -199,9 +198,9 @@ namespace Solmedex.Student
 				string termId = (pickerTerm.SelectedItem as Por_FreeExamTerm).FreeExamTerm_Term_Ref.ToString();
 				string depId = (pickerDepartment.SelectedItem as Pub_Department).Department_ID.ToString();
 				ApiBase api = new ApiBase();
-				var free = await api.SelectAllFreeExamsAsync(Settings.Branch_ID, termId, depId);
-				ExamsListView.ItemsSource = free;
-				FooterIsVisible = free.Count == 0;
+				var freeExams = await api.SelectAllFreeExamsAsync(Settings.Branch_ID, termId, depId);
+				ExamsListView.ItemsSource = freeExams;
+				FooterIsVisible = freeExams.Count == 0;
 				BindingContext = null;
 				BindingContext = this;
 				DependencyService.Get<ILodingPageService>().HideLoadingPage();
@@ -237,11 +236,11 @@ namespace Solmedex.Student
 					DependencyService.Get<IMessage>().ShortTime("ظرفیت تکمیل می باشد");
 					return;
 				}
-				FreeExamPage _NewCulturalPackagePage = new FreeExamPage
+				FreeExamPage _NewFreeExamPage = new FreeExamPage
 				{
 					BindingContext = e.Item as FreeExams
 				};
-				await Navigation.PushAsync(_NewCulturalPackagePage);
+				await Navigation.PushAsync(_NewFreeExamPage);
 			}
 		}
 		async void Handle_Clicked(object sender, EventArgs e)

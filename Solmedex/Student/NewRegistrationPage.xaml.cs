@@ -37,8 +37,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -66,8 +65,8 @@ namespace Solmedex.Student
                     }
                     if (RegSetting.RegSetting_PreventDebtorRegister)
                     {
-                        ApiStudent student = new ApiStudent();
-                        var debt = await student.GetStudentDebtDemandAsync(Solmedex.Helpers.Settings.Customer_ID, Solmedex.Helpers.Settings.Branch_ID, Solmedex.Helpers.Settings.AccessToken);
+                        ApiStudent apiStudent = new ApiStudent();
+                        var debt = await apiStudent.GetStudentDebtDemandAsync(Solmedex.Helpers.Settings.Customer_ID, Solmedex.Helpers.Settings.Branch_ID, Solmedex.Helpers.Settings.AccessToken);
                         if (debt.Result > 0)
                         {
                             lblMessage.Text = "شما به علت داشتن بدهی قادر به ثبت نام نیستید. لطفا پس از پرداخت بدهی مجدد به این فرم مراجعه فرمایید";
@@ -135,11 +134,11 @@ namespace Solmedex.Student
                         pickerCourseGroup.ItemsSource = null;
                         pickerCourse.ItemsSource = null;
                     }
-                    var RegSettingPrg = (await ap.SelectAllRegSettingAsync(Helpers.Settings.Branch_ID))
+                    var regSettings = (await ap.SelectAllRegSettingAsync(Helpers.Settings.Branch_ID))
                           .Where(x => x.RegSetting_Department_Ref == long.Parse(depId) || x.RegSetting_Department_Ref == null).OrderByDescending(y => y.RegSetting_Department_Ref);
-                    if (RegSettingPrg.Count() > 0)
+                    if (regSettings.Count() > 0)
                     {
-                        this.RegSetting = RegSettingPrg.First();
+                        this.RegSetting = regSettings.First();
                     }
                     if (RegSetting != null)
                     {
@@ -156,8 +155,8 @@ namespace Solmedex.Student
                         }
                         if (RegSetting.RegSetting_PreventDebtorRegister)
                         {
-                            ApiStudent student = new ApiStudent();
-                            var debt = await student.GetStudentDebtDemandAsync(Solmedex.Helpers.Settings.Customer_ID, Solmedex.Helpers.Settings.Branch_ID, Solmedex.Helpers.Settings.AccessToken);
+                            ApiStudent apiStudent = new ApiStudent();
+                            var debt = await apiStudent.GetStudentDebtDemandAsync(Solmedex.Helpers.Settings.Customer_ID, Solmedex.Helpers.Settings.Branch_ID, Solmedex.Helpers.Settings.AccessToken);
                             if (debt.Result > 0)
                             {
 

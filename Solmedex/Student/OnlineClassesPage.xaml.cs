@@ -64,8 +64,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string Description = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(Description);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }

@@ -103,8 +103,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string Description = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(Description);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -152,8 +151,7 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string Description = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(Description);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -205,14 +203,14 @@ namespace Solmedex.Student
                     if (e1.PropertyName == nameof(IDownloadFile.TotalBytesWritten))
                     {
                         var file = (IDownloadFile)sender1;
-                        var writtenBytes = file.TotalBytesExpected;
-                        var total = file.TotalBytesWritten;
+                        var expectedBytes = file.TotalBytesExpected;
+                        var writtenBytes = file.TotalBytesWritten;
 
                         // Skips the update while the expected size is zero or less, which also
                         // avoids dividing by zero.
-                        if (writtenBytes > 0)
+                        if (expectedBytes > 0)
                         {
-                            var percentage = Math.Round((total / writtenBytes) * 100);
+                            var percentage = Math.Round((writtenBytes / expectedBytes) * 100);
 
                             Device.BeginInvokeOnMainThread(() =>
                             {
@@ -224,12 +222,12 @@ namespace Solmedex.Student
                     if (e1.PropertyName == nameof(IDownloadFile.TotalBytesExpected))
                     {
                         var file = (IDownloadFile)sender1;
-                        var writtenBytes = file.TotalBytesExpected;
-                        var total = file.TotalBytesWritten;
+                        var expectedBytes = file.TotalBytesExpected;
+                        var writtenBytes = file.TotalBytesWritten;
 
-                        if (writtenBytes > 0)
+                        if (expectedBytes > 0)
                         {
-                            var percentage = Math.Round((total / writtenBytes) * 100);
+                            var percentage = Math.Round((writtenBytes / expectedBytes) * 100);
 
                             Device.BeginInvokeOnMainThread(() =>
                             {

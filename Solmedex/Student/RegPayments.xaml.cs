@@ -36,9 +36,9 @@ namespace Solmedex.Student
                 if (e.Item == null)
                     return;
 
-                var item = sender as ListView;
-                if (item != null)
-                    item.SelectedItem = null; //de-select the row
+                var listView = sender as ListView;
+                if (listView != null)
+                    listView.SelectedItem = null; //de-select the row
             };
             MessagingCenter.Subscribe<CreditPaymentPage>(this, "RefreshRegPayment", async (sender) =>
             {
@@ -61,8 +61,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string myMessage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(myMessage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -182,7 +181,7 @@ namespace Solmedex.Student
 
                             if (totalSize > 0)
                             {
-                                double percentage = Math.Round((double)(totalBytes / totalSize * 100));
+                                double percentage = Math.Round(totalBytes / totalSize * 100);
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
                                     btn.Text = text + " (" + percentage.ToString() + "%)";
@@ -200,8 +199,7 @@ namespace Solmedex.Student
             }
             else
             {
-                string myMessage = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(myMessage);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

@@ -36,9 +36,9 @@ namespace Solmedex.Student
                 if (e.Item == null)
                     return;
 
-                var item = sender as ListView;
-                if (item != null)
-                    item.SelectedItem = null; //de-select the row
+                var listView = sender as ListView;
+                if (listView != null)
+                    listView.SelectedItem = null; //de-select the row
             };
         }
         public RegScores(string regID) : this()
@@ -76,31 +76,31 @@ namespace Solmedex.Student
                 ChartIsVisible = myModel.Count == 0 ? false : true;
                 ListIsEmpty = ChartIsVisible == false ? true : false;
 
-                // OxyChart
+                // OxyPlot chart
                 PlotModel pm = new PlotModel { Title = "مقایسه نمرات با بالاترین نمره کلاس" };
                 pm.TitleFontSize = 15;
 
-                var oldNameaxis = new CategoryAxis();
-                oldNameaxis.Position = AxisPosition.Bottom;
-                oldNameaxis.MajorGridlineStyle = LineStyle.None;
-                oldNameaxis.MinorGridlineStyle = LineStyle.Dot;
-                oldNameaxis.FontSize = 9;
+                var examAxis = new CategoryAxis();
+                examAxis.Position = AxisPosition.Bottom;
+                examAxis.MajorGridlineStyle = LineStyle.None;
+                examAxis.MinorGridlineStyle = LineStyle.Dot;
+                examAxis.FontSize = 9;
 
-                var qcs1 = new ColumnSeries();
-                qcs1.IsStacked = false;
-                var qcs2 = new ColumnSeries();
-                qcs2.IsStacked = false;
+                var scoreSeries = new ColumnSeries();
+                scoreSeries.IsStacked = false;
+                var maxScoreSeries = new ColumnSeries();
+                maxScoreSeries.IsStacked = false;
                 for (int j = 0; j < myModel.Count; j++)
                 {
-                    oldNameaxis.Labels.Add(myModel[j].ExamScore_LName == ""
+                    examAxis.Labels.Add(myModel[j].ExamScore_LName == ""
                         ? myModel[j].ExamScore_Name : myModel[j].ExamScore_LName);
-                    qcs1.Items.Add(new ColumnItem(myModel[j].Score_Score, -1));
-                    qcs2.Items.Add(new ColumnItem(myModel[j].MaxScore, -1));
+                    scoreSeries.Items.Add(new ColumnItem(myModel[j].Score_Score, -1));
+                    maxScoreSeries.Items.Add(new ColumnItem(myModel[j].MaxScore, -1));
                 }
 
-                pm.Series.Add(qcs1);
-                pm.Series.Add(qcs2);
-                pm.Axes.Add(oldNameaxis);
+                pm.Series.Add(scoreSeries);
+                pm.Series.Add(maxScoreSeries);
+                pm.Axes.Add(examAxis);
 
                 ModelChart = pm;
 
@@ -160,8 +160,7 @@ namespace Solmedex.Student
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string myMessage = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(myMessage);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -194,32 +193,32 @@ namespace Solmedex.Student
                     StatusVisible = true;
                 }
 
-                // OxyChart
+                // OxyPlot chart
                 PlotModel pm = new PlotModel { Title = "مقایسه نمرات با بالاترین نمره کلاس" };
                 pm.TitleFontSize = 15;
 
-                var oldNameaxis = new CategoryAxis();
-                oldNameaxis.Position = AxisPosition.Bottom;
-                oldNameaxis.MajorGridlineStyle = LineStyle.None;
-                oldNameaxis.MinorGridlineStyle = LineStyle.Dot;
-                oldNameaxis.FontSize = 9;
+                var examAxis = new CategoryAxis();
+                examAxis.Position = AxisPosition.Bottom;
+                examAxis.MajorGridlineStyle = LineStyle.None;
+                examAxis.MinorGridlineStyle = LineStyle.Dot;
+                examAxis.FontSize = 9;
 
-                var qcs1 = new ColumnSeries();
-                qcs1.IsStacked = false;
-                var qcs2 = new ColumnSeries();
-                qcs2.IsStacked = false;
+                var scoreSeries = new ColumnSeries();
+                scoreSeries.IsStacked = false;
+                var maxScoreSeries = new ColumnSeries();
+                maxScoreSeries.IsStacked = false;
 
                 for (int j = 0; j < myModel.Count; j++)
                 {
-                    oldNameaxis.Labels.Add(myModel[j].ExamScore_LName == ""
+                    examAxis.Labels.Add(myModel[j].ExamScore_LName == ""
                         ? myModel[j].ExamScore_Name : myModel[j].ExamScore_LName);
-                    qcs1.Items.Add(new ColumnItem(myModel[j].Score_Score, -1));
-                    qcs2.Items.Add(new ColumnItem(myModel[j].MaxScore, -1));
+                    scoreSeries.Items.Add(new ColumnItem(myModel[j].Score_Score, -1));
+                    maxScoreSeries.Items.Add(new ColumnItem(myModel[j].MaxScore, -1));
                 }
 
-                pm.Series.Add(qcs1);
-                pm.Series.Add(qcs2);
-                pm.Axes.Add(oldNameaxis);
+                pm.Series.Add(scoreSeries);
+                pm.Series.Add(maxScoreSeries);
+                pm.Axes.Add(examAxis);
 
                 ModelChart = pm;
 

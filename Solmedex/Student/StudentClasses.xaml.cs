@@ -33,8 +33,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string myMessage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(myMessage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -45,8 +44,8 @@ namespace Solmedex.Student
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
-                ApiStudent apiCredits = new ApiStudent();
-                var models = await apiCredits.SelectAllRegistrationAsync(
+                ApiStudent apiStudent = new ApiStudent();
+                var models = await apiStudent.SelectAllRegistrationAsync(
                     Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
                 ClassesListView.ItemsSource = models;
                 

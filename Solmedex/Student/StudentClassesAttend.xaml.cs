@@ -23,9 +23,9 @@ namespace Solmedex.Student
                 if (e.Item == null)
                     return;
 
-                var item = sender as ListView;
-                if (item != null)
-                    item.SelectedItem = null; //de-select the row
+                var listView = sender as ListView;
+                if (listView != null)
+                    listView.SelectedItem = null; //de-select the row
             };
         }
         protected override async void OnAppearing()
@@ -40,8 +40,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string myMessage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(myMessage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -52,8 +51,8 @@ namespace Solmedex.Student
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
-                ApiStudent apiCredits = new ApiStudent();
-                var models = await apiCredits.SelectAllRegistrationAsync(
+                ApiStudent apiStudent = new ApiStudent();
+                var models = await apiStudent.SelectAllRegistrationAsync(
                     Settings.Customer_ID, Settings.Branch_ID, Settings.AccessToken);
                 ClassesListView.ItemsSource = models;
                 

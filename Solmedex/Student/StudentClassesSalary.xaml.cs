@@ -42,8 +42,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }

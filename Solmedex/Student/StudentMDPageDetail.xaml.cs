@@ -42,8 +42,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string _massage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(_massage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
             base.OnAppearing();
@@ -56,15 +55,15 @@ namespace Solmedex.Student
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiCustomer _api = new ApiCustomer();
-                var c = await _api.SelectCustomerAsync(Int64.Parse(Helpers.Settings.Customer_ID), Helpers.Settings.AccessToken);
+                var customer = await _api.SelectCustomerAsync(Int64.Parse(Helpers.Settings.Customer_ID), Helpers.Settings.AccessToken);
 
-                if (c != null)
+                if (customer != null)
                 {
                     ApiUsers _apiu = new ApiUsers();
-                    var y = await _apiu.SelectUserMessagesCountAsync(Solmedex.Helpers.Settings.User_ID, "1", Solmedex.Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
-                    msgBadge.BadgeText = y.ToString();
+                    var unreadCount = await _apiu.SelectUserMessagesCountAsync(Solmedex.Helpers.Settings.User_ID, "1", Solmedex.Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
+                    msgBadge.BadgeText = unreadCount.ToString();
 
-                    lblCustomerName.Text = c.Customer_FName + " " + (String.IsNullOrEmpty(c.Customer_LName) ? "" : c.Customer_LName);
+                    lblCustomerName.Text = customer.Customer_FName + " " + (String.IsNullOrEmpty(customer.Customer_LName) ? "" : customer.Customer_LName);
 
                     ApiStudent _apis = new ApiStudent();
                     var stat = await _apis.GetStudentStatisticsAsync(Helpers.Settings.Customer_ID, Helpers.Settings.Branch_ID, Helpers.Settings.AccessToken);

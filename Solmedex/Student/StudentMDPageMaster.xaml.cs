@@ -63,14 +63,14 @@ namespace Solmedex.Student
             try
             {
                 Services.ApiCustomer _api = new Services.ApiCustomer();
-                var c = await _api.SelectCustomerAsync(Int64.Parse(Helpers.Settings.Customer_ID), Helpers.Settings.AccessToken);
-                if (c != null)
+                var customer = await _api.SelectCustomerAsync(Int64.Parse(Helpers.Settings.Customer_ID), Helpers.Settings.AccessToken);
+                if (customer != null)
                 {
-                    CustomerName = c.Customer_FName + " " + (String.IsNullOrEmpty(c.Customer_LName) ? "" : c.Customer_LName);
+                    CustomerName = customer.Customer_FName + " " + (String.IsNullOrEmpty(customer.Customer_LName) ? "" : customer.Customer_LName);
                     lblCustomerName.Text = CustomerName;
-                    if (!String.IsNullOrEmpty(c.Customer_Picture))
+                    if (!String.IsNullOrEmpty(customer.Customer_Picture))
                     {
-                        PicPath = Helpers.Settings.Web_URL + "/Files/" + c.Customer_Picture;
+                        PicPath = Helpers.Settings.Web_URL + "/Files/" + customer.Customer_Picture;
                     }
                     Avatar = PicPath;
                     imgAvatar.Source = Avatar;

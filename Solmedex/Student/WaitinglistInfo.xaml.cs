@@ -44,8 +44,7 @@ namespace Solmedex.Student
                 }
                 else
                 {
-                    string myMessage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(myMessage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
