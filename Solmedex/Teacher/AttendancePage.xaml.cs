@@ -56,8 +56,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
 
             }
@@ -188,8 +187,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string msg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(msg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             // check date to allow submit

@@ -56,13 +56,12 @@ namespace Solmedex.Teacher
                     BindingContext = null;
                     BindingContext = clsModel;
 
-                    btnPay.HeightRequest = 40;
+                    btnScores.HeightRequest = 40;
                     btnAttend.HeightRequest = 40;
                 }
                 else
                 {
-                    string msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
 

@@ -1,7 +1,6 @@
 using Solmedex.Model.Tables;
 using Solmedex.Services;
 using System;
-using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -33,8 +32,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string messageLoadingCache = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(messageLoadingCache);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -89,8 +87,7 @@ namespace Solmedex.Teacher
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
                 ApiTeacher api = new ApiTeacher();
-                List<Edu_OnlineClass> lst = await api.SelectAllClassRoomAsync(ClassID, Helpers.Settings.AccessToken);
-                RoomsListView.ItemsSource = lst;
+                RoomsListView.ItemsSource = await api.SelectAllClassRoomAsync(ClassID, Helpers.Settings.AccessToken);
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }
             catch (Exception ex)
@@ -102,8 +99,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string messageLoadingCache = "متاسفانه خطایی رخ داده است";
-                    DependencyService.Get<IMessage>().LongTime(messageLoadingCache);
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
                 }
             }
 

@@ -30,8 +30,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string messageLoadingCache = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(messageLoadingCache);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -61,8 +60,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string messageLoadingCache = "متاسفانه خطایی رخ داده است";
-                    DependencyService.Get<IMessage>().LongTime(messageLoadingCache);
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است");
                 }
             }
 

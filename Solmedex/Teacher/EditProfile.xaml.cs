@@ -81,8 +81,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
             base.OnAppearing();
@@ -97,8 +96,7 @@ namespace Solmedex.Teacher
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 var _api = new Services.ApiCustomer();
-                var _phones = await _api.SelectAllCustomerPhoneAsync(Settings.Customer_ID, Settings.AccessToken);
-                PhonesListView.ItemsSource = _phones;
+                PhonesListView.ItemsSource = await _api.SelectAllCustomerPhoneAsync(Settings.Customer_ID, Settings.AccessToken);
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }
             catch (Exception ex)
@@ -121,8 +119,7 @@ namespace Solmedex.Teacher
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 var _api = new Services.ApiCustomer();
-                var _edu = await _api.SelectAllEducationHistoryAsync(Settings.Customer_ID, Settings.AccessToken);
-                HistoryListView.ItemsSource = _edu;
+                HistoryListView.ItemsSource = await _api.SelectAllEducationHistoryAsync(Settings.Customer_ID, Settings.AccessToken);
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }
             catch (Exception ex)
@@ -255,7 +252,7 @@ namespace Solmedex.Teacher
                     {
                         ReligionPicker.SelectedItem = religionList[index];
                     }
-                    index = EducationStatusList.FindIndex(x => x.ID == (int?)customer.Customer_Education_Status);
+                    index = EducationStatusList.FindIndex(x => x.ID == customer.Customer_Education_Status);
                     if (index > -1)
                     {
                         EducationStatusPicker.SelectedItem = EducationStatusList[index];
@@ -275,12 +272,10 @@ namespace Solmedex.Teacher
                     {
                         JobPicker.SelectedItem = jobList[index];
                     }
-                    var _phones = await _api1.SelectAllCustomerPhoneAsync(Settings.Customer_ID, Settings.AccessToken);
-                    PhonesListView.ItemsSource = _phones;
+                    PhonesListView.ItemsSource = await _api1.SelectAllCustomerPhoneAsync(Settings.Customer_ID, Settings.AccessToken);
                     attachList = await _api1.SelectAllCustomerAttachmentAsync(Settings.Customer_ID, Settings.AccessToken);
                     AttachmentListView.ItemsSource = attachList;
-                    var _edu = await _api1.SelectAllEducationHistoryAsync(Settings.Customer_ID, Settings.AccessToken);
-                    HistoryListView.ItemsSource = _edu;
+                    HistoryListView.ItemsSource = await _api1.SelectAllEducationHistoryAsync(Settings.Customer_ID, Settings.AccessToken);
                 }
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }
@@ -430,30 +425,30 @@ namespace Solmedex.Teacher
             if (entryDate.Text != "" && entryDate.Text != null)
             {
                 var PersianDatePicker = new Views.MyDatePicker(GlobalFunctions.ConvertPersianDate(entryDate.Text));
-                var test1 = await PersianDatePicker.Show();
+                var selectedDate = await PersianDatePicker.Show();
                 if (sender == stackBDate)
                 {
-                    Birthday = test1;
+                    Birthday = selectedDate;
                 }
                 if (sender == stackMarDate)
                 {
-                    MariageDate = test1;
+                    MariageDate = selectedDate;
                 }
-                entryDate.Text = GlobalFunctions.PersianDate(test1);
+                entryDate.Text = GlobalFunctions.PersianDate(selectedDate);
             }
             else
             {
                 var PersianDatePicker = new Views.MyDatePicker(null);
-                var test1 = await PersianDatePicker.Show();
+                var selectedDate = await PersianDatePicker.Show();
                 if (sender == stackBDate)
                 {
-                    Birthday = test1;
+                    Birthday = selectedDate;
                 }
                 if (sender == stackMarDate)
                 {
-                    MariageDate = test1;
+                    MariageDate = selectedDate;
                 }
-                entryDate.Text = GlobalFunctions.PersianDate(test1);
+                entryDate.Text = GlobalFunctions.PersianDate(selectedDate);
             }
         }
 
@@ -691,8 +686,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             try
@@ -710,7 +704,7 @@ namespace Solmedex.Teacher
                             {
                                 case Plugin.DownloadManager.Abstractions.DownloadFileStatus.COMPLETED:
                                     Device.BeginInvokeOnMainThread(() => { lblPercent.IsVisible = false; });
-                                    MessagingCenter.Send((EditProfile)this, "DownloadFinished");
+                                    MessagingCenter.Send(this, "DownloadFinished");
                                     break;
                                 case Plugin.DownloadManager.Abstractions.DownloadFileStatus.CANCELED:
                                 case Plugin.DownloadManager.Abstractions.DownloadFileStatus.FAILED:

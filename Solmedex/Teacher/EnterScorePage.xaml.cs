@@ -26,9 +26,9 @@ namespace Solmedex.Teacher
             ScoresListView.ItemTapped += (sender, e) => {
                 if (e.Item == null)
                     return;
-                var test = sender as ListView;
-                if (test != null)
-                    test.SelectedItem = null;
+                var listView = sender as ListView;
+                if (listView != null)
+                    listView.SelectedItem = null;
             };
         }
 
@@ -272,8 +272,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 

@@ -26,8 +26,7 @@ namespace Solmedex.Teacher
                 _firstAppearance = false;
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
                 else
                     await GetHomeworkStudents();

@@ -28,8 +28,7 @@ namespace Solmedex.Teacher
                 _firstAppearance = false;
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
                 else
                     await GetHomeworks();
@@ -44,10 +43,8 @@ namespace Solmedex.Teacher
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 ApiTeacher api = new ApiTeacher();
-                var list = await api.SelectAllClassHomeworkAsync(Helpers.Settings.Company_ID,
+                HomeworkListView.ItemsSource = await api.SelectAllClassHomeworkAsync(Helpers.Settings.Company_ID,
                     ((Classes)BindingContext).Class_ID.ToString(), Helpers.Settings.AccessToken);
-
-                HomeworkListView.ItemsSource = list;
 
                 //Hide Loading
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();

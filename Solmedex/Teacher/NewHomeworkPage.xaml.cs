@@ -31,8 +31,8 @@ namespace Solmedex.Teacher
 					return;
 				}
 
-				if (sender is ListView c)
-					c.SelectedItem = null;
+				if (sender is ListView listView)
+					listView.SelectedItem = null;
 			};
 		}
 		protected async override void OnAppearing()
@@ -55,8 +55,7 @@ namespace Solmedex.Teacher
 				}
 				else
 				{
-					var m = "اینترنت شما قطع است";
-					DependencyService.Get<IMessage>().ShortTime(m);
+					DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				}
 			}
 		}
@@ -69,8 +68,7 @@ namespace Solmedex.Teacher
 				DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 				ApiStudent api = new ApiStudent();
 
-				var result = await api.SelectAllHomeworkFilesAsync((this.BindingContext as Edu_HomeWork).HomeWork_ID.ToString(), Settings.AccessToken);
-				hwFiles = result;
+				hwFiles = await api.SelectAllHomeworkFilesAsync((this.BindingContext as Edu_HomeWork).HomeWork_ID.ToString(), Settings.AccessToken);
 
 				Device.BeginInvokeOnMainThread(() =>
 				{
@@ -80,12 +78,11 @@ namespace Solmedex.Teacher
 				DependencyService.Get<ILodingPageService>().HideLoadingPage();
 
 			}
-			catch (Exception x)
+			catch (Exception ex)
 			{
-				var e = x;
 				DependencyService.Get<ILodingPageService>().HideLoadingPage();
 
-				if ((e.Message).Contains("401"))
+				if ((ex.Message).Contains("401"))
 				{
 					await Navigation.PushAsync(new Login());
 				}
@@ -153,8 +150,7 @@ namespace Solmedex.Teacher
 		{
 			if (Connectivity.NetworkAccess != NetworkAccess.Internet)
 			{
-				var m = "اینترنت شما قطع است";
-				DependencyService.Get<IMessage>().ShortTime(m);
+				DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				return;
 			}
 			if ((this.BindingContext as Edu_HomeWork).HomeWork_ID == 0)
@@ -162,9 +158,9 @@ namespace Solmedex.Teacher
 				await DisplayAlert("پیام", "ابتدا تکلیف را ثبت نمایید و سپس اقدام به ارسال فایل نمایید", "تایید");
 				return;
 			}
-			HomeworkFilePhotoUploader dp = new HomeworkFilePhotoUploader();
-			dp.Homework_ID = (this.BindingContext as Edu_HomeWork).HomeWork_ID;
-			var success = await dp.Show();
+			HomeworkFilePhotoUploader uploader = new HomeworkFilePhotoUploader();
+			uploader.Homework_ID = (this.BindingContext as Edu_HomeWork).HomeWork_ID;
+			var success = await uploader.Show();
 			if (success)
 			{
 				try
@@ -186,8 +182,7 @@ namespace Solmedex.Teacher
 		{
 			if (Connectivity.NetworkAccess != NetworkAccess.Internet)
 			{
-				var m = "اینترنت شما قطع است";
-				DependencyService.Get<IMessage>().ShortTime(m);
+				DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				return;
 			}
 			if ((this.BindingContext as Edu_HomeWork).HomeWork_ID == 0)
@@ -271,8 +266,7 @@ namespace Solmedex.Teacher
 		{
 			if (Connectivity.NetworkAccess != NetworkAccess.Internet)
 			{
-				var m = "اینترنت شما قطع است";
-				DependencyService.Get<IMessage>().ShortTime(m);
+				DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				return;
 			}
 
@@ -287,8 +281,7 @@ namespace Solmedex.Teacher
 		{
 			if (Connectivity.NetworkAccess != NetworkAccess.Internet)
 			{
-				var m = "اینترنت شما قطع است";
-				DependencyService.Get<IMessage>().ShortTime(m);
+				DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				return;
 			}
 
@@ -328,8 +321,7 @@ namespace Solmedex.Teacher
 		{
 			if (Connectivity.NetworkAccess != NetworkAccess.Internet)
 			{
-				var m = "اینترنت شما قطع است";
-				DependencyService.Get<IMessage>().ShortTime(m);
+				DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 				return;
 			}
 

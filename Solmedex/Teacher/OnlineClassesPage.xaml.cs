@@ -49,8 +49,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    var message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -66,8 +65,8 @@ namespace Solmedex.Teacher
                 // sends 0 as the department ID.
                 if (result.Count > 0)
                 {
-                    Pub_Department pub_ = new Pub_Department() { Department_ID = 0, Department_Name = "همه" };
-                    result.Insert(0, pub_);
+                    Pub_Department allDepartments = new Pub_Department() { Department_ID = 0, Department_Name = "همه" };
+                    result.Insert(0, allDepartments);
                 }
                 pickerDepartment.ItemsSource = result;
                 if(result.Count > 0)
@@ -118,8 +117,8 @@ namespace Solmedex.Teacher
                     var result = await apiTeacher.SelectAllTermAsync(Settings.Company_ID, departmentId, Settings.Branch_ID, Settings.AccessToken);
                     // An entry with ID 0 is always put first, so the list is never empty after
                     // this, and choosing it sends 0 as the term ID.
-                    Edu_Term edu_ = new Edu_Term() { Term_ID = 0, Term_Name = "همه" };
-                    result.Insert(0, edu_);
+                    Edu_Term allTerms = new Edu_Term() { Term_ID = 0, Term_Name = "همه" };
+                    result.Insert(0, allTerms);
                     pickerTerm.ItemsSource = result;
                     if(result.Count > 0)
                     {

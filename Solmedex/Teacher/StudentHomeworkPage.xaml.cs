@@ -73,8 +73,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string mess = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(mess);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
 
@@ -159,8 +158,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
             try
@@ -198,8 +196,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -232,8 +229,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -305,8 +301,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -349,8 +344,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -440,8 +434,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -455,8 +448,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 
@@ -469,8 +461,7 @@ namespace Solmedex.Teacher
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                string mess = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mess);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 return;
             }
 

@@ -41,8 +41,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    var msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -122,8 +121,8 @@ namespace Solmedex.Teacher
                                                                         departmentid,
                                                                         Settings.Branch_ID,
                                                                         Settings.AccessToken);
-                    Model.Tables.Edu_Term terms = new Model.Tables.Edu_Term() { Term_ID = 0, Term_Name = "همه" };
-                    termResponse.Insert(0, terms);
+                    Model.Tables.Edu_Term allTerms = new Model.Tables.Edu_Term() { Term_ID = 0, Term_Name = "همه" };
+                    termResponse.Insert(0, allTerms);
                     pickerTerm.ItemsSource = termResponse;
 
                     if (termResponse.Count > 0)

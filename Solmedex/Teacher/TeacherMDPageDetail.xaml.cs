@@ -43,8 +43,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string _massage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(_massage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
             base.OnAppearing();
@@ -72,8 +71,8 @@ namespace Solmedex.Teacher
                 lblHomeworkCount.Text = "تکالیف: " + Count("HomeworkCount");
 
                 ApiUsers _apiu = new ApiUsers();
-                var y = await _apiu.SelectUserMessagesCountAsync(Solmedex.Helpers.Settings.User_ID, "1", Solmedex.Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
-                msgBadge.BadgeText = y.ToString();
+                var unreadCount = await _apiu.SelectUserMessagesCountAsync(Solmedex.Helpers.Settings.User_ID, "1", Solmedex.Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
+                msgBadge.BadgeText = unreadCount.ToString();
 
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
             }

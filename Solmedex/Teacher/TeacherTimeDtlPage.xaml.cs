@@ -51,8 +51,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -70,9 +69,7 @@ namespace Solmedex.Teacher
 
                     DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
-                    List<Edu_TeacherTimeDtl> result = await api.SelectAllTeacherTimeDtlAsync((this.BindingContext as Edu_TeacherTime).TeacherTime_ID.ToString(), Settings.AccessToken);
-
-                    DetailList = result;
+                    DetailList = await api.SelectAllTeacherTimeDtlAsync((this.BindingContext as Edu_TeacherTime).TeacherTime_ID.ToString(), Settings.AccessToken);
                     FooterIsVisible = DetailList.Count == 0;
                     DetailListView.ItemsSource = DetailList;
 
@@ -92,8 +89,7 @@ namespace Solmedex.Teacher
             }
             else
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 
@@ -125,8 +121,8 @@ namespace Solmedex.Teacher
 
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 ApiTeacher api = new ApiTeacher();
-                long item = long.Parse(((sender as Button).CommandParameter).ToString());
-                string result = await api.DeleteTeacherTimeDtlAsync(item.ToString(), Settings.AccessToken);
+                long detailId = long.Parse(((sender as Button).CommandParameter).ToString());
+                string result = await api.DeleteTeacherTimeDtlAsync(detailId.ToString(), Settings.AccessToken);
 
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
 

@@ -41,8 +41,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -60,9 +59,7 @@ namespace Solmedex.Teacher
 
                     DependencyService.Get<ILodingPageService>().ShowLoadingPage();
 
-                    List<Edu_TeacherTime> result = await api.SelectAllTeacherTimeAsync(Settings.Customer_ID, Settings.AccessToken);
-
-                    TimesList = result;
+                    TimesList = await api.SelectAllTeacherTimeAsync(Settings.Customer_ID, Settings.AccessToken);
                     FooterIsVisible = TimesList.Count == 0;
                     TimeListView.ItemsSource = TimesList;
 
@@ -87,8 +84,7 @@ namespace Solmedex.Teacher
             }
             else
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 
@@ -140,28 +136,28 @@ namespace Solmedex.Teacher
 
         async void ViewTimeDetail_Tapped(object sender, EventArgs e)
         {
-            TeacherTimeDtlPage t = new TeacherTimeDtlPage() { BindingContext = ((sender as MaterialCard).BindingContext as Edu_TeacherTime) };
+            TeacherTimeDtlPage detailPage = new TeacherTimeDtlPage() { BindingContext = ((sender as MaterialCard).BindingContext as Edu_TeacherTime) };
 
 
-            await this.Navigation.PushAsync(t);
+            await this.Navigation.PushAsync(detailPage);
 
         }
 
-        async void btnNewMsg_Clicked(object sender, EventArgs e)
+        async void btnNewTime_Clicked(object sender, EventArgs e)
         {
             NewTimePage newPage = new NewTimePage();
             Dictionary<bool, long> result;
             if ((result = await newPage.Show(null)).ContainsKey(true))
             {
                 await GetTimes();
-                Edu_TeacherTime ce = TimesList?.FirstOrDefault(X => X.TeacherTime_ID == result.Values.First());
-                if (ce != null)
+                Edu_TeacherTime createdTime = TimesList?.FirstOrDefault(X => X.TeacherTime_ID == result.Values.First());
+                if (createdTime != null)
                 {
 
-                    TeacherTimeDtlPage t = new TeacherTimeDtlPage() { BindingContext = ce };
+                    TeacherTimeDtlPage detailPage = new TeacherTimeDtlPage() { BindingContext = createdTime };
 
 
-                    await this.Navigation.PushAsync(t);
+                    await this.Navigation.PushAsync(detailPage);
                 }
             }
         }

@@ -42,8 +42,7 @@ namespace Solmedex.Teacher
                 }
                 else
                 {
-                    string message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -83,7 +82,7 @@ namespace Solmedex.Teacher
         async void Handle_Clicked(object sender, EventArgs e)
         {
             ClassSessionsReport item = ((sender as Frame).BindingContext as ClassSessionsReport);
-            ClassSessions t = new ClassSessions()
+            ClassSessions session = new ClassSessions()
             {
                 ClassSessions_ID = item.ClassSessions_ID,
                 ClassSessions_Class_Ref = item.ClassSessions_Class_Ref,
@@ -104,8 +103,8 @@ namespace Solmedex.Teacher
                 Room_Number = item.Room_Number,
 
             };
-            AttendancePage d = new AttendancePage() { BindingContext = t };
-            await this.Navigation.PushAsync(d);
+            AttendancePage attendancePage = new AttendancePage() { BindingContext = session };
+            await this.Navigation.PushAsync(attendancePage);
         }
 
         #endregion

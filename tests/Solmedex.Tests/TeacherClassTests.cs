@@ -147,7 +147,7 @@ namespace Solmedex.Tests
             using var run = Teacher(SecondStudent);
             run.Do("menu کلاس های من");
             run.Do("tap lblClassID 0");
-            var screen = run.Do("tap btnPay");
+            var screen = run.Do("tap btnScores");
             Assert.Contains("pickerExams: میان ترم", screen);
             Assert.Contains("ScoresListView[0.2]: جمع | از 100 | 82", screen);
             Assert.Contains("ScoresListView[1]: سارا | محمدی", screen);
@@ -160,7 +160,7 @@ namespace Solmedex.Tests
             Assert.Equal(new[] { "1:45:1", "2:37.5:1", "3:82.5:1" }, saved.OrderBy(s => s));
             run.Do("answer تایید");
             run.Do("back");
-            screen = run.Do("tap btnPay");
+            screen = run.Do("tap btnScores");
             Assert.Contains("ScoresListView[1.0]: شفاهی | از 50 | 45", screen);
             Assert.Contains("ScoresListView[1.2]: جمع | از 100 | 82.5", screen);
             Assert.Contains("alert: اخطار | آیا مطمئن هستید؟", run.Do("tap btnDelete"));
@@ -176,7 +176,7 @@ namespace Solmedex.Tests
             using var run = Teacher();
             run.Do("menu کلاس های من");
             run.Do("tap lblClassID 0");
-            run.Do("tap btnPay");
+            run.Do("tap btnScores");
             Assert.Contains("alert: خطا | نمره را صحیح وارد نمایید4x", run.Do("type entScore 0.0 4x"));
             run.Do("answer تایید");
             Assert.Contains("alert: خطا | سقف نمره رعایت نشده است", run.Do("type entScore 0.1 51"));
@@ -189,7 +189,7 @@ namespace Solmedex.Tests
             using var run = Teacher();
             run.Do("menu کلاس های من");
             run.Do("tap lblClassID 0");
-            run.Do("tap btnPay");
+            run.Do("tap btnScores");
             Assert.Contains("== Solmedex.Views.ManageExamSession", run.Do("tap جلسه جدید"));
             Assert.Contains("alert: خطا | نوع آزمون را انتخاب نمایید", run.Do("tap ثبت"));
             run.Do("answer تایید");
@@ -223,7 +223,7 @@ namespace Solmedex.Tests
             run.Do("back");
             run.Do("back");
             run.Do("tap lblClassID 1");
-            Assert.Contains("pickerExams: [جلسه آزمون]", run.Do("tap btnPay"));
+            Assert.Contains("pickerExams: [جلسه آزمون]", run.Do("tap btnScores"));
             var screen = run.Do("tap ویرایش جلسه");
             Assert.DoesNotContain("UNHANDLED", screen);
             Assert.Contains("== Solmedex.Teacher.EnterScorePage", screen);
