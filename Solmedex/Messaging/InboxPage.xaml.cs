@@ -114,8 +114,7 @@ namespace Solmedex.Messaging
             }
             else
             {
-                string message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
             base.OnAppearing();
 
@@ -137,8 +136,7 @@ namespace Solmedex.Messaging
                            .BindingContext);
                 long id = long.Parse((sender as Button).CommandParameter.ToString());
                 string res = await apiUser.DeleteMessageUserAsync(id.ToString(), Helpers.Settings.AccessToken);
-                int count = await apiUser.SelectUserMessagesCountAsync(Helpers.Settings.User_ID, "1", Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
-                UnReadCount = count;
+                UnReadCount = await apiUser.SelectUserMessagesCountAsync(Helpers.Settings.User_ID, "1", Helpers.Settings.Company_ID, "0", "0", Helpers.Settings.AccessToken);
                 DependencyService.Get<ILodingPageService>().HideLoadingPage();
                 if (res == "1")
                 {

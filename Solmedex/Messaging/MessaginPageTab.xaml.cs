@@ -74,8 +74,7 @@ namespace Solmedex.Messaging
                 }
                 else
                 {
-                    var srvcMessage = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(srvcMessage);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
             catch (Exception ex)

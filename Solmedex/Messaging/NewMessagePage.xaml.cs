@@ -41,9 +41,9 @@ namespace Solmedex.Messaging
             }
             if (Settings.RoleKind == "2")
             {
-                TeacherClassesPage SelectTeacherPage = new TeacherClassesPage(Recipients, Navigation);
+                TeacherClassesPage teacherClassesPage = new TeacherClassesPage(Recipients, Navigation);
 
-                var modalResult = await SelectTeacherPage.Show();
+                var modalResult = await teacherClassesPage.Show();
                 if (modalResult != null)
                 {
                     Recipients = modalResult;
@@ -277,8 +277,7 @@ namespace Solmedex.Messaging
             }
             else
             {
-                var srvcMessage = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(srvcMessage);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 

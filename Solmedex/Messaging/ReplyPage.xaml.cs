@@ -62,8 +62,7 @@ namespace Solmedex.Messaging
                 }
                 else
                 {
-                    var message = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(message);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -138,7 +137,7 @@ namespace Solmedex.Messaging
                 try
                 {
                     var service = new Services.ApiUsers();
-                    var service2 = new Services.ApiBase();
+                    var apiBase = new Services.ApiBase();
                     DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                     var message = new Model.Tables.Pub_Message()
                     {
@@ -157,7 +156,7 @@ namespace Solmedex.Messaging
                         var attachcount = 0;
                         foreach (var file in AttachList)
                         {
-                            var filename = await service2.UploadFile2(file, Settings.AccessToken);
+                            var filename = await apiBase.UploadFile2(file, Settings.AccessToken);
                             if (!string.IsNullOrEmpty(filename))
                             {
                                 var fs = await file.OpenReadAsync();
@@ -217,8 +216,7 @@ namespace Solmedex.Messaging
             }
             else
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

@@ -141,8 +141,7 @@ namespace Solmedex.Messaging
             }
             else
             {
-                string Meesg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(Meesg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
             base.OnAppearing();
         }
@@ -159,8 +158,8 @@ namespace Solmedex.Messaging
                     // remove from Items and its CommandParameter carries the id. A non-numeric
                     // parameter throws, and the catch block reports it.
                     Pub_MessageUser message = (Pub_MessageUser)(sender as Button).BindingContext;
-                    var Message_UserID = long.Parse((sender as Button).CommandParameter.ToString());
-                    var result = await api.DeleteMessageUserAsync(Message_UserID.ToString(), Settings.AccessToken);
+                    var messageUserId = long.Parse((sender as Button).CommandParameter.ToString());
+                    var result = await api.DeleteMessageUserAsync(messageUserId.ToString(), Settings.AccessToken);
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
                     switch (result)
                     {

@@ -55,13 +55,13 @@ namespace Solmedex.Messaging
 
             // The status choices are fixed here in code. Their ID values are sent to the class
             // query as the status filter.
-            List<StaticPickerModel> confi = new List<StaticPickerModel>();
+            List<StaticPickerModel> statuses = new List<StaticPickerModel>();
 
-            confi.Add(new StaticPickerModel { ID = 0, Name = "درحال برگزاری" });
-            confi.Add(new StaticPickerModel { ID = 1, Name = "منتظر برگزاری" });
-            confi.Add(new StaticPickerModel { ID = 2, Name = "خاتمه یافته" });
+            statuses.Add(new StaticPickerModel { ID = 0, Name = "درحال برگزاری" });
+            statuses.Add(new StaticPickerModel { ID = 1, Name = "منتظر برگزاری" });
+            statuses.Add(new StaticPickerModel { ID = 2, Name = "خاتمه یافته" });
 
-            pickerStatus.ItemsSource = confi;
+            pickerStatus.ItemsSource = statuses;
         }
         protected override async void OnAppearing()
         {
@@ -76,8 +76,7 @@ namespace Solmedex.Messaging
                 }
                 else
                 {
-                    string Meesg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(Meesg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
 
             }
@@ -91,9 +90,9 @@ namespace Solmedex.Messaging
                 DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                 DependencyService.Get<ILodingPageService>().ShowLoadingPage();
                 ApiTeacher api = new ApiTeacher();
-                var dataclasses = await api.SelectAllDepartmentAsync(Settings.Company_ID,Settings.Branch_ID, Settings.AccessToken);
-                pickerDepartment.ItemsSource = dataclasses;
-                if (dataclasses.Count > 0)
+                var departments = await api.SelectAllDepartmentAsync(Settings.Company_ID,Settings.Branch_ID, Settings.AccessToken);
+                pickerDepartment.ItemsSource = departments;
+                if (departments.Count > 0)
                 {
                     // Selecting index 0 raises the department SelectedIndexChanged event, which
                     // carries the chain on to terms.
@@ -167,9 +166,9 @@ namespace Solmedex.Messaging
                     // Every query takes the company and branch from Settings. Here the selected
                     // department's id filters the terms.
                     var Department_ID = (pickerDepartment.SelectedItem as Pub_Department).Department_ID.ToString();
-                    var dataclasses = await api.SelectAllTermAsync(Settings.Company_ID, Department_ID, Settings.Branch_ID, Settings.AccessToken);
-                    pickerTerm.ItemsSource = dataclasses;
-                    if (dataclasses.Count > 0)
+                    var terms = await api.SelectAllTermAsync(Settings.Company_ID, Department_ID, Settings.Branch_ID, Settings.AccessToken);
+                    pickerTerm.ItemsSource = terms;
+                    if (terms.Count > 0)
                     {
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
                         // Raises the term event, which in turn loads the classes.

@@ -133,8 +133,7 @@ namespace Solmedex.Messaging
             }
             else
             {
-                string Meesg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(Meesg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
             base.OnAppearing();
         }
@@ -151,8 +150,8 @@ namespace Solmedex.Messaging
                     // its CommandParameter is the id sent to the server. A non-numeric id throws
                     // and reaches the catch block.
                     Pub_MessageUser message = (Pub_MessageUser)(sender as Button).BindingContext;
-                    var Message_UserID = long.Parse((sender as Button).CommandParameter.ToString());
-                    var result = await api.DeleteMessageUserAsync(Message_UserID.ToString(), Settings.AccessToken);
+                    var messageUserId = long.Parse((sender as Button).CommandParameter.ToString());
+                    var result = await api.DeleteMessageUserAsync(messageUserId.ToString(), Settings.AccessToken);
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
                     switch (result)
                     {

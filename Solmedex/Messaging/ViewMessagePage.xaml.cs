@@ -95,8 +95,7 @@ namespace Solmedex.Messaging
                         {
                             FooterIsVisible = false;
                             
-                            var attachments = await apiUsers.SelectMessageAttachmentsAsync((BindingContext as Pub_MessageUser).MessageUser_Message_Ref.ToString(),Settings.AccessToken);
-                            attachList = attachments;
+                            attachList = await apiUsers.SelectMessageAttachmentsAsync((BindingContext as Pub_MessageUser).MessageUser_Message_Ref.ToString(),Settings.AccessToken);
                             AttachListView.ItemsSource = attachList;
 
 
@@ -120,8 +119,7 @@ namespace Solmedex.Messaging
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
                         if (!e.Message.Contains("401"))
                         {
-                            string msg = "متاسفانه خطایی رخ داده است" + e.Message;
-                            DependencyService.Get<IMessage>().LongTime(msg);
+                            DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + e.Message);
                         }
                         else
                         {
@@ -133,8 +131,7 @@ namespace Solmedex.Messaging
                 }
                 else
                 {
-                    string msg = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(msg);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -201,16 +198,14 @@ namespace Solmedex.Messaging
                         }
                         else
                         {
-                            string msg = "متاسفانه خطایی رخ داده است" + exception.Message;
-                            DependencyService.Get<IMessage>().LongTime(msg);
+                            DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + exception.Message);
                         }
                     }
                 }
             }
             else
             {
-                string msg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(msg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
 
         }
@@ -288,14 +283,12 @@ namespace Solmedex.Messaging
                 catch (Exception exception)
                 {
                     DependencyService.Get<ILodingPageService>().HideLoadingPage();
-                    string msg = "متاسفانه خطایی رخ داده است" + exception.Message;
-                    DependencyService.Get<IMessage>().LongTime(msg);
+                    DependencyService.Get<IMessage>().LongTime("متاسفانه خطایی رخ داده است" + exception.Message);
                 }
             }
             else
             {
-                string msg = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(msg);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

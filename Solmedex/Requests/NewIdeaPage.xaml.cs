@@ -25,15 +25,15 @@ namespace Solmedex.Requests
                 _firstAppearance = false;
                 if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                 {
-                    byte Kind = 0;
-                    byte Personal = 0;
-                    byte Non_Personal = 0;
+                    byte student = 0;
+                    byte teacher = 0;
+                    byte personnel = 0;
                     DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                     try
                     {
                         ApiUsers apiUsers = new ApiUsers();
                         DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                        var typeList = await apiUsers.SelectAllRequestTypeAsync(Settings.Company_ID, Kind, Personal, Non_Personal, 1, Settings.AccessToken);
+                        var typeList = await apiUsers.SelectAllRequestTypeAsync(Settings.Company_ID, student, teacher, personnel, 1, Settings.AccessToken);
                         TypeID = typeList[0].RequestType_ID;
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
                     }
@@ -48,8 +48,7 @@ namespace Solmedex.Requests
                 }
                 else
                 {
-                    string mes = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(mes);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -91,7 +90,7 @@ namespace Solmedex.Requests
                     var submitresult = await apiUsers.InsertRequestAsync(insertRequest, Settings.AccessToken);
                     if (submitresult.IsSuccessStatusCode)
                     {
-                        var mesId = submitresult.Content.ReadAsStringAsync().Result.Replace("\\", "").Trim('"');
+                        var requestId = submitresult.Content.ReadAsStringAsync().Result.Replace("\\", "").Trim('"');
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
                         await DisplayAlert("پیام", "با سپاس٬ نظر شما با موفقیت ثبت شد", "تایید");
                         await Navigation.PopAsync();
@@ -114,8 +113,7 @@ namespace Solmedex.Requests
             }
             else
             {
-                string mes = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mes);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

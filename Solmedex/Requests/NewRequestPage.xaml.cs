@@ -29,15 +29,15 @@ namespace Solmedex.Requests
                 _firstAppearance = false;
                 if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
                 {
-                    byte Personal = (byte)(Settings.RoleKind == "1" ? 1 : 0);
-                    byte Non_Personal = (byte)(Settings.RoleKind == "2" ? 1 : 0);
-                    byte ManagerKind = (byte)(Settings.RoleKind == "3" ? 1 : 0);
+                    byte student = (byte)(Settings.RoleKind == "1" ? 1 : 0);
+                    byte teacher = (byte)(Settings.RoleKind == "2" ? 1 : 0);
+                    byte personnel = (byte)(Settings.RoleKind == "3" ? 1 : 0);
                     DependencyService.Get<ILodingPageService>().InitLoadingPage(new LoadingIndicatorPage1());
                     try
                     {
                         ApiUsers apiUsers = new ApiUsers();
                         DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                        var typeList = await apiUsers.SelectAllRequestTypeAsync(Settings.Company_ID, Personal, Non_Personal, ManagerKind, Kind, Settings.AccessToken);
+                        var typeList = await apiUsers.SelectAllRequestTypeAsync(Settings.Company_ID, student, teacher, personnel, Kind, Settings.AccessToken);
                         pickerType.ItemsSource = typeList;
                         if (typeList.Count > 0)
                         {
@@ -56,8 +56,7 @@ namespace Solmedex.Requests
                 }
                 else
                 {
-                    string mes = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(mes);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -100,7 +99,7 @@ namespace Solmedex.Requests
                     var submitresult = await apiUsers.InsertRequestAsync(insertRequest, Settings.AccessToken);
                     if (submitresult.IsSuccessStatusCode)
                     {
-                        var mesId = submitresult.Content.ReadAsStringAsync().Result.Replace("\\", "").Trim('"');
+                        var requestId = submitresult.Content.ReadAsStringAsync().Result.Replace("\\", "").Trim('"');
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
                         await DisplayAlert("پیام", "درخواست شما با موفقیت ثبت شد", "تایید");
                         await Navigation.PopAsync();
@@ -123,8 +122,7 @@ namespace Solmedex.Requests
             }
             else
             {
-                string mes = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mes);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

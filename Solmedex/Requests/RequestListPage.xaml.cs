@@ -101,18 +101,17 @@ namespace Solmedex.Requests
             }
             else
             {
-                string mes = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mes);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
             base.OnAppearing();
         }
-        private async void ViewMessage_Tapped(object sender, EventArgs e)
+        private async void ViewRequest_Tapped(object sender, EventArgs e)
         {
             var viewRequestPage = new ViewRequestPage();
             viewRequestPage.BindingContext = (((sender) as XF.Material.Forms.UI.MaterialCard).BindingContext) as Model.Tables.Req_Request;
             await Navigation.PushAsync(viewRequestPage);
         }
-        private async void btnNewMsg_Clicked(object sender, EventArgs e)
+        private async void btnNewRequest_Clicked(object sender, EventArgs e)
         {
             await Navigation.PushAsync(new NewRequestPage());
         }

@@ -49,8 +49,7 @@ namespace Solmedex.Requests
                     {
                         ApiUsers apiUsers = new ApiUsers();
                         DependencyService.Get<ILodingPageService>().ShowLoadingPage();
-                        var current = await apiUsers.SelectAllRequestCommentAsync(((BindingContext as Model.Tables.Req_Request)).Request_ID.ToString(), Settings.AccessToken);
-                        commentList = current;
+                        commentList = await apiUsers.SelectAllRequestCommentAsync(((BindingContext as Model.Tables.Req_Request)).Request_ID.ToString(), Settings.AccessToken);
                         FooterIsVisible = commentList.Count == 0;
                         CommentListView.ItemsSource = commentList;
                         DependencyService.Get<ILodingPageService>().HideLoadingPage();
@@ -66,8 +65,7 @@ namespace Solmedex.Requests
                 }
                 else
                 {
-                    string mes = "اینترنت شما قطع است";
-                    DependencyService.Get<IMessage>().ShortTime(mes);
+                    DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
                 }
             }
         }
@@ -160,8 +158,7 @@ namespace Solmedex.Requests
                             }
                         }
 
-                        var current = await apiUsers.SelectAllRequestCommentAsync((BindingContext as Model.Tables.Req_Request).Request_ID.ToString(), Settings.AccessToken);
-                        commentList = current;
+                        commentList = await apiUsers.SelectAllRequestCommentAsync((BindingContext as Model.Tables.Req_Request).Request_ID.ToString(), Settings.AccessToken);
                         FooterIsVisible = commentList.Count == 0;
                         CommentListView.ItemsSource = commentList;
                         entComment.Text = "";
@@ -185,8 +182,7 @@ namespace Solmedex.Requests
             }
             else
             {
-                string mes = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mes);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
     }

@@ -60,8 +60,7 @@ namespace Solmedex.Views
             }
             else
             {
-                var message = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 
@@ -103,8 +102,8 @@ namespace Solmedex.Views
             // With an empty or null entry, the tap does nothing.
             if (entryDate.Text != "" && entryDate.Text != null)
             {
-                MyDatePicker strDatePicker = new MyDatePicker(GlobalFunctions.ConvertPersianDate(entryDate.Text));
-                var res = await strDatePicker.Show();
+                MyDatePicker datePicker = new MyDatePicker(GlobalFunctions.ConvertPersianDate(entryDate.Text));
+                var res = await datePicker.Show();
                 var getDate = res;
                 var getTime = DateTime.Now;
                 // Keeps the picked day with the current clock time; only the day part affects the

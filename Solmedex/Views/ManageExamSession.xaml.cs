@@ -36,9 +36,7 @@ namespace Solmedex.Views
             }
             else
             {
-                var message = "اینترنت شما قطع است";
-
-                DependencyService.Get<IMessage>().ShortTime(message);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
 
                 return;
             }
@@ -200,8 +198,7 @@ namespace Solmedex.Views
 
             if (entryDate.Text != "" && entryDate.Text != null)
             {
-                string dateValue = entryDate.Text;
-                initDate = GlobalFunctions.ConvertPersianDate(dateValue);
+                initDate = GlobalFunctions.ConvertPersianDate(entryDate.Text);
             }
 
             MyDatePicker myDatePicker = new MyDatePicker(initDate);

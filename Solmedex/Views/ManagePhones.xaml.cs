@@ -40,8 +40,7 @@ namespace Solmedex.Views
             }
             else
             {
-                var mnu = "اینترنت شما قطع است";
-                DependencyService.Get<IMessage>().ShortTime(mnu);
+                DependencyService.Get<IMessage>().ShortTime("اینترنت شما قطع است");
             }
         }
 
